@@ -1,0 +1,16 @@
+using System;
+
+namespace Prinemex.PCL.Core.Database
+{
+    using System;
+
+    /// <summary>
+    /// Disposing without Commit or Rollback commits.
+    /// </summary>
+    public interface ITransaction : IDisposable
+    {
+        void Commit();
+
+        void Rollback();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Prinemex.PCL.Core.Network
+{
+	/// <summary>
+	/// Broad cause categories for a communication failure.
+	/// </summary>
+	public enum CommunicationExceptionCode
+	{
+		Unknown, Network, Protocol
+	}
+}

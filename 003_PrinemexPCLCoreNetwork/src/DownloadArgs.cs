@@ -1,0 +1,15 @@
+using System;
+
+namespace Prinemex.PCL.Core.Network
+{
+    /// <summary>
+    /// Describes one download: where from, where to, priority and credentials.
+    /// </summary>
+    public class DownloadArgs
+    {
+        public Uri Source { get; set; }
+        public Uri Destination { get; set; }
+        public DownloadPriority Priority { get; set; }
+        public IAuthentication Authentication { get; set; }
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using Android.Content;
+using Android.App;
+using Dratelio.KWL.Core;
+
+namespace Dratelio.KWL.Droid
+{
+    public static class AntifreezeExtensions
+    {
+        /// <summary>
+        /// Returns null for any value other than AUTO and MANUAL.
+        /// </summary>
+        public static string Name(this Antifreeze antifreeze, Activity context)
+        {
+            string name = null;
+            switch (antifreeze)
+            {
+                case Antifreeze.AUTO:
+                    name = context.GetString(Resource.String.antifreeze1);
+                    break;
+                case Antifreeze.MANUAL:
+                    name = context.GetString(Resource.String.antifreeze2);
+                    break;
+            }
+            return name;
+        }
+    }
+}

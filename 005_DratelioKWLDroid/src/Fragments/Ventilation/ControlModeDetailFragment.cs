@@ -1,0 +1,58 @@
+using Android.Content;
+using Android.OS;
+using Android.Support.Design.Widget;
+using Android.Text;
+using Android.Text.Method;
+using Android.Views;
+using Android.Widget;
+using Android.Webkit;
+
+namespace Dratelio.KWL.Droid.Fragments.Ventilation
+{
+	/// <summary>
+	/// Help page showing one control mode's name and HTML description; a tap anywhere closes it.
+	/// </summary>
+	public class ControlModeDetailFragment : BaseFragment
+	{
+		string _name;
+		string _description;
+		TextView _tvName;
+		TextView _tvDescription;
+		public override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+			initToolbar(false, "", false);
+		}
+
+		/// <summary>
+		/// Name and description sit in fields, not in Arguments, so they are empty if the fragment
+		/// is recreated by the system.
+		/// </summary>
+		public static ControlModeDetailFragment NewInstance(string name, string description)
+		{
+			ControlModeDetailFragment controlModeDetailFragment = new ControlModeDetailFragment { Arguments = new Bundle() };
+			controlModeDetailFragment._name = name;
+			controlModeDetailFragment._description = description;
+			return controlModeDetailFragment;
+		}
+
+		public override View OnCreateView(LayoutInflater inflater,
+		                                  ViewGroup container, Bundle savedInstanceState)
+		{
+			View view = inflater.Inflate(Resource.Layout.controlmode_detail_fragment, null);
+
+			_tvName = view.FindViewById<TextView>(Resource.Id.tv_name);
+			_tvDescription = view.FindViewById<TextView>(Resource.Id.tv_description);
+
+			_tvName.Text = _name;
+			// The description is parsed as HTML, so it may hold markup.
+			_tvDescription.TextFormatted = Html.FromHtml(_description);
+
+			view.Click += delegate
+			{
+				FragmentManager.PopBackStack();
+			};
+			return view;
+		}
+	}
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Bluetooth;
+using Android.Content;
+using Android.Net;
+using Android.OS;
+using Android.Preferences;
+using Android.Support.V4.App;
+using Android.Views;
+using Android.Widget;
+using KWLApp.Models;
+using Dratelio.KWL.Core;
+using TinyIoC;
+
+namespace Dratelio.KWL.Droid.Fragments.Ventilation
+{
+    /// <summary>
+    /// Lists the control modes the device offers, in a fixed order, for summer or winter operation.
+    /// </summary>
+    public class OperatingFragment : BaseFragment
+    {
+        IObservableProperty<ControlModeData> _controlModeData;
+        private View _view;
+
+
+        bool isWinter;
+        public static OperatingFragment NewInstance(bool isWinter)
+        {
+            // A constructor with a parameter carries isWinter, and it is not stored in the Bundle,
+            // so a recreated fragment cannot get it back.
+            var frag = new OperatingFragment(isWinter);
+            var arguments = new Bundle();
+            frag.Arguments = arguments;
+            return frag;
+        }
+        public OperatingFragment(bool isWinter)
+        {
+            this.isWinter = isWinter;
+        }
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+
+        public override void OnResume()
+        {
+            base.OnResume();
+
+            initToolbar(true, GetString(Resource.String.label_ventilation_mode), true);
+            // The control mode is taken from the container on each resume, not passed in.
+            var values = TinyIoCContainer.Current.Resolve<IVentilationValues>();
+            _controlModeData = values.ControlMode;
+
+            var adapter = new ControlModeAdapter(_activity, GetControlModes(), FragmentManager, isWinter);
+            adapter.setControlModeData(_controlModeData);
+            ListView _list = _view.FindViewById<ListView>(Resource.Id.listView);
+
+            var footer = ((LayoutInflater)this._activity.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.member_list_footer, null, false);
+            TextView tvFooter = footer.FindViewById<TextView>(Resource.Id.tv_footer);
+            tvFooter.Text = GetString(Resource.String.ventilation_mode_info);
+            // A footer is added on every resume to the same list. The footer must be added before
+            // the adapter is set.
+            _list.AddFooterView(footer);
+            _list.Adapter = adapter;
+        }
+
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            var parent = base.OnCreateView(inflater, container, savedInstanceState);
+            _view = inflater.Inflate(Resource.Layout.fragment_ventilation_mode, null);
+            return _view;
+        }
+
+
+        private List<ControlMode> GetControlModes()
+        {
+            // This cast always works because SortedControlModes builds a List, or returns null
+            // when there is no data.
+            return SortedControlModes() as List<ControlMode>;
+        }
+
+
+        private void OnControlItemClicked(object sender, AdapterView.ItemClickEventArgs e)
+        {
+        }
+
+
+
+
+        /// <summary>
+        /// Keeps the global mode order and drops every mode the device does not list as available.
+        /// </summary>
+        private IList<Core.ControlMode> SortedControlModes()
+        {
+            if (_controlModeData == null || _controlModeData.Value == null)
+                return null;
+
+            var temp = (IList<Core.ControlMode>)new List<Core.ControlMode>();
+            var modes = ControlModeExtensions.SortedControlModes();
+
+            foreach (var mode in modes){
+                if (_controlModeData.Value.AvailableControlModes.Contains(mode))
+                {
+                    temp.Add(mode);
+                }
+            }
+            return temp;
+        }
+    }
+}

@@ -1,0 +1,126 @@
+using System;
+using Android.Content;
+using Android.App;
+using Dratelio.KWL.Core;
+
+namespace Dratelio.KWL.Droid
+{
+    public static class VentilationLevelExtensions
+    {
+        /// <summary>
+        /// Only covers OFF to LEVEL4; every other level gives null, while Name also covers LEVEL5
+        /// to INTENSIVE.
+        /// </summary>
+        public static string ShortName(this VentilationLevel level)
+        {
+            string name = null;
+
+            switch (level)
+            {
+                case VentilationLevel.OFF:
+                    name = "-";
+                    break;
+                case VentilationLevel.LEVEL1:
+                    name = "1";
+                    break;
+                case VentilationLevel.LEVEL2:
+                    name = "2";
+                    break;
+                case VentilationLevel.LEVEL3:
+                    name = "3";
+                    break;
+                case VentilationLevel.LEVEL4:
+                    name = "4";
+                    break;
+            }
+
+            return name;
+        }
+
+        /// <summary>
+        /// Every level outside OFF to LEVEL4 falls through as 0, the same number as OFF, so BOOST
+        /// or INTENSIVE cannot be told apart from OFF by this value.
+        /// </summary>
+        public static int Lvl (this VentilationLevel level) {
+            int lvl1 = 0;
+            switch (level) {
+                case VentilationLevel.OFF:
+                    lvl1 = 0;
+                    break;
+                case VentilationLevel.LEVEL1:
+                    lvl1 = 1;
+                    break;
+                case VentilationLevel.LEVEL2:
+                    lvl1 = 2;
+                    break;
+                case VentilationLevel.LEVEL3:
+                    lvl1 = 3;
+                    break;
+                case VentilationLevel.LEVEL4:
+                    lvl1 = 4;
+                    break;
+            }
+            return lvl1;
+        }
+
+
+        public static string Name(this VentilationLevel level, Activity context)
+        {
+            string name = null;
+
+            switch (level)
+            {
+                case VentilationLevel.OFF:
+                    name = context.GetString(Resource.String.filter_change_stage_level_off);
+                    break;
+                case VentilationLevel.LEVEL1:
+                    name = context.GetString(Resource.String.filter_change_stage_level_1);
+                    break;
+                case VentilationLevel.LEVEL2:
+                    name = context.GetString(Resource.String.filter_change_stage_level_2);
+                    break;
+                case VentilationLevel.LEVEL3:
+                    name = context.GetString(Resource.String.filter_change_stage_level_3);
+                    break;
+                case VentilationLevel.LEVEL4:
+                    name = context.GetString(Resource.String.filter_change_stage_level_4);
+                    break;
+                case VentilationLevel.LEVEL5:
+                    name = context.GetString(Resource.String.filter_change_stage_level_5);
+                    break;
+                case VentilationLevel.LEVEL6:
+                    name = context.GetString(Resource.String.filter_change_stage_level_6);
+                    break;
+                case VentilationLevel.LEVEL7:
+                    name = context.GetString(Resource.String.filter_change_stage_level_7);
+                    break;
+                case VentilationLevel.LEVEL8:
+                    name = context.GetString(Resource.String.filter_change_stage_level_8);
+                    break;
+                case VentilationLevel.LEVEL9:
+                    name = context.GetString(Resource.String.filter_change_stage_level_9);
+                    break;
+                // BOOST and INTENSIVE use the level_10 and level_11 strings, one after the other
+                // after LEVEL9.
+                case VentilationLevel.BOOST:
+                    name = context.GetString(Resource.String.filter_change_stage_level_10);
+                    break;
+                case VentilationLevel.INTENSIVE:
+                    name = context.GetString(Resource.String.filter_change_stage_level_11);
+                    break;
+
+            }
+
+            return name;
+        }
+
+        /// <summary>
+        /// Only the five levels that ShortName and Lvl map are listed; keep the three in step when
+        /// adding a level.
+        /// </summary>
+        public static VentilationLevel[] AllLevels()
+        {
+            return new VentilationLevel[] { VentilationLevel.OFF, VentilationLevel.LEVEL1, VentilationLevel.LEVEL2, VentilationLevel.LEVEL3, VentilationLevel.LEVEL4 };
+        }
+    }
+}

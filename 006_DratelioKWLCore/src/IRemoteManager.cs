@@ -1,0 +1,24 @@
+using System.Threading.Tasks;
+
+namespace Dratelio.KWL.Core
+{
+	public enum Scope
+	{
+		None = 0,
+		Ventilation = 1,
+		Temperature = 2,
+		Humidity = 3,
+		Sensors = 4,
+		Reservoir = 5,
+		Settings = 6,
+		Warnings = 7
+	}
+
+	public interface IRemoteManager
+	{
+		/// <summary>
+		/// Loads the data group named by the scope; None is value 0.
+		/// </summary>
+		Task LoadAsync (Scope scope);
+	}
+}
