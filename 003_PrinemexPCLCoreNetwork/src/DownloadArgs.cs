@@ -3,7 +3,8 @@ using System;
 namespace Prinemex.PCL.Core.Network
 {
     /// <summary>
-    /// Describes one download: where from, where to, priority and credentials.
+    /// Describes one download: where from, where to, priority and credentials. A null or relative
+    /// Destination is resolved against the default destination.
     /// </summary>
     public class DownloadArgs
     {

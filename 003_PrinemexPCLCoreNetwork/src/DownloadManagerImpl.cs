@@ -179,6 +179,7 @@ namespace Prinemex.PCL.Core.Network
 				// ResponseHeadersRead lets the body stream in rather than being buffered in full
 				// first.
 				HttpResponseMessage response = await client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead);
+				response.EnsureSuccessStatusCode();
 				Stream stream = await response.Content.ReadAsStreamAsync();
 				// -1 marks an unknown length when the stream can't seek.
 				long contentLength = stream.CanSeek ? stream.Length : -1;
@@ -220,7 +221,6 @@ namespace Prinemex.PCL.Core.Network
 				download.Exception = e;
 				download.State = DownloadState.Failed;
 				download.OnFailed(e);
-				throw;
 			}
 		}
 
@@ -273,7 +273,9 @@ namespace Prinemex.PCL.Core.Network
 		/// </summary>
 		private IFolder CreateFolder(Uri path)
 		{
-			IFolder folder = FileSystem.Current.GetFolderFromPathAsync(path.AbsolutePath).Result;
+			// A plain path such as "/data/dl" is a relative Uri here; only a file Uri has a local path.
+			var localPath = path.IsAbsoluteUri ? path.LocalPath : path.OriginalString;
+			IFolder folder = FileSystem.Current.GetFolderFromPathAsync(localPath).Result;
 			if (folder != null)
 			{
 				return folder;
@@ -281,7 +283,7 @@ namespace Prinemex.PCL.Core.Network
 
 			// Empty entries are removed so leading or doubled separators don't produce blank
 			// folder names.
-			var parts = path.AbsolutePath.Split(new[] { PortablePath.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
+			var parts = localPath.Split(new[] { PortablePath.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
 			if (parts == null || parts.Length <= 0)
 			{
 				throw new FileNotFoundException(String.Format("The path '{0}' seems to be malformed.", path));

@@ -12,5 +12,11 @@ namespace Prinemex.PCL.Core.Network
 		public Int64 BytesDownloaded;
 
 		public Int64 ContentLength;
+
+		public DownloadProgressInformation(Int64 bytesDownloaded, Int64 contentLength)
+		{
+			BytesDownloaded = bytesDownloaded;
+			ContentLength = contentLength;
+		}
 	}
 }

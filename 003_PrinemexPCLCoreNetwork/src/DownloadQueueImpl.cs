@@ -35,8 +35,8 @@ namespace Prinemex.PCL.Core.Network
 
 		/// <summary>
 		/// Returns null when the last item is not waiting. Otherwise it walks back over the tail of
-		/// waiting items and returns the first of that run, which is the oldest with the lowest
-		/// priority among them.
+		/// waiting items with the highest priority and returns the first of that run, which is the
+		/// oldest among them.
 		/// </summary>
 		public IInternalDownload NextWaiting()
 		{
@@ -56,7 +56,7 @@ namespace Prinemex.PCL.Core.Network
 			for (var i = _downloads.Count - 2; i >= 0; i--)
 			{
 				IInternalDownload current = _downloads[i];
-				if (!IsWaiting(current))
+				if (!IsWaiting(current) || current.Priority != download.Priority)
 				{
 					break;
 				}

@@ -11,16 +11,16 @@ namespace Prinemex.PCL.Core.Network
             // Sized by the number of enum values, so the cast indexing below only works while
             // DownloadState values run from zero without gaps.
             STATE_GROUP_MAPPING = new DownloadStateGroup[Enum.GetValues(typeof(DownloadState)).Length];
-            STATE_GROUP_MAPPING[(int) DownloadState.Finished] = DownloadStateGroup.Completed;
-            STATE_GROUP_MAPPING[(int) DownloadState.FailFinished] = DownloadStateGroup.Completed;
-            STATE_GROUP_MAPPING[(int) DownloadState.AbortFinished] = DownloadStateGroup.Completed;
+            STATE_GROUP_MAPPING[(int) DownloadState.Succeeded] = DownloadStateGroup.Completed;
+            STATE_GROUP_MAPPING[(int) DownloadState.Failed] = DownloadStateGroup.Completed;
+            STATE_GROUP_MAPPING[(int) DownloadState.Cancelled] = DownloadStateGroup.Completed;
             // Only states set here get a chosen group; every other state keeps the default group
             // value of the array.
             STATE_GROUP_MAPPING[(int) DownloadState.Paused] = DownloadStateGroup.Inactive;
-            STATE_GROUP_MAPPING[(int) DownloadState.QueuePaused] = DownloadStateGroup.Inactive;
-            STATE_GROUP_MAPPING[(int) DownloadState.Queued] = DownloadStateGroup.Active;
-            STATE_GROUP_MAPPING[(int) DownloadState.Pausing] = DownloadStateGroup.Active;
-            STATE_GROUP_MAPPING[(int) DownloadState.Aborting] = DownloadStateGroup.Active;
+            STATE_GROUP_MAPPING[(int) DownloadState.Disabled] = DownloadStateGroup.Inactive;
+            STATE_GROUP_MAPPING[(int) DownloadState.InProgress] = DownloadStateGroup.Active;
+            STATE_GROUP_MAPPING[(int) DownloadState.Halted] = DownloadStateGroup.Active;
+            STATE_GROUP_MAPPING[(int) DownloadState.Pending] = DownloadStateGroup.Active;
         }
 
         internal static DownloadStateGroup GetStateGroup(this DownloadState state)
