@@ -58,8 +58,8 @@ namespace Dratelio.KWL.Core
         }
 
         /// <summary>
-        /// Only 401 and 400 responses trigger re-authentication; every other protocol error is
-        /// rethrown unchanged.
+        /// Only 401 and 400 responses trigger re-authentication; every other protocol error, and any
+        /// rejection of the activation or authentication itself, is rethrown unchanged.
         /// </summary>
         public async Task<Response> FilterAsync(Request request, Func<Request, Task<Response>> nextFilter)
         {
@@ -70,7 +70,8 @@ namespace Dratelio.KWL.Core
             catch (ProtocolException exception)
             {
                 if (exception.HttpStatusCode != System.Net.HttpStatusCode.Unauthorized &&
-                    exception.HttpStatusCode != System.Net.HttpStatusCode.BadRequest)
+                    exception.HttpStatusCode != System.Net.HttpStatusCode.BadRequest ||
+                    request is AuthenticationRequest || request is ActivationRequest)
                 {
                     throw;
                 }

@@ -46,6 +46,7 @@ namespace Dratelio.KWL.Core
             container.Register<IConverter<Zones, ZonesTransport>, ZonesTransportConverter>();
             container.Register<IConverter<Reference<DeviceType>, JToken>, ReferenceTransportConverter<DeviceType>>();
             container.Register<IConverter<RestrictedFloat, RestrictedFloatTransport>, RestrictedFloatTransportConverter>();
+            container.Register<IConverter<string, string>, IdentityConverter<string>>();
 
 
             // Warning
@@ -130,11 +131,9 @@ namespace Dratelio.KWL.Core
             var settings = container.Resolve<ISettings>();
             var warnings = container.Resolve<IWarnings>();
 
-            // Enable auto-activation
+            // Enable auto-activation: the authentication manager adds itself as a request filter,
+            // so requests can trigger activation automatically.
             var authenticationManager = TinyIoCContainer.Current.Resolve<IAuthenticationManager>();
-            // Adds the authentication manager as a request filter, so requests can trigger
-            // activation automatically.
-            communicationManager.Filters.Add(authenticationManager);
         }
 
 

@@ -13,8 +13,9 @@ namespace Dratelio.KWL.Core
             // Manager
             container.Register<ICommunicationManager, CommunicationManager>();
 
-            // One shared client instance for the whole app, using the default timeout.
-            var productiveClient = new CommunicationClient( "https://www.service.example/", default(TimeSpan?) ); // From PCLSDK
+            // One shared client instance for the whole app, using the default timeout. The setting
+            // KWL_SERVICE_URL points it at another service.
+            var productiveClient = new CommunicationClient( Environment.GetEnvironmentVariable("KWL_SERVICE_URL") ?? "https://www.service.example/", default(TimeSpan?) ); // From PCLSDK
 
             container.Register<CommunicationClient>(productiveClient);
             container.Register<MemoryCommunicationClient>().AsSingleton();

@@ -6,6 +6,7 @@ namespace Dratelio.KWL.Core
 	public enum DeviceType
 	{
 		WS = 0x00,
-		PHK = 0x01
+		PHK = 0x01,
+		KWLEC270 = 0x02
 	}
 }

@@ -11,7 +11,11 @@ namespace Dratelio.KWL.Core
 		Sensors = 4,
 		Reservoir = 5,
 		Settings = 6,
-		Warnings = 7
+		Warnings = 7,
+		// Every scope in one load.
+		All = 8,
+		// Version data; no property is bound to it yet.
+		VersionKeys = 9
 	}
 
 	public interface IRemoteManager

@@ -8,7 +8,7 @@ namespace Dratelio.KWL.Core
         public MarkWarningAsReadRequest(string id)
         {
             // The id is sent in the body, not in the URL.
-            Type = RequestType.Put;
+            Type = RequestType.PUT;
             UrlTemplate = "/api/mobile/warnings/read";
             // A null id throws here, before any request is built.
             Content = new PropertiesWrapper<string>(id.ToString());

@@ -6,6 +6,7 @@ namespace Dratelio.KWL.Core
 	public enum Quality
 	{
 		Optimal = 0,
-		Critical = 1
+		Critical = 1,
+		Average = 2
 	}
 }

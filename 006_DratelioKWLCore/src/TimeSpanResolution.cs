@@ -8,6 +8,8 @@ namespace Dratelio.KWL.Core
 		Day = 0x00,
 		Week = 0x01,
 		Month = 0x02,
-		Year = 0x03
+		Year = 0x03,
+		Hour = 0x04,
+		Minute = 0x05
 	}
 }

@@ -43,12 +43,12 @@ namespace Dratelio.KWL.Core
         /// <returns></returns>
         public async Task<bool> TryMarkAsReadAsync(Warning warning)
         {
-            // Send a mark as read request with the warning id. 
-            MarkWarningAsReadRequest requestMarkAsRead = new MarkWarningAsReadRequest(warning.Id);
             // Stays false if the request throws, so any failure reports the warning as not read.
             var resultPostURL = false;
             try
             {
+                // Send a mark as read request with the warning id. 
+                MarkWarningAsReadRequest requestMarkAsRead = new MarkWarningAsReadRequest(warning.Id);
                 resultPostURL = await _communicationManager.RequestAsync<bool>(requestMarkAsRead);
                 // The local flag is written only after the server confirms, so local and remote
                 // read state stay in step.

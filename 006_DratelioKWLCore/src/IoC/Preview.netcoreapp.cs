@@ -210,6 +210,11 @@ namespace Dratelio.KWL.Core.IoC {
             return status;
         }
 
+        Task<HttpStatusCode> ICommunicationClient.DownloadAsync(string url, string path, string fileName, Action<DownloadProgressInformation> progressAction)
+        {
+            return DownloadAsync(url, path, fileName, progressAction);
+        }
+
         /// <summary>
         /// Uploads a file to server via the HTTP PUT method and returns the status code.
         /// </summary>
@@ -266,23 +271,15 @@ namespace Dratelio.KWL.Core.IoC {
         public async Task<HttpResponseMessage> GetResponseAsync(RequestType type, Uri url, string content) {
 
             switch (type) {
-            case RequestType.Get:
+            case RequestType.GET:
                 return await _client.GetAsync (url);
-            case RequestType.Put:
+            case RequestType.PUT:
                 // The body is sent as UTF-8 JSON.
                 return await _client.PutAsync (url, new StringContent (content, Encoding.UTF8, "application/json"));
-            case RequestType.Post:
+            case RequestType.POST:
                 var multipartContent = new StringContent(content, Encoding.UTF8, "application/json");
-                try
-                {
-                    var task = _client.PostAsync(url, multipartContent).Result;
-                }
-                catch (Exception ex)
-                {
-                    ex.ToString();
-                }
                 return await _client.PostAsync (url, multipartContent);
-            case RequestType.Delete:
+            case RequestType.DELETE:
                 return await _client.DeleteAsync (url);
 
             default:
