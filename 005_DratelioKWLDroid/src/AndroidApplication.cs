@@ -154,7 +154,7 @@ namespace Dratelio.KWL.Droid {
             get {
                 // can't work with the core library because uri is defined in android...
                 if ( !ProductiveMode )
-                    return UserRole.A;
+                    return UserRole.Administrator;
 
                 IActivationManager _activationMgr = TinyIoCContainer.Current.Resolve<IActivationManager> ();
                 return _activationMgr.UserRole;
@@ -172,8 +172,8 @@ namespace Dratelio.KWL.Droid {
         async void LoadWarnings ( object sender ) {
             IActivationManager _activationMgr = TinyIoCContainer.Current.Resolve<IActivationManager> ();
             if ( _activationMgr.Activated ) {
-                await TinyIoCContainer.Current.Resolve<IRemoteManager> ().LoadAsync ( Scope.Config );
-                await TinyIoCContainer.Current.Resolve<IRemoteManager> ().LoadAsync ( Scope.PushMessages );
+                await TinyIoCContainer.Current.Resolve<IRemoteManager> ().LoadAsync ( Scope.Settings );
+                await TinyIoCContainer.Current.Resolve<IRemoteManager> ().LoadAsync ( Scope.Warnings );
                 // This runs only after both loads have finished, so the unread list reflects the
                 // data just fetched.
                 PresentMostRecentWarning ();

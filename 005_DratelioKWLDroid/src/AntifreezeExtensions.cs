@@ -15,10 +15,10 @@ namespace Dratelio.KWL.Droid
             string name = null;
             switch (antifreeze)
             {
-                case Antifreeze.AUTO:
+                case Antifreeze.Inactive:
                     name = context.GetString(Resource.String.antifreeze1);
                     break;
-                case Antifreeze.MANUAL:
+                case Antifreeze.Active:
                     name = context.GetString(Resource.String.antifreeze2);
                     break;
             }

@@ -16,10 +16,10 @@ namespace Dratelio.KWL.Droid
 
             switch (bypass)
             {
-                case Bypass.OFF:
+                case Bypass.Closed:
                     name = context.GetString(Resource.String.bypass_status_off);
                     break;
-                case Bypass.ON:
+                case Bypass.Open:
                     name = context.GetString(Resource.String.bypass_status_on);
                     break;
             }

@@ -19,14 +19,14 @@ namespace Dratelio.KWL.Droid {
                         // A null ActiveNetworkInfo (no connection) throws here and is reported as
                         // INTERNET by the catch, like any other failure; only a Wifi network maps
                         // to WIFI, every other type maps to CELLULAR.
-                        return ((ConnectivityManager)Application.Context.GetSystemService (Android.Content.Context.ConnectivityService)).ActiveNetworkInfo.Type == ConnectivityType.Wifi ? NetworkConnectionType.WIFI : NetworkConnectionType.CELLULAR;
+                        return ((ConnectivityManager)Application.Context.GetSystemService (Android.Content.Context.ConnectivityService)).ActiveNetworkInfo.Type == ConnectivityType.Wifi ? NetworkConnectionType.WIFI : NetworkConnectionType.WAN;
                     } catch (Exception e) {
-                        return NetworkConnectionType.INTERNET;
+                        return NetworkConnectionType.UNKNOWN;
                     }
                 }
                 // Without an application context the type cannot be read, so INTERNET is the
                 // fallback.
-                return NetworkConnectionType.INTERNET;
+                return NetworkConnectionType.UNKNOWN;
             }
         }
     }

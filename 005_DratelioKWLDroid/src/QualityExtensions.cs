@@ -18,10 +18,10 @@ namespace Dratelio.KWL.Droid
 
             switch (quality)
             {
-                case Dratelio.KWL.Core.Quality.GOOD:
+                case Dratelio.KWL.Core.Quality.Optimal:
                     name = context.GetString(Resource.String.reald_quality_result_good);
                     break;
-                case Dratelio.KWL.Core.Quality.BAD:
+                case Dratelio.KWL.Core.Quality.Critical:
                     name = context.GetString(Resource.String.reald_quality_result_bad);
                     break;
                 default:

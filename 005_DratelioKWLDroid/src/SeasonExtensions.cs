@@ -16,10 +16,10 @@ namespace Dratelio.KWL.Droid
             string name = null;
             switch (season)
             {
-                case Season.WINTER:
+                case Season.Winter:
                     name = context.GetString(Resource.String.device_info_season2);
                     break;
-                case Season.SUMMER:
+                case Season.Summer:
                     name = context.GetString(Resource.String.device_info_season1);
                     break;
             }
@@ -32,7 +32,7 @@ namespace Dratelio.KWL.Droid
         /// </summary>
         public static Season[] AllSeasons()
         {
-            return new Season[] { Season.SUMMER, Season.WINTER };
+            return new Season[] { Season.Summer, Season.Winter };
         }
     }
 }

@@ -16,16 +16,16 @@ namespace Dratelio.KWL.Droid
 
             switch (timeSpanResolution)
             {
-                case Dratelio.KWL.Core.TimeSpanResolution.WEEK:
+                case Dratelio.KWL.Core.TimeSpanResolution.Week:
                     name = context.GetString(Resource.String.statistics_chart_timespan_week);
                     break;
-                case Dratelio.KWL.Core.TimeSpanResolution.DAY:
+                case Dratelio.KWL.Core.TimeSpanResolution.Day:
                     name = context.GetString(Resource.String.statistics_chart_timespan_day);
                     break;
-                case Dratelio.KWL.Core.TimeSpanResolution.HOUR:
+                case Dratelio.KWL.Core.TimeSpanResolution.Hour:
                     name = context.GetString(Resource.String.statistics_chart_timespan_hour);
                     break;
-                case Dratelio.KWL.Core.TimeSpanResolution.MINUTE:
+                case Dratelio.KWL.Core.TimeSpanResolution.Minute:
                     name = context.GetString(Resource.String.statistics_chart_timespan_minute);
                     break;
             }

@@ -17,19 +17,19 @@ namespace Dratelio.KWL.Droid
 
             switch (level)
             {
-                case VentilationLevel.OFF:
+                case VentilationLevel.None:
                     name = "-";
                     break;
-                case VentilationLevel.LEVEL1:
+                case VentilationLevel.Level1:
                     name = "1";
                     break;
-                case VentilationLevel.LEVEL2:
+                case VentilationLevel.Level2:
                     name = "2";
                     break;
-                case VentilationLevel.LEVEL3:
+                case VentilationLevel.Level3:
                     name = "3";
                     break;
-                case VentilationLevel.LEVEL4:
+                case VentilationLevel.Level4:
                     name = "4";
                     break;
             }
@@ -44,19 +44,19 @@ namespace Dratelio.KWL.Droid
         public static int Lvl (this VentilationLevel level) {
             int lvl1 = 0;
             switch (level) {
-                case VentilationLevel.OFF:
+                case VentilationLevel.None:
                     lvl1 = 0;
                     break;
-                case VentilationLevel.LEVEL1:
+                case VentilationLevel.Level1:
                     lvl1 = 1;
                     break;
-                case VentilationLevel.LEVEL2:
+                case VentilationLevel.Level2:
                     lvl1 = 2;
                     break;
-                case VentilationLevel.LEVEL3:
+                case VentilationLevel.Level3:
                     lvl1 = 3;
                     break;
-                case VentilationLevel.LEVEL4:
+                case VentilationLevel.Level4:
                     lvl1 = 4;
                     break;
             }
@@ -70,42 +70,42 @@ namespace Dratelio.KWL.Droid
 
             switch (level)
             {
-                case VentilationLevel.OFF:
+                case VentilationLevel.None:
                     name = context.GetString(Resource.String.filter_change_stage_level_off);
                     break;
-                case VentilationLevel.LEVEL1:
+                case VentilationLevel.Level1:
                     name = context.GetString(Resource.String.filter_change_stage_level_1);
                     break;
-                case VentilationLevel.LEVEL2:
+                case VentilationLevel.Level2:
                     name = context.GetString(Resource.String.filter_change_stage_level_2);
                     break;
-                case VentilationLevel.LEVEL3:
+                case VentilationLevel.Level3:
                     name = context.GetString(Resource.String.filter_change_stage_level_3);
                     break;
-                case VentilationLevel.LEVEL4:
+                case VentilationLevel.Level4:
                     name = context.GetString(Resource.String.filter_change_stage_level_4);
                     break;
-                case VentilationLevel.LEVEL5:
+                case VentilationLevel.Level5:
                     name = context.GetString(Resource.String.filter_change_stage_level_5);
                     break;
-                case VentilationLevel.LEVEL6:
+                case VentilationLevel.Level6:
                     name = context.GetString(Resource.String.filter_change_stage_level_6);
                     break;
-                case VentilationLevel.LEVEL7:
+                case VentilationLevel.Level7:
                     name = context.GetString(Resource.String.filter_change_stage_level_7);
                     break;
-                case VentilationLevel.LEVEL8:
+                case VentilationLevel.Level8:
                     name = context.GetString(Resource.String.filter_change_stage_level_8);
                     break;
-                case VentilationLevel.LEVEL9:
+                case VentilationLevel.Level9:
                     name = context.GetString(Resource.String.filter_change_stage_level_9);
                     break;
                 // BOOST and INTENSIVE use the level_10 and level_11 strings, one after the other
                 // after LEVEL9.
-                case VentilationLevel.BOOST:
+                case VentilationLevel.Level10:
                     name = context.GetString(Resource.String.filter_change_stage_level_10);
                     break;
-                case VentilationLevel.INTENSIVE:
+                case VentilationLevel.Level11:
                     name = context.GetString(Resource.String.filter_change_stage_level_11);
                     break;
 
@@ -120,7 +120,7 @@ namespace Dratelio.KWL.Droid
         /// </summary>
         public static VentilationLevel[] AllLevels()
         {
-            return new VentilationLevel[] { VentilationLevel.OFF, VentilationLevel.LEVEL1, VentilationLevel.LEVEL2, VentilationLevel.LEVEL3, VentilationLevel.LEVEL4 };
+            return new VentilationLevel[] { VentilationLevel.None, VentilationLevel.Level1, VentilationLevel.Level2, VentilationLevel.Level3, VentilationLevel.Level4 };
         }
     }
 }

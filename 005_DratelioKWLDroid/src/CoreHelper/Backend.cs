@@ -93,40 +93,40 @@ namespace Dratelio.KWL.Droid.CoreHelper
 
             // Only HV_PANEL gets the PHK settings; every other device type falls back to the WS
             // settings.
-            var settingsChanges = type == DeviceType.HV_PANEL ? DemoData.SettingsPHKValues() : DemoData.SettingsWSValues();
+            var settingsChanges = type == DeviceType.PHK ? DemoData.SettingsPHKValues() : DemoData.SettingsWSValues();
             Change(settingsChanges);
-            await manager.LoadAsync(Scope.SETTINGS);
+            await manager.LoadAsync(Scope.Settings);
             ToConsoleLogWithYou(settingsChanges);
 
             var ventilationChanges = DemoData.VentilationValues(type);
             Change(ventilationChanges);
-            await manager.LoadAsync(Scope.VENTILATION_IDENTIFIER);
+            await manager.LoadAsync(Scope.Ventilation);
             ToConsoleLogWithYou(ventilationChanges);
 
             var temperatureChanges = DemoData.TemperatureValues();
             Change(temperatureChanges);
-            await manager.LoadAsync(Scope.TEMPERATURE);
+            await manager.LoadAsync(Scope.Temperature);
             ToConsoleLogWithYou(temperatureChanges);
 
             var humidityChanges = DemoData.HumidityValues();
             Change(humidityChanges);
-            await manager.LoadAsync(Scope.HUMIDITY);
+            await manager.LoadAsync(Scope.Humidity);
             ToConsoleLogWithYou(humidityChanges);
 
             var reservoirChanges = DemoData.ReservoirValues();
             Change(reservoirChanges);
-            await manager.LoadAsync(Scope.RESERVOIR);
+            await manager.LoadAsync(Scope.Reservoir);
             ToConsoleLogWithYou(reservoirChanges);
 
             var sensorChanges = DemoData.SensorValues();
             Change(sensorChanges);
-            await manager.LoadAsync(Scope.SENSOR);
+            await manager.LoadAsync(Scope.Sensors);
             ToConsoleLogWithYou(sensorChanges);
 
             // run late since all other data may have been set into the model
             var warnings = DemoData.DemoWarnings();
             Change(warnings);
-            await manager.LoadAsync(Scope.WARNINGS);
+            await manager.LoadAsync(Scope.Warnings);
             ToConsoleLogWithYou(warnings);
         }
 

@@ -15,7 +15,7 @@ namespace Dratelio.KWL.Droid.CoreHelper
         public static KeyValuePair<string, object>[] VentilationValues(DeviceType type)
         {
             return new[]{
-                        new KeyValuePair<string,object>(VentilationValueNames.VENTILATION_LEVEL, VentilationLevel.LEVEL_3),
+                        new KeyValuePair<string,object>(VentilationValueNames.VENTILATION_LEVEL, VentilationLevel.Level3),
                         new KeyValuePair<string,object>(VentilationValueNames.FLOW_RATE, FloatMeasurements(1, 80f, 98f)),
                         new KeyValuePair<string,object>(VentilationValueNames.SEASON, SeasonData()),
                         new KeyValuePair<string,object>(VentilationValueNames.DEVICE_FILTER_DUE_DATE, DateTime.Now.AddYears(1).AddMonths(-2)),
@@ -30,7 +30,7 @@ namespace Dratelio.KWL.Droid.CoreHelper
         {
             return new SeasonDataTransport()
             {
-                Season = Season.WINTER
+                Season = Season.Winter
             };
         }
 
@@ -43,9 +43,9 @@ namespace Dratelio.KWL.Droid.CoreHelper
             var rnd = new Random();
             var result = new FloatMeasurementsTransport();
 
-            var hourly = FloatMeasurements(12, 80, 480, TimeSpanResolution.YEARLY, rnd);
+            var hourly = FloatMeasurements(12, 80, 480, TimeSpanResolution.Year, rnd);
             var res = new Dictionary<TimeSpanResolution, MeasurementTransport<float>[]>();
-            res.Add(TimeSpanResolution.YEARLY, hourly);
+            res.Add(TimeSpanResolution.Year, hourly);
 
             result.Measurements = new Dictionary<int, Dictionary<TimeSpanResolution, MeasurementTransport<float>[]>>();
             result.Measurements.Add(0, res);
@@ -133,29 +133,29 @@ namespace Dratelio.KWL.Droid.CoreHelper
                 // set to null.
                 switch (zoneNameTransport.Type)
                 {
-                    case SensorType.AIR_QUALITY:
-                        hourly = FloatMeasurements(7, 520f, 1430, TimeSpanResolution.HOURLY, rnd);
-                        daily = FloatMeasurements(12, 520f, 1430, TimeSpanResolution.DAILY, rnd);
-                        weekly = FloatMeasurements(28, 520f, 1430, TimeSpanResolution.WEEKLY, rnd);
+                    case SensorType.CO2:
+                        hourly = FloatMeasurements(7, 520f, 1430, TimeSpanResolution.Day, rnd);
+                        daily = FloatMeasurements(12, 520f, 1430, TimeSpanResolution.Week, rnd);
+                        weekly = FloatMeasurements(28, 520f, 1430, TimeSpanResolution.Month, rnd);
                         break;
-                    case SensorType.SMELLS:
-                        hourly = FloatMeasurements(7, 520f, 1430, TimeSpanResolution.HOURLY, rnd);
-                        daily = FloatMeasurements(12, 520f, 1430, TimeSpanResolution.DAILY, rnd);
-                        weekly = FloatMeasurements(28, 520f, 1430, TimeSpanResolution.WEEKLY, rnd);
+                    case SensorType.VOC:
+                        hourly = FloatMeasurements(7, 520f, 1430, TimeSpanResolution.Day, rnd);
+                        daily = FloatMeasurements(12, 520f, 1430, TimeSpanResolution.Week, rnd);
+                        weekly = FloatMeasurements(28, 520f, 1430, TimeSpanResolution.Month, rnd);
                         break;
-                    case SensorType.REL_HUMIDITY:
-                        hourly = FloatMeasurements(7, 35.1f, 65.65f, TimeSpanResolution.HOURLY, rnd);
-                        daily = FloatMeasurements(12, 35.1f, 65.65f, TimeSpanResolution.DAILY, rnd);
-                        weekly = FloatMeasurements(28, 35.1f, 65.65f, TimeSpanResolution.WEEKLY, rnd);
+                    case SensorType.RF:
+                        hourly = FloatMeasurements(7, 35.1f, 65.65f, TimeSpanResolution.Day, rnd);
+                        daily = FloatMeasurements(12, 35.1f, 65.65f, TimeSpanResolution.Week, rnd);
+                        weekly = FloatMeasurements(28, 35.1f, 65.65f, TimeSpanResolution.Month, rnd);
                         break;
                     default:
                         break;
                 }
 
                 var res = new Dictionary<TimeSpanResolution, MeasurementTransport<float>[]>();
-                res.Add(TimeSpanResolution.HOURLY, hourly);
-                res.Add(TimeSpanResolution.DAILY, daily);
-                res.Add(TimeSpanResolution.WEEKLY, weekly);
+                res.Add(TimeSpanResolution.Day, hourly);
+                res.Add(TimeSpanResolution.Week, daily);
+                res.Add(TimeSpanResolution.Month, weekly);
 
                 result.Measurements.Add(zoneNameTransport.Id, res);
             }
@@ -171,7 +171,7 @@ namespace Dratelio.KWL.Droid.CoreHelper
 
             // Each zone is graded randomly as GOOD or AVERAGE for its own sensor type only; the
             // other quality fields stay unset.
-            var qualities = new List<Quality>() { Quality.GOOD, Quality.AVERAGE };
+            var qualities = new List<Quality>() { Quality.Optimal, Quality.Average };
             var rnd = new Random();
 
             var zoneNameList = DemoZoneNames();
@@ -181,13 +181,13 @@ namespace Dratelio.KWL.Droid.CoreHelper
 
                 switch (zoneNameTransport.Type)
                 {
-                    case SensorType.AIR_QUALITY:
+                    case SensorType.CO2:
                         sensorArrayTransport.AirQuality = qualities[rnd.Next(qualities.Count)];
                         break;
-                    case SensorType.SMELLS:
+                    case SensorType.VOC:
                         sensorArrayTransport.Smells = qualities[rnd.Next(qualities.Count)];
                         break;
-                    case SensorType.REL_HUMIDITY:
+                    case SensorType.RF:
                         sensorArrayTransport.RelativeHumidity = qualities[rnd.Next(qualities.Count)];
                         break;
                     default:
@@ -203,7 +203,7 @@ namespace Dratelio.KWL.Droid.CoreHelper
         {
             return new[]{
                 new KeyValuePair<string,object>(SettingNames.DEVICE_DESIGNATION, "Dratelio WS 170"),
-                        new KeyValuePair<string,object>(SettingNames.DEVICE_TYPE, DeviceType.WALL_SUPPLY),
+                        new KeyValuePair<string,object>(SettingNames.DEVICE_TYPE, DeviceType.WS),
                         new KeyValuePair<string,object>(SettingNames.EMAIL, "info@vendor.example"),
                         new KeyValuePair<string,object>(SettingNames.SERVICE_HOTLINE, "+490000 0000"),
                         new KeyValuePair<string,object>(SettingNames.SERIAL_NUMBER, "430-1237-1234"),
@@ -217,7 +217,7 @@ namespace Dratelio.KWL.Droid.CoreHelper
         {
             return new[]{
                         new KeyValuePair<string,object>(SettingNames.DEVICE_DESIGNATION, "Dratelio PHK 180"),
-                        new KeyValuePair<string,object>(SettingNames.DEVICE_TYPE, DeviceType.HV_PANEL),
+                        new KeyValuePair<string,object>(SettingNames.DEVICE_TYPE, DeviceType.PHK),
                         new KeyValuePair<string,object>(SettingNames.EMAIL, "info@vendor.example"),
                         new KeyValuePair<string,object>(SettingNames.SERVICE_HOTLINE, "+490000 0000"),
                         new KeyValuePair<string,object>(SettingNames.SERIAL_NUMBER, "430-1237-1234"),
@@ -235,10 +235,10 @@ namespace Dratelio.KWL.Droid.CoreHelper
         {
             var zoneNameList = new List<ZoneNameTransport>();
 
-            zoneNameList.Add(new ZoneNameTransport() { Id = 0, Name = "zone.1", NameValue = "2", Type = SensorType.AIR_QUALITY });
-            zoneNameList.Add(new ZoneNameTransport() { Id = 1, Name = "zone.2", NameValue = "3", Type = SensorType.SMELLS });
-            zoneNameList.Add(new ZoneNameTransport() { Id = 2, Name = "zone.3", NameValue = "4", Type = SensorType.AIR_QUALITY });
-            zoneNameList.Add(new ZoneNameTransport() { Id = 3, Name = "zone.4", NameValue = "5", Type = SensorType.REL_HUMIDITY });
+            zoneNameList.Add(new ZoneNameTransport() { Id = 0, Name = "zone.1", NameValue = "2", Type = SensorType.CO2 });
+            zoneNameList.Add(new ZoneNameTransport() { Id = 1, Name = "zone.2", NameValue = "3", Type = SensorType.VOC });
+            zoneNameList.Add(new ZoneNameTransport() { Id = 2, Name = "zone.3", NameValue = "4", Type = SensorType.CO2 });
+            zoneNameList.Add(new ZoneNameTransport() { Id = 3, Name = "zone.4", NameValue = "5", Type = SensorType.RF });
             return zoneNameList;
         }
 
@@ -292,14 +292,14 @@ namespace Dratelio.KWL.Droid.CoreHelper
 
             for (var i = 0; i < zones; i++)
             {
-                var hourly = FloatMeasurements(7, min, max, TimeSpanResolution.HOURLY, rnd);
-                var daily = FloatMeasurements(12, min, max, TimeSpanResolution.DAILY, rnd);
-                var weekly = FloatMeasurements(28, min, max, TimeSpanResolution.WEEKLY, rnd);
+                var hourly = FloatMeasurements(7, min, max, TimeSpanResolution.Day, rnd);
+                var daily = FloatMeasurements(12, min, max, TimeSpanResolution.Week, rnd);
+                var weekly = FloatMeasurements(28, min, max, TimeSpanResolution.Month, rnd);
 
                 var res = new Dictionary<TimeSpanResolution, MeasurementTransport<float>[]>();
-                res.Add(TimeSpanResolution.HOURLY, hourly);
-                res.Add(TimeSpanResolution.DAILY, daily);
-                res.Add(TimeSpanResolution.WEEKLY, weekly);
+                res.Add(TimeSpanResolution.Day, hourly);
+                res.Add(TimeSpanResolution.Week, daily);
+                res.Add(TimeSpanResolution.Month, weekly);
 
                 result.Measurements.Add(i, res);
             }
@@ -342,16 +342,16 @@ namespace Dratelio.KWL.Droid.CoreHelper
             var result = DateTime.Now;
             switch (res)
             {
-                case TimeSpanResolution.HOURLY:
+                case TimeSpanResolution.Day:
                     result = result.AddMinutes(-(60 * 26 / count) * i);
                     break;
-                case TimeSpanResolution.DAILY:
+                case TimeSpanResolution.Week:
                     result = result.AddMinutes(-(60 * 24 * 8 / count) * i);
                     break;
-                case TimeSpanResolution.WEEKLY:
+                case TimeSpanResolution.Month:
                     result = result.AddMinutes(-(60 * 24 * 31 / count) * i);
                     break;
-                case TimeSpanResolution.YEARLY:
+                case TimeSpanResolution.Year:
                     result = result.AddMinutes(-(60 * 24 * 31 * 12 / count) * i);
                     break;
             }
