@@ -143,8 +143,10 @@ namespace Prinemex.PCL.Core.Database{
 						// add no empty folder names.
 						var pathComponents = databasePathOnly.Split (new [] { PortablePath.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries);
 
-						// Get rootfolder of given path (hopefully you have one!).
-						folder = FileSystem.Current.GetFolderFromPathAsync (pathComponents [0]).Result;
+						// Get rootfolder of given path (hopefully you have one!); an absolute path keeps
+						// its leading separator.
+						var rootFolderPath = databasePathOnly [0] == PortablePath.DirectorySeparatorChar ? PortablePath.DirectorySeparatorChar + pathComponents [0] : pathComponents [0];
+						folder = FileSystem.Current.GetFolderFromPathAsync (rootFolderPath).Result;
 
 						// Check if root exists.
 						if (folder == null) {

@@ -124,9 +124,8 @@ namespace Prinemex.PCL.Core.Database
 		/// <see cref="IEntityDAO.DeleteAll{T}(Expression{Func{T, bool}})"/>
 		public void DeleteAll<T> (Expression<Func<T, bool>> predicate) where T : class, new()
 		{
-			// GetAll here is lazy over the same list Delete changes; looping over it while
-			// removing may throw "Collection was modified".
-			IEnumerable<T> entities = GetAll (predicate);
+			// GetAll is lazy over the same list Delete changes, so the matches are copied first.
+			IEnumerable<T> entities = GetAll (predicate).ToList ();
 			DeleteAll (entities);
 		}
 

@@ -92,7 +92,9 @@ namespace Prinemex.PCL.Core.Database
                 throw new PCLStorage.Exceptions.FileNotFoundException($"The database directory '{_configuration.Directory}' seems to be malformed.");
             }
 
-            var rootFolderPath = pathComponents[0];
+            // An absolute directory keeps its leading separator, so its root is not looked up
+            // under the working directory.
+            var rootFolderPath = _configuration.Directory[0] == PortablePath.DirectorySeparatorChar ? PortablePath.DirectorySeparatorChar + pathComponents[0] : pathComponents[0];
             // Only the first component must already exist; deeper folders are created under it.
             var rootFolder = FileSystem.Current.GetFolderFromPathAsync(rootFolderPath).Result;
             

@@ -57,8 +57,10 @@ namespace Prinemex.PCL.Core.Network
 			// queue.
 			set
 			{
+				var previous = _state;
 				_state = value;
 				OnChanged();
+				OnStateChanged(previous);
 				if (_state == DownloadState.Cancelled)
 				{
 					// The Try variants leave the task as it is if it has already finished, so a
@@ -119,6 +121,22 @@ namespace Prinemex.PCL.Core.Network
 			if (Changed != null)
 			{
 				Changed(this, EventArgs.Empty);
+			}
+		}
+
+		private void OnStateChanged(DownloadState previous)
+		{
+			if (StateChanged != null)
+			{
+				StateChanged(this, new DownloadStateChangedEventArgs { Download = this, PreviousState = previous, NextState = _state });
+			}
+		}
+
+		public void OnProgressChanged(double progress)
+		{
+			if (ProgressChanged != null)
+			{
+				ProgressChanged(this, new DownloadProgressChangedEventArgs(progress));
 			}
 		}
 

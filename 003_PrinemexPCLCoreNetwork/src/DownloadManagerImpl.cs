@@ -166,6 +166,10 @@ namespace Prinemex.PCL.Core.Network
 
 			try
 			{
+				download.OnStarting();
+				Starting(download, EventArgs.Empty);
+				download.State = DownloadState.InProgress;
+
 				// Authentication
 				if (download.Authentication != null)
 				{
@@ -181,8 +185,8 @@ namespace Prinemex.PCL.Core.Network
 				HttpResponseMessage response = await client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead);
 				response.EnsureSuccessStatusCode();
 				Stream stream = await response.Content.ReadAsStreamAsync();
-				// -1 marks an unknown length when the stream can't seek.
-				long contentLength = stream.CanSeek ? stream.Length : -1;
+				// -1 marks an unknown length when the response has no Content-Length.
+				long contentLength = response.Content.Headers.ContentLength ?? -1;
 
 				var resuming = false;
 
@@ -202,9 +206,15 @@ namespace Prinemex.PCL.Core.Network
 				// Download
 				var buffer = new byte[bufferSize];
 				int read;
+				long written = 0;
 				while ((read = await stream.ReadAsync(buffer, 0, bufferSize)) > 0)
 				{
 					await fileStream.WriteAsync(buffer, 0, read);
+					written += read;
+					if (contentLength > 0)
+					{
+						download.OnProgressChanged((double)written / contentLength);
+					}
 				}
 
 				fileStream.Flush();
@@ -212,14 +222,15 @@ namespace Prinemex.PCL.Core.Network
 				stream.Dispose();
 				client.Dispose();
 
-				download.File = file;
+				// The state is set before the file or exception completes the awaited task.
 				download.State = DownloadState.Succeeded;
+				download.File = file;
 				download.OnSucceeded();
 			}
 			catch (Exception e)
 			{
-				download.Exception = e;
 				download.State = DownloadState.Failed;
+				download.Exception = e;
 				download.OnFailed(e);
 			}
 		}
@@ -260,10 +271,12 @@ namespace Prinemex.PCL.Core.Network
 			{
 				destination = new Uri(PortablePath.Combine(DefaultDestination, destination.OriginalString), UriKind.RelativeOrAbsolute);
 			}
-			return new DownloadImpl(args.Source, destination, args.Priority, DownloadState.Pending)
+			var download = new DownloadImpl(args.Source, destination, args.Priority, DownloadState.Pending)
 			{
 				Authentication = args.Authentication
 			};
+			download.StateChanged += (sender, e) => DownloadStateChanged(this, e);
+			return download;
 		}
 
 		/// <summary>

@@ -58,6 +58,8 @@ namespace Prinemex.PCL.Core.Network
 
 		void OnStarting();
 
+		void OnProgressChanged(double progress);
+
 		void OnSucceeded();
 
 		void OnFailed(Exception exception);

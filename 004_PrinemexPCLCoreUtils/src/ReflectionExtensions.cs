@@ -155,13 +155,11 @@ namespace Prinemex.PCL.Core.Utils
         {
             StringBuilder sb = new StringBuilder();
 
-            // The key uses Name, not FullName, so identically named types from different
-            // namespaces share a cache entry.
-            sb.Append (targetType.Name);
+            sb.Append (targetType.FullName);
             sb.Append (targetMethod);
 
             foreach (Type type in typeArguments) {
-                sb.Append (type.Name);
+                sb.Append (type.FullName);
             }
 
             // Only the parameter count is part of the key, matching how CreateGenericMethod picks

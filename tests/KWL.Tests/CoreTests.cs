@@ -331,7 +331,7 @@ namespace KWL.Tests
                     received.Enqueue(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + body);
                     context.Response.StatusCode = context.Request.Url.AbsolutePath.EndsWith("missing.bin") ? 404 : 200;
                     var answer = System.Text.Encoding.UTF8.GetBytes(context.Request.HttpMethod == "GET" ? new string('x', 100000) : "{}");
-                    context.Response.ContentLength64 = answer.Length;
+                    if (context.Request.Url.AbsolutePath.EndsWith("chunked.bin")) context.Response.SendChunked = true; else context.Response.ContentLength64 = answer.Length;
                     context.Response.OutputStream.Write(answer, 0, answer.Length);
                     context.Response.Close();
                 }
@@ -346,6 +346,9 @@ namespace KWL.Tests
                 Assert.Equal(100000, new FileInfo(Path.Combine(folder, "data.bin")).Length);
                 Assert.Equal(100000, progress.Last().BytesDownloaded);
                 Assert.Equal(100000, progress.Last().ContentLength);
+                // A complete download without a Content-Length is still OK.
+                Assert.Equal(HttpStatusCode.OK, await client.DownloadAsync("/files/chunked.bin", folder, "chunked.bin"));
+                Assert.Equal(100000, new FileInfo(Path.Combine(folder, "chunked.bin")).Length);
                 Assert.Equal(HttpStatusCode.NotFound, await ((ICommunicationClient)client).DownloadAsync("/files/missing.bin", folder, "missing.bin", null));
                 Assert.False(File.Exists(Path.Combine(folder, "missing.bin")));
 
@@ -354,7 +357,7 @@ namespace KWL.Tests
                 Assert.Equal(100000, uploaded.Last());
 
                 await client.ExecuteAsync(RequestType.POST, "/items", "{\"a\":1}");
-                Assert.Equal(new[] { "GET /api/files/data.bin ", "GET /api/files/missing.bin ", "PUT /api/files/copy.bin " + new string('x', 100000), "POST /api/items {\"a\":1}" }, received);
+                Assert.Equal(new[] { "GET /api/files/data.bin ", "GET /api/files/chunked.bin ", "GET /api/files/missing.bin ", "PUT /api/files/copy.bin " + new string('x', 100000), "POST /api/items {\"a\":1}" }, received);
             }
             finally
             {

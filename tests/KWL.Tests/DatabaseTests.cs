@@ -40,7 +40,7 @@ namespace KWL.Tests
         private static ISessionFactory BuildFactory(string name)
         {
             return new Configuration(new SQLitePlatformAndroidN(), Folder, name)
-                .AddMappedTypes(typeof(DbItem), typeof(DbNote))
+                .AddMappedTypes(typeof(DbItem), typeof(DbNote), typeof(Elsewhere.DbItem))
                 .BuildSessionFactory();
         }
 
@@ -120,6 +120,12 @@ namespace KWL.Tests
                 Assert.Equal(2, byType.Count());
                 Assert.Equal(new[] { 3, 4 }, byType.List().Select(e => e.Id).OrderBy(id => id));
 
+                // A type of the same simple name in another namespace reads its own table.
+                session.Save(new Elsewhere.DbItem { Id = 1, Name = "elsewhere" });
+                Assert.Equal("odd", ((DbItem)session.Get(typeof(DbItem), 1)).Name);
+                Assert.Equal("elsewhere", ((Elsewhere.DbItem)session.Get(typeof(Elsewhere.DbItem), 1)).Name);
+                Assert.Single(session.CreateCriteria<IEntity<int>>(typeof(Elsewhere.DbItem)).List());
+
                 var update = session.CreateQuery("UPDATE DbItem SET Name = :name WHERE Name = :old");
                 Assert.Equal(2, update.SetString(":name", "odd").SetString(":old", "even").ExecuteUpdate());
                 Assert.Equal(4, session.CreateQuery("SELECT COUNT(*) FROM DbItem WHERE Name = :name")
@@ -188,6 +194,17 @@ namespace KWL.Tests
         }
 
         [Fact]
+        public void FactoryAndConnectorCreateAMissingAbsoluteFolder()
+        {
+            var directory = Path.Combine(Folder, "new", "factory");
+            new Configuration(new SQLitePlatformAndroidN(), directory, "absolute").AddMappedTypes(typeof(DbNote)).BuildSessionFactory();
+            Assert.True(File.Exists(Path.Combine(directory, "absolute.db")));
+
+            new DatabaseConnector().DatabasePath = Path.Combine(Folder, "new", "connector", "connector.db");
+            Assert.True(Directory.Exists(Path.Combine(Folder, "new", "connector")));
+        }
+
+        [Fact]
         public void InMemoryDaoKeepsEachEntityOnceAndFindsItByKey()
         {
             IEntityDAO dao = new InMemoryEntityDAO();
@@ -203,6 +220,25 @@ namespace KWL.Tests
             dao.Delete<string, DbNote>("a");
             dao.DeleteAll<string, DbNote>(new[] { "b" });
             Assert.Equal(new[] { "c" }, dao.GetAll<DbNote>().Select(n => n.Id));
+
+            dao.SaveAll(new[] { new DbNote { Id = "d", Text = "z" }, new DbNote { Id = "e", Text = "z" } });
+            dao.DeleteAll<DbNote>(n => n.Text == "z");
+            Assert.Equal(new[] { "c" }, dao.GetAll<DbNote>().Select(n => n.Id));
         }
+    }
+}
+
+namespace KWL.Tests.Elsewhere
+{
+    /// <summary>
+    /// Same simple name as <see cref="KWL.Tests.DbItem"/>, in a table of its own.
+    /// </summary>
+    [Table("ElsewhereItems")]
+    public class DbItem : IEntity<int>
+    {
+        [PrimaryKey]
+        public int Id { get; set; }
+
+        public string Name { get; set; }
     }
 }

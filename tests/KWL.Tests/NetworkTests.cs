@@ -248,12 +248,25 @@ namespace KWL.Tests
                 var manager = new DownloadManagerImpl(_folder);
                 var progress = new List<double>();
                 manager.DownloadProgressChanged += (s, e) => progress.Add(e.Progress);
+                var seen = new List<string>();
+                manager.Starting += (s, e) => seen.Add("Starting");
+                manager.DownloadStateChanged += (s, e) => seen.Add(e.PreviousState + ">" + e.NextState);
 
                 Uri Files(string name) => new Uri(server.Url + "files/" + name);
                 var low = manager.Enqueue(new DownloadArgs { Source = Files("low.txt"), Destination = new Uri("sub", UriKind.Relative), Priority = DownloadPriority.Low });
                 var missing = manager.Enqueue(new DownloadArgs { Source = Files("missing.txt"), Priority = DownloadPriority.High });
                 var medium = manager.Enqueue(Files("medium.txt").AbsoluteUri);
                 var high = manager.Enqueue(new DownloadArgs { Source = Files("high.txt"), Destination = new Uri(Path.Combine(_folder, "high")), Priority = DownloadPriority.High });
+                var highStarted = false;
+                var highProgress = new List<double>();
+                high.Starting += (s, e) => highStarted = true;
+                high.ProgressChanged += (s, e) => highProgress.Add(e.Progress);
+                // The state is read the moment each task completes.
+                var completed = new List<DownloadState>();
+                foreach (var download in new[] { missing, high })
+                {
+                    _ = download.AwaitAsync().ContinueWith(_ => completed.Add(download.State), TaskContinuationOptions.ExecuteSynchronously);
+                }
 
                 await manager.StartAsync();
                 await manager.StopAsync(true);
@@ -270,6 +283,12 @@ namespace KWL.Tests
 
                 Assert.Equal(new[] { "/files/missing.txt", "/files/high.txt", "/files/medium.txt", "/files/low.txt" }, server.Paths);
                 Assert.Equal(new[] { 0.25, 0.5, 0.75, 1.0 }, progress);
+                Assert.Equal(new[] { DownloadState.Failed, DownloadState.Succeeded }, completed);
+                Assert.Equal(new[] { "Starting", "Pending>InProgress", "InProgress>Failed" }
+                    .Concat(Enumerable.Repeat(new[] { "Starting", "Pending>InProgress", "InProgress>Succeeded" }, 3).SelectMany(s => s)), seen);
+                Assert.True(highStarted);
+                Assert.True(highProgress.Count > 1);
+                Assert.Equal(1.0, highProgress.Last());
             }
         }
     }

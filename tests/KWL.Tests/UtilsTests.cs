@@ -48,6 +48,7 @@ namespace KWL.Tests
         {
             public string Describe<T>(string prefix) => prefix + typeof(T).Name;
             public string Describe<T, U>(string prefix) => prefix + typeof(T).Name + typeof(U).Name;
+            public Type Of<T>() => typeof(T);
         }
 
         [Fact]
@@ -57,6 +58,9 @@ namespace KWL.Tests
 
             Assert.Equal("x:Int32", target.CallGenericMethod<string>("Describe", typeof(int), "x:"));
             Assert.Equal("y:StringByte", target.CallGenericMethod<string>("Describe", new[] { typeof(string), typeof(byte) }, new object[] { "y:" }));
+            // Type arguments of the same simple name ("List`1") get methods of their own.
+            Assert.Equal(typeof(System.Collections.Generic.List<int>), target.CallGenericMethod<Type>("Of", typeof(System.Collections.Generic.List<int>)));
+            Assert.Equal(typeof(System.Collections.Generic.List<string>), target.CallGenericMethod<Type>("Of", typeof(System.Collections.Generic.List<string>)));
             Assert.Throws<ArgumentException>(() => target.CallGenericMethod<string>("Missing", typeof(int), "x"));
             Assert.Throws<ArgumentException>(() => target.CallGenericMethod<string>("Describe", new Type[0], new object[] { "x" }));
         }

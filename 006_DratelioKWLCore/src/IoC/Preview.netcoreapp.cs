@@ -202,9 +202,8 @@ namespace Dratelio.KWL.Core.IoC {
                 }
             }
             var status = response.StatusCode;
-            // Without a Content-Length, contentLength stays -1 and never equals downloaded, so
-            // every such 200 becomes BadRequest.
-            if (status == System.Net.HttpStatusCode.OK && downloaded != contentLength) {
+            // Without a Content-Length, contentLength stays -1 and there is no length to compare.
+            if (status == System.Net.HttpStatusCode.OK && contentLength != -1 && downloaded != contentLength) {
                 status = System.Net.HttpStatusCode.BadRequest;
             }
             return status;
