@@ -32,6 +32,8 @@ namespace Dratelio.KWL.Droid {
         private IWarnings _warnings;
         private System.Threading.Timer _warningsLoadTimer;
         bool _observingWarnings = false;
+        // The read mark of the warning shown last; the next one is shown once it is done.
+        Task<bool> _markingAsRead = Task.FromResult ( false );
 
         #endregion
 
@@ -180,7 +182,7 @@ namespace Dratelio.KWL.Droid {
             }
         }
 
-        void StartObservingWarnings () {
+        internal void StartObservingWarnings () {
             if ( _warnings == null )
                 _warnings = TinyIoCContainer.Current.Resolve<IWarnings> ();
 
@@ -194,13 +196,12 @@ namespace Dratelio.KWL.Droid {
                         // The first callback is due immediately and then repeats every 20000 ms,
                         // which is 20 seconds.
                         _warningsLoadTimer = new System.Threading.Timer ( tcb, null, 0, 20000 );
-                        LoadWarnings ( null );  // initial load done immediately
                     }
                 }
             }
         }
 
-        void StopObservingWarnings () {
+        internal void StopObservingWarnings () {
             if ( _observingWarnings ) {
                 // Clearing the flag and the timer lets a later StartObservingWarnings create a
                 // fresh timer.
@@ -223,13 +224,14 @@ namespace Dratelio.KWL.Droid {
             }
         }
 
-        void WarningViewController_Finished ( object sender, EventArgs e ) {
+        async void WarningViewController_Finished ( object sender, EventArgs e ) {
             Dialog dialog = sender as Dialog;
             // Each dialog is subscribed once, so the handler is removed before the next warning is
             // shown. The chain ends when no unread warning remains.
             dialog.DismissEvent -= WarningViewController_Finished;
 
-            // try to present next warning
+            // try to present next warning, once the one just confirmed is marked as read
+            await _markingAsRead;
             PresentMostRecentWarning ();
         }
 
@@ -241,7 +243,8 @@ namespace Dratelio.KWL.Droid {
                 alert.SetMessage ( message );
                 // The warning is marked as read only when OK is pressed.
                 alert.SetPositiveButton ( "OK", async ( senderAlert, args ) => {
-                    bool ret = await TinyIoCContainer.Current.Resolve<IWarnings> ().TryMarkAsReadAsync ( _warning );
+                    _markingAsRead = TinyIoCContainer.Current.Resolve<IWarnings> ().TryMarkAsReadAsync ( _warning );
+                    bool ret = await _markingAsRead;
                 } );
                 //run the alert in UI thread to display in the screen
                 d = alert.Create ();

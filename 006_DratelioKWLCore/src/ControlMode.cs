@@ -12,6 +12,9 @@ namespace Dratelio.KWL.Core
 		AutoSensor 		= 0x03, 	// Automatik mit Sensor
 		EcoAirIntake 	= 0x04,		// Automatik mit EcoAirIntake
 		EcoAirExhaust 	= 0x05,		// Automatik mit EcoAirExhaust
+		// A unit whose designation holds "75" has no time program: its mode values from here on
+		// name the next mode, and the screens shift them by one from this value.
+		Nightly 		= AutoTime,
 
 		WarmWater 		= 0x65,		// Frostschutz
 		Holiday 		= 0x66,		// Urlaub

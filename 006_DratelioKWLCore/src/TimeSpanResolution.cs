@@ -10,6 +10,7 @@ namespace Dratelio.KWL.Core
 		Month = 0x02,
 		Year = 0x03,
 		Hour = 0x04,
-		Minute = 0x05
+		Minute = 0x05,
+		Quarter = 0x06
 	}
 }

@@ -10,6 +10,7 @@ namespace Dratelio.KWL.Core
 		DratelioEmployee = 0x02,	// Dratelio employee
 		Technician = 0x03,		// Technician (private, mandated, heating technician)
 		Owner = 0x04,			// Apartment owner
-		User = 0x05				// Apartment dweller (living in the apartment)
+		User = 0x05,			// Apartment dweller (living in the apartment)
+		ServicePlatform = 0x06	// Service platform (sees the humidity limits read-only)
 	}
 }

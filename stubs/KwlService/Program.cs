@@ -221,6 +221,19 @@ namespace KwlService
                 if (scope == "all" || scope == "warnings")
                     result[WarningsKey] = new JsonArray(Warnings.Where(w => !ReadWarnings.Contains(Text(w["Id"])))
                                                                 .Select(w => (JsonNode)w.DeepClone()).ToArray());
+                // The stand-in unit is always reachable: its last change is now, and each measurement
+                // series is moved in time so that its newest value is now.
+                var now = DateTime.Now;
+                if (scope == "all" || scope == "settings")
+                    result["KwlLastChange"] = now.ToString("s");
+                foreach (var series in result.Select(p => (p.Value as JsonObject)?["measurements"]).OfType<JsonObject>()
+                             .SelectMany(zones => zones.Select(z => z.Value).OfType<JsonObject>())
+                             .SelectMany(resolutions => resolutions.Select(r => r.Value).OfType<JsonArray>()).Where(a => a.Count > 0))
+                {
+                    var shift = now - series.Max(m => DateTime.Parse(Text(m["timestamp"])));
+                    foreach (var m in series)
+                        m["timestamp"] = (DateTime.Parse(Text(m["timestamp"])) + shift).ToString("s");
+                }
                 return result;
             }
 

@@ -139,6 +139,27 @@ namespace Android.App
             return false;
         }
 
+        /// <summary>The activity's items, then those of its shown fragments that have a menu.</summary>
+        internal void CreateOptionsMenu()
+        {
+            var menu = new Menu();
+            if (!OnCreateOptionsMenu(menu))
+                return;
+            foreach (var fragment in FragmentManager.Added.Where(f => f.HasOptionsMenu).ToList())
+                fragment.OnCreateOptionsMenu(menu, MenuInflater);
+            OptionsMenu = menu;
+        }
+
+        /// <summary>The activity first; an item it does not take goes to the fragments.</summary>
+        internal void SelectOptionsItem(IMenuItem item)
+        {
+            if (OnOptionsItemSelected(item))
+                return;
+            foreach (var fragment in FragmentManager.Added.Where(f => f.HasOptionsMenu).ToList())
+                if (fragment.OnOptionsItemSelected(item))
+                    return;
+        }
+
         public void SetContentView(int layoutResID)
         {
             Content.RemoveAllViews();
@@ -180,7 +201,7 @@ namespace Android.App
 
         internal bool Cancelable { get; private set; } = true;
 
-        internal View ContentView { get; private set; }
+        internal View ContentView { get; set; }
 
         public event EventHandler DismissEvent;
 
@@ -244,6 +265,22 @@ namespace Android.App
             Message = message;
         }
 
+        public void SetTitle(string title)
+        {
+            Title = title;
+        }
+
+        public void SetView(View view)
+        {
+            ContentView = view;
+        }
+
+        /// <summary>The negative button.</summary>
+        public void SetButton2(string text, EventHandler<DialogClickEventArgs> handler)
+        {
+            Buttons[ButtonNegative] = new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler);
+        }
+
         /// <summary>Stand-in: a press runs the button's handler, then dismisses the dialog.</summary>
         internal void Press(int which)
         {
@@ -274,6 +311,11 @@ namespace Android.App
             {
                 _message = message;
                 return this;
+            }
+
+            public Builder SetMessage(int messageId)
+            {
+                return SetMessage(_context.GetString(messageId));
             }
 
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
@@ -323,7 +365,35 @@ namespace Android.App
 
         public Content.Res.Resources Resources => Activity.Resources;
 
+        public Context Context => Activity;
+
         internal View View { get; set; }
+
+        internal bool HasOptionsMenu { get; private set; }
+
+        public string GetString(int resId)
+        {
+            return Activity.GetString(resId);
+        }
+
+        public void StartActivity(Intent intent)
+        {
+            Activity.StartActivity(intent);
+        }
+
+        public void SetHasOptionsMenu(bool hasMenu)
+        {
+            HasOptionsMenu = hasMenu;
+        }
+
+        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
+        {
+        }
+
+        public virtual bool OnOptionsItemSelected(IMenuItem item)
+        {
+            return false;
+        }
 
         internal int ContainerId { get; set; }
         internal bool Attached { get; set; }
@@ -426,6 +496,8 @@ namespace Android.App
 
         public int BackStackEntryCount => _backStack.Count;
 
+        internal Activity Host => _host;
+
         internal IEnumerable<Fragment> Added => _added;
 
         public FragmentTransaction BeginTransaction()
@@ -455,6 +527,7 @@ namespace Android.App
                 if (transaction.OnBackStack)
                     _backStack.Add(new BackStackEntry { ContainerId = replacement.Key, Added = replacement.Value, Removed = removed });
             }
+            _host.CreateOptionsMenu();
             Device.Changed();
         }
 
@@ -469,6 +542,7 @@ namespace Android.App
             var container = Container(entry.ContainerId);
             foreach (var fragment in entry.Removed)
                 BringUp(fragment, entry.ContainerId, container);
+            _host.CreateOptionsMenu();
             Device.Changed();
         }
 

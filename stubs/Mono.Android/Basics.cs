@@ -8,6 +8,18 @@ using Android.Host;
 
 namespace Android.Runtime
 {
+    /// <summary>The Java class a bound type stands for (used to inflate it from a layout).</summary>
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class RegisterAttribute : Attribute
+    {
+        public RegisterAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
     public enum JniHandleOwnership
     {
         DoNotTransfer = 0,
@@ -20,6 +32,32 @@ namespace Android.OS
 {
     public class Bundle : Java.Lang.Object
     {
+        readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+
+        public void PutInt(string key, int value)
+        {
+            _values[key] = value;
+        }
+
+        public void PutString(string key, string value)
+        {
+            _values[key] = value;
+        }
+
+        /// <summary>0 when the key holds no int.</summary>
+        public int GetInt(string key)
+        {
+            object value;
+            return _values.TryGetValue(key, out value) && value is int ? (int)value : 0;
+        }
+
+        /// <summary>null when the key holds no string.</summary>
+        public string GetString(string key)
+        {
+            object value;
+            _values.TryGetValue(key, out value);
+            return value as string;
+        }
     }
 
     public class PersistableBundle : Java.Lang.Object
@@ -245,6 +283,35 @@ namespace Android.Content.PM
     {
         Portrait = 1
     }
+
+    [Flags]
+    public enum PackageInfoFlags
+    {
+        None = 0
+    }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string VersionName { get; internal set; }
+    }
+
+    /// <summary>Knows the app itself, from its manifest.</summary>
+    public class PackageManager : Java.Lang.Object
+    {
+        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
+        {
+            if (packageName != Device.Resources.Table.Manifest("package"))
+                throw new NameNotFoundException(packageName);
+            return new PackageInfo { VersionName = Device.Resources.Table.Manifest("versionName") };
+        }
+
+        public class NameNotFoundException : Exception
+        {
+            public NameNotFoundException(string name) : base(name)
+            {
+            }
+        }
+    }
 }
 
 namespace Android.Content.Res
@@ -289,6 +356,18 @@ namespace Android.Content.Res
         internal Graphics.Drawables.Drawable GetDrawable(int id)
         {
             return _table.GetDrawable(id);
+        }
+
+        public string[] GetStringArray(int id)
+        {
+            return _table.GetStringArray(id);
+        }
+
+        /// <summary>Stand-in: of the framework ("android") it knows the ids of the stand-in widgets'
+        /// inner views (the minute wheel of a TimePicker); 0 (none) for any other name.</summary>
+        public int GetIdentifier(string name, string defType, string defPackage)
+        {
+            return defPackage == "android" && defType == "id" && name == "minute" ? Resource.Id.Minute : 0;
         }
 
         public class NotFoundException : Exception

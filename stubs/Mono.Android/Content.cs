@@ -2,6 +2,7 @@
 // dialog click arguments. Contexts reach the device (Android.Host.Device) for resources, services
 // and starting activities.
 using System;
+using System.Linq;
 using Android.Host;
 
 namespace Android.Content
@@ -10,6 +11,7 @@ namespace Android.Content
     {
         public const string InputMethodService = "input_method";
         public const string ConnectivityService = "connectivity";
+        public const string LayoutInflaterService = "layout_inflater";
 
         /// <summary>Stand-in: the app start this context belongs to.</summary>
         internal readonly int Session = Device.Session;
@@ -23,6 +25,10 @@ namespace Android.Content
         }
 
         public virtual Res.Resources Resources => Device.Resources;
+
+        public PM.PackageManager PackageManager => new PM.PackageManager();
+
+        public string PackageName => Device.Resources.Table.Manifest("package");
 
         public string GetString(int resId)
         {
@@ -42,6 +48,8 @@ namespace Android.Content
                     return new Views.InputMethods.InputMethodManager();
                 case ConnectivityService:
                     return new Net.ConnectivityManager();
+                case LayoutInflaterService:
+                    return Views.LayoutInflater.From(this);
                 default:
                     return null;
             }
@@ -69,6 +77,13 @@ namespace Android.Content
     public class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionDial = "android.intent.action.DIAL";
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraText = "android.intent.extra.TEXT";
+
+        readonly System.Collections.Generic.List<string> _extras = new System.Collections.Generic.List<string>();
 
         public Intent(Context packageContext, Type type)
         {
@@ -78,6 +93,11 @@ namespace Android.Content
         public Intent(string action)
         {
             Action = action;
+        }
+
+        public Intent(string action, Net.Uri uri) : this(action)
+        {
+            Data = uri;
         }
 
         public string Action { get; }
@@ -101,11 +121,38 @@ namespace Android.Content
             return this;
         }
 
+        public Intent SetType(string type)
+        {
+            Type = type;
+            return this;
+        }
+
+        /// <summary>Stand-in: the MIME type.</summary>
+        internal string Type { get; private set; }
+
+        public Intent PutExtra(string name, string value)
+        {
+            _extras.Add(name.Substring(name.LastIndexOf('.') + 1) + "=" + value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, string[] value)
+        {
+            return PutExtra(name, string.Join(",", value));
+        }
+
         public override string ToString()
         {
             var action = Action != null && Action.StartsWith("android.intent.action.") ? Action.Substring(22) : Action;
-            return ActivityType != null ? ActivityType.Name : (action + " " + Data).Trim();
+            if (ActivityType != null)
+                return ActivityType.Name;
+            var extras = _extras.Count == 0 ? "" : " " + string.Join(" ", _extras.Select(e => e.Replace("\n", " ")));
+            return string.Join(" ", new[] { action, Data?.ToString(), Type }.Where(p => !string.IsNullOrEmpty(p))) + extras;
         }
+    }
+
+    public class ActivityNotFoundException : Exception
+    {
     }
 
     public class DialogClickEventArgs : EventArgs

@@ -67,13 +67,18 @@ namespace Android.Views
 
         public Context Context { get; }
 
-        internal int Id { get; set; } = -1;
+        public int Id { get; set; } = -1;
 
-        internal ViewStates Visibility { get; set; }
+        public ViewStates Visibility { get; set; }
+
+        /// <summary>Visible, and so are all its parents.</summary>
+        public bool IsShown => Visibility == ViewStates.Visible && (ParentGroup == null || ParentGroup.IsShown);
+
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
 
         public bool Enabled { get; set; } = true;
 
-        internal bool Clickable { get; set; }
+        public bool Clickable { get; set; }
 
         internal int Left { get; set; }
 
@@ -86,6 +91,15 @@ namespace Android.Views
         internal ViewGroup ParentGroup { get; set; }
 
         internal virtual bool ClickableByDefault => false;
+
+        /// <summary>Stand-in: what the screen shows of a view beyond its text (null: nothing).</summary>
+        internal virtual string StateText => null;
+
+        /// <summary>Stand-in: the person at the device picks the item at the position.</summary>
+        internal virtual void Select(int position)
+        {
+            throw new Host.ScreenException(GetType().Name + " is not a list, spinner or slider");
+        }
 
         public event EventHandler Click
         {
@@ -176,16 +190,31 @@ namespace Android.Views
         {
         }
 
+        public class LayoutParams : Java.Lang.Object
+        {
+            public const int MatchParent = -1;
+            public const int WrapContent = -2;
+
+            public LayoutParams(int width, int height)
+            {
+                Width = width;
+                Height = height;
+            }
+
+            public int Width { get; }
+            public int Height { get; }
+        }
+
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
-        internal void AddView(View child)
+        public void AddView(View child)
         {
             AddView(child, -1);
         }
 
-        internal virtual void AddView(View child, int index)
+        public virtual void AddView(View child, int index)
         {
             if (child.ParentGroup != null)
                 throw new InvalidOperationException("The specified child already has a parent.");
@@ -202,7 +231,7 @@ namespace Android.Views
                 view.ParentGroup = null;
         }
 
-        internal void RemoveAllViews()
+        public void RemoveAllViews()
         {
             foreach (var child in Children)
                 child.ParentGroup = null;
@@ -233,9 +262,14 @@ namespace Android.Views
 
         internal Context Context { get; }
 
-        internal static LayoutInflater From(Context context)
+        public static LayoutInflater From(Context context)
         {
             return new LayoutInflater(context);
+        }
+
+        public static LayoutInflater FromContext(Context context)
+        {
+            return From(context);
         }
 
         public View Inflate(int resource, ViewGroup root)
@@ -243,7 +277,7 @@ namespace Android.Views
             return Inflate(resource, root, root != null);
         }
 
-        internal View Inflate(int resource, ViewGroup root, bool attachToRoot)
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot)
         {
             var view = Device.Resources.Table.Inflate(resource, Context);
             if (root != null && attachToRoot)
@@ -269,10 +303,13 @@ namespace Android.Views
     public interface IMenuItem
     {
         int ItemId { get; }
+
+        IMenuItem SetVisible(bool visible);
     }
 
     public interface IMenu
     {
+        IMenuItem FindItem(int id);
     }
 
     /// <summary>Stand-in: an entry of an options menu.</summary>
@@ -287,12 +324,24 @@ namespace Android.Views
         public int ItemId { get; }
         public string Title { get; }
         public bool IsVisible { get; set; } = true;
+
+        public IMenuItem SetVisible(bool visible)
+        {
+            IsVisible = visible;
+            Device.Changed();
+            return this;
+        }
     }
 
     /// <summary>Stand-in: an options menu.</summary>
     internal sealed class Menu : Java.Lang.Object, IMenu
     {
         internal readonly List<MenuItem> Items = new List<MenuItem>();
+
+        public IMenuItem FindItem(int id)
+        {
+            return Items.Find(i => i.ItemId == id);
+        }
     }
 
     public class MenuInflater : Java.Lang.Object

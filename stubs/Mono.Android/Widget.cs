@@ -1,6 +1,7 @@
 // Stand-in for Android.Widget of Xamarin.Android's Mono.Android binding: plain widgets holding text,
 // hint, compound icons, checked state and the events the app uses; layouts are plain view groups.
 using System;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Graphics.Drawables;
@@ -15,6 +16,10 @@ namespace Android.Widget
     {
         string _text = "";
         readonly Drawable[] _compound = new Drawable[4];
+
+        public TextView(Context context) : this(context, null)
+        {
+        }
 
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -50,6 +55,19 @@ namespace Android.Widget
         internal bool IsPassword { get; }
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
+
+        /// <summary>The screen shows no colours.</summary>
+        public void SetTextColor(Graphics.Color color)
+        {
+        }
+
+        public void SetCompoundDrawablesWithIntrinsicBounds(Drawable left, Drawable top, Drawable right, Drawable bottom)
+        {
+            _compound[0] = left;
+            _compound[1] = top;
+            _compound[2] = right;
+            _compound[3] = bottom;
+        }
 
         /// <summary>Left, top, right, bottom; the same drawables each call.</summary>
         public Drawable[] GetCompoundDrawables()
@@ -104,7 +122,7 @@ namespace Android.Widget
             }
         }
 
-        internal event EventHandler<CheckedChangeEventArgs> CheckedChange;
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
 
         internal virtual void Toggle()
         {
@@ -117,7 +135,7 @@ namespace Android.Widget
             return base.PerformClick();
         }
 
-        internal class CheckedChangeEventArgs : EventArgs
+        public class CheckedChangeEventArgs : EventArgs
         {
             public CheckedChangeEventArgs(bool isChecked)
             {
@@ -169,7 +187,25 @@ namespace Android.Widget
 
     public class LinearLayout : ViewGroup
     {
+        public LinearLayout(Context context) : base(context)
+        {
+        }
+
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public new class LayoutParams : ViewGroup.LayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+        }
+    }
+
+    public class RelativeLayout : ViewGroup
+    {
+        public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }
@@ -188,7 +224,7 @@ namespace Android.Widget
         {
         }
 
-        internal override void AddView(View child, int index)
+        public override void AddView(View child, int index)
         {
             base.AddView(child, index);
             var radio = child as RadioButton;
@@ -202,6 +238,242 @@ namespace Android.Widget
                     if (other != radio && other is RadioButton)
                         ((RadioButton)other).Checked = false;
             };
+        }
+    }
+}
+
+namespace Android.Widget
+{
+    public class ImageView : View
+    {
+        public ImageView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            Drawable = (attrs as LayoutAttributes)?.Drawable("src");
+        }
+
+        internal Drawable Drawable { get; set; }
+    }
+
+    public class ImageButton : ImageView
+    {
+        public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        internal override bool ClickableByDefault => true;
+    }
+
+    public enum ToastLength
+    {
+        Short = 0,
+        Long = 1
+    }
+
+    /// <summary>A toast is recorded on the device and shown on its screen.</summary>
+    public class Toast : Java.Lang.Object
+    {
+        readonly string _text;
+
+        Toast(string text)
+        {
+            _text = text;
+        }
+
+        public static Toast MakeText(Context context, string text, ToastLength duration)
+        {
+            return new Toast(text);
+        }
+
+        public void Show()
+        {
+            Device.ShowToast(_text);
+        }
+    }
+
+    public interface IAdapter
+    {
+        int Count { get; }
+
+        View GetView(int position, View convertView, ViewGroup parent);
+    }
+
+    public interface ISpinnerAdapter : IAdapter
+    {
+    }
+
+    public interface IListAdapter : IAdapter
+    {
+    }
+
+    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+    {
+        internal event EventHandler Changed;
+
+        public abstract int Count { get; }
+
+        public abstract Java.Lang.Object GetItem(int position);
+
+        public abstract long GetItemId(int position);
+
+        public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+        public void NotifyDataSetChanged()
+        {
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public abstract class BaseAdapter<T> : BaseAdapter
+    {
+        public abstract T this[int position] { get; }
+
+        public override Java.Lang.Object GetItem(int position)
+        {
+            return this[position] as Java.Lang.Object;
+        }
+    }
+
+    public abstract class AdapterView : ViewGroup
+    {
+        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public class ItemSelectedEventArgs : EventArgs
+        {
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+            {
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+
+        public class ItemClickEventArgs : EventArgs
+        {
+        }
+    }
+
+    /// <summary>Like Android, a spinner reports its selection once after an adapter is set and after
+    /// SetSelection, posted to the UI thread; a pick by the person at the device reports at once.</summary>
+    public class Spinner : AdapterView
+    {
+        ISpinnerAdapter _adapter;
+
+        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public ISpinnerAdapter Adapter
+        {
+            get { return _adapter; }
+            set
+            {
+                _adapter = value;
+                SelectedItemPosition = 0;
+                PostSelected();
+            }
+        }
+
+        public int SelectedItemPosition { get; private set; }
+
+        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+
+        public void SetSelection(int position)
+        {
+            if (position == SelectedItemPosition)
+                return;
+            SelectedItemPosition = position;
+            PostSelected();
+        }
+
+        void PostSelected()
+        {
+            if (_adapter != null && _adapter.Count > 0)
+                Device.Post(() => ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, SelectedItemPosition, SelectedItemPosition)));
+        }
+
+        internal override string StateText
+        {
+            get
+            {
+                if (_adapter == null || _adapter.Count == 0)
+                    return "(empty)";
+                return "[" + ItemText(SelectedItemPosition) + "] of " + string.Join(", ", Enumerable.Range(0, _adapter.Count).Select(ItemText));
+            }
+        }
+
+        string ItemText(int position)
+        {
+            var view = _adapter.GetView(position, null, this);
+            var text = view as TextView ?? (view as ViewGroup)?.Children.OfType<TextView>().FirstOrDefault();
+            return text?.Text ?? position.ToString();
+        }
+
+        internal override void Select(int position)
+        {
+            if (_adapter == null || position < 0 || position >= _adapter.Count)
+                throw new ScreenException("The spinner has no item " + position);
+            SelectedItemPosition = position;
+            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, null, position, position));
+        }
+    }
+
+    public class ProgressChangedEventArgs : EventArgs
+    {
+        public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
+        {
+            SeekBar = seekBar;
+            Progress = progress;
+            FromUser = fromUser;
+        }
+
+        public SeekBar SeekBar { get; }
+        public int Progress { get; }
+        public bool FromUser { get; }
+    }
+
+    /// <summary>A slider from 0 to Max; the person at the device moves it with select.</summary>
+    public class SeekBar : ProgressBar
+    {
+        int _progress;
+
+        public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public int Max { get; set; } = 100;
+
+        public int Progress
+        {
+            get { return _progress; }
+            set { SetProgress(value, false); }
+        }
+
+        public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
+
+        void SetProgress(int progress, bool fromUser)
+        {
+            progress = Math.Max(0, Math.Min(Max, progress));
+            if (progress == _progress)
+                return;
+            _progress = progress;
+            ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, progress, fromUser));
+        }
+
+        internal override string StateText => _progress + " of 0…" + Max;
+
+        internal override void Select(int position)
+        {
+            if (!Enabled)
+                throw new ScreenException("The slider is disabled");
+            SetProgress(position, true);
         }
     }
 }

@@ -15,7 +15,7 @@ namespace KWL.Tests
     /// free loopback port (KWL_SERVICE_URL). The database is the test run's (one connection per
     /// process); each test starts with the device not activated.
     /// </summary>
-    public class AppTests : IDisposable
+    public partial class AppTests : IDisposable
     {
         private readonly WebApplication _service;
 
@@ -31,6 +31,7 @@ namespace KWL.Tests
         {
             var crashes = Device.Crashes;
             Device.Stop();
+            Device.WaitIdle(100);
             Environment.SetEnvironmentVariable("KWL_SERVICE_URL", null);
             KwlService.Program.Stop(_service);
             Assert.Empty(crashes);
@@ -39,6 +40,8 @@ namespace KWL.Tests
         /// <summary>A new start of the app's process: empty container, then the device starts it.</summary>
         private static string Start(string expected)
         {
+            Device.Stop();
+            Device.WaitIdle(100);
             TinyIoCContainer.Current.Dispose();
             Device.Start(typeof(AndroidApplication).Assembly);
             return Screen.WaitFor(expected);

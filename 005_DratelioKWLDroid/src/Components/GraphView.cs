@@ -59,7 +59,6 @@ namespace Dratelio.KWL.Droid.Components
     bool _hasError = false;
     bool internetConnectionError;
     bool unreachable;
-    bool deviceNotConnected;
 
     List<ZoneName> _zoneNames;
     IEnumerable<ZoneName> zoneConfig;
@@ -234,7 +233,7 @@ namespace Dratelio.KWL.Droid.Components
 
         // The button is hidden only when neither the device nor the server check has flagged a
         // problem.
-        if (!this.deviceNotConnected && !this.unreachable)
+        if (!this._hasError && !this.unreachable)
         {
           internetConnectionError = false;
           _btNoConnection.Visibility = ViewStates.Invisible;
@@ -325,7 +324,8 @@ namespace Dratelio.KWL.Droid.Components
       try
       {
         var wrapper = new System.Net.Http.HttpClient();
-        var url = new Uri(string.Format("https://service.example/api/mobile/warnings", string.Empty));
+        // KWL_SERVICE_URL points the check at the same service as the core's client.
+        var url = new Uri(string.Format("{0}/api/mobile/warnings", (Environment.GetEnvironmentVariable("KWL_SERVICE_URL") ?? "https://service.example").TrimEnd('/')));
 
         wrapper.Timeout = TimeSpan.FromSeconds(3);
 
@@ -406,25 +406,25 @@ namespace Dratelio.KWL.Droid.Components
 
       switch (zn.Type) {
         //AIR_QUALITY
-        case SensorType.AIR_QUALITY: 
+        case SensorType.CO2: 
           Label =   _context.GetString(Resource.String.hint_volume);
           UnitText = "ppm";
           break;
 
         //ADDITIONAL
-        case SensorType.ADDITIONAL:
+        case SensorType.VOC:
           Label =   _context.GetString(Resource.String.override_reading);
           UnitText = "ppm";
           break;
 
         //HUMIDITY
-        case SensorType.HUMIDITY:
+        case SensorType.RF:
           Label = _context.GetString(Resource.String.humidity_reading);
           UnitText = "%";
           break;
 
         //TEMPERATURE
-        case SensorType.TEMPERATURE:
+        case SensorType.PM:
           Label = _context.GetString(Resource.String.temperature_reading);
           UnitText = "µg/m³";
           break;
@@ -443,19 +443,19 @@ namespace Dratelio.KWL.Droid.Components
       }
       for (int i = 0; i < this.TimeSpanResolutions.Count(); i++) {
         switch (this.TimeSpanResolutions[i]) {
-          case TimeSpanResolution.YEAR:
+          case TimeSpanResolution.Year:
             subjectArray.Add(_context.GetString(Resource.String.year));
             break;
 
-          case TimeSpanResolution.WEEK:
+          case TimeSpanResolution.Week:
             subjectArray.Add(_context.GetString(Resource.String.week));
             break;
 
-          case TimeSpanResolution.MONTH:
+          case TimeSpanResolution.Month:
             subjectArray.Add(_context.GetString(Resource.String.month));
             break;
 
-          case TimeSpanResolution.DAY:
+          case TimeSpanResolution.Day:
             subjectArray.Add(_context.GetString(Resource.String.day));
             break;
         }
@@ -477,24 +477,24 @@ namespace Dratelio.KWL.Droid.Components
         this._labelCount = 4;
         this._forceCount = false;
         switch (this._currentRes) {
-          case TimeSpanResolution.DAY:
+          case TimeSpanResolution.Day:
             this._returnFormat = "h:mm";
             this._labelCount = 3;
             if (DateTime.Now.Hour >= 15) {
               this._labelCount = 5;
             }
             break;
-          case TimeSpanResolution.WEEK:
+          case TimeSpanResolution.Week:
             this._returnFormat = "ddd";
             this._labelCount = 7;
             // Forced count makes the chart draw exactly seven labels, one per weekday.
             this._forceCount = true;
             break;
-          case TimeSpanResolution.MONTH:
+          case TimeSpanResolution.Month:
             this._returnFormat = "d MMM";
             this._labelCount = 4;
             break;
-          case TimeSpanResolution.YEAR:
+          case TimeSpanResolution.Year:
             this._returnFormat = "MMM";
             this._labelCount = 6;
             break;
@@ -537,7 +537,7 @@ namespace Dratelio.KWL.Droid.Components
         _spinnerZone.ItemSelected += (sender, e) => {
           var spinner = (Spinner)sender;
           adapterZone.setSelectedItem(spinner.SelectedItemPosition);
-          this._currentZone = spinner.SelectedItemPosition;
+          this._currentZone = this._zoneNames[spinner.SelectedItemPosition].Id;
           this._lineChart.Clear();
           this.updateGraphVals();
 
@@ -572,8 +572,8 @@ namespace Dratelio.KWL.Droid.Components
 
     /// <summary>
     /// Precision depends on magnitude: 123.4 has magnitude 3 and shows "123"; 45.6 has magnitude 2
-    /// and shows "45.6". In watt mode the realtime value is shown truncated to an int; it defaults
-    /// to 0, not null.
+    /// and shows "45.6". In watt mode the realtime value is shown truncated to an int; without one
+    /// it is 0.
     /// </summary>
     private void updateOverallVal()
     {
@@ -593,7 +593,7 @@ namespace Dratelio.KWL.Droid.Components
       {
         if (this.convertToWatt)
         {
-          var watt = this.realtime.Value;
+          var watt = this.realtime ?? 0;
           this._tvVolumeValue.Text = ((int)watt).ToString() + " Watt";
         }
         else
@@ -628,7 +628,7 @@ namespace Dratelio.KWL.Droid.Components
         DateTime NOW = DateTime.Now;
         // For a week the anchor moves to 23:59:59 today, so today's readings fall inside the
         // window.
-        if (this._currentRes == TimeSpanResolution.WEEK)
+        if (this._currentRes == TimeSpanResolution.Week)
           NOW = NOW.Date.AddHours(23).AddMinutes(59).AddSeconds(59);
 
         end = this.EndDate(this._currentRes, NOW);
@@ -670,15 +670,15 @@ namespace Dratelio.KWL.Droid.Components
             this.UpdateVerticalAxis(smaller, bigger, 5);
 
             switch (this._currentRes) {
-              case TimeSpanResolution.DAY:
+              case TimeSpanResolution.Day:
                 break;
-              case TimeSpanResolution.WEEK:
+              case TimeSpanResolution.Week:
                 var daysspan = start - end;
                 var days = daysspan.TotalDays;
                 break;
-              case TimeSpanResolution.MONTH:
+              case TimeSpanResolution.Month:
                 break;
-              case TimeSpanResolution.YEAR:
+              case TimeSpanResolution.Year:
                 // For a year, one x label is forced per entry minus one.
                 this._lineChart.XAxis.SetLabelCount(this._entries.Count() - 1, true);
                 break;
@@ -967,16 +967,16 @@ namespace Dratelio.KWL.Droid.Components
       var date = anchor;
       switch (resolution)
       {
-        case TimeSpanResolution.DAY:
+        case TimeSpanResolution.Day:
           date = anchor.Date.AddHours(23).AddMinutes(59).AddSeconds(59);
           break;
-        case TimeSpanResolution.WEEK:
+        case TimeSpanResolution.Week:
           date = anchor;
           break;
-        case TimeSpanResolution.MONTH:
+        case TimeSpanResolution.Month:
           date = anchor.StartOfDay().AddDays(0);
           break;
-        case TimeSpanResolution.YEAR:
+        case TimeSpanResolution.Year:
           date = anchor.StartOfMonth().AddMonths(0);
           break;
 
@@ -994,16 +994,16 @@ namespace Dratelio.KWL.Droid.Components
       var date = anchor;
       switch (resolution)
       {
-        case TimeSpanResolution.DAY:
+        case TimeSpanResolution.Day:
           date = this.EndDate(resolution, anchor).AddHours(-24);
           break;
-        case TimeSpanResolution.WEEK:
+        case TimeSpanResolution.Week:
           date = this.EndDate(resolution, anchor).AddDays(-7).EndOfDay();
           break;
-        case TimeSpanResolution.MONTH:
+        case TimeSpanResolution.Month:
           date = this.EndDate(resolution, anchor).AddDays(-30);
           break;
-        case TimeSpanResolution.YEAR:
+        case TimeSpanResolution.Year:
           date = this.EndDate(resolution, anchor).AddMonths(-12);
           break;
       }

@@ -1,21 +1,17 @@
 using System;
 using Android.App;
 using Android.Content;
-using Android.Media;
 using Android.OS;
-using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using Com.OneSignal.Abstractions;
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid.Components;
 using static Dratelio.KWL.Droid.Extensions.IListLabelViewExtension;
-using Dratelio.KWL.Droid.Utils;
 using Xamarin.Essentials;
-using static Android.Runtime.JNINativeWrapper;
 using static Android.Widget.AdapterView;
 using static Android.Widget.Toast;
-using TinyIOC;
+using TinyIoC;
 using MikePhil.Charting.Charts;
 using MikePhil.Charting.Data;
 using Dratelio.KWL.Droid.Extensions;
@@ -132,8 +128,6 @@ namespace Dratelio.KWL.Droid.Fragments
                 StartActivity(intent);
             };
 
-            // Two identical logout handlers are attached, so one tap runs logout and starts the
-            // login screen twice.
             _bt_logout.Click += (sender, e) =>
             {
                 AndroidApplication.logout();
@@ -143,13 +137,6 @@ namespace Dratelio.KWL.Droid.Fragments
                 intent.AddFlags(Android.Content.ActivityFlags.NewTask | Android.Content.ActivityFlags.ClearTask);
                 StartActivity(intent);
 
-            };
-            _bt_logout.Click += (sender, e) =>
-            {
-                AndroidApplication.logout();
-                Intent intent = new Intent(Activity, typeof(LoginActivity));
-                intent.AddFlags(Android.Content.ActivityFlags.NewTask | Android.Content.ActivityFlags.ClearTask);
-                StartActivity(intent);
             };
             return _view;
         }

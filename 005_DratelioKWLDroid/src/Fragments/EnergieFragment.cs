@@ -5,17 +5,13 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.OS;
-using Android.Preferences;
 using Android.Runtime;
 using Android.Views;
-using Android.Views.Animations;
 using Android.Widget;
 using Dratelio.KWL.Core;
 using MikePhil.Charting.Components;
 using MikePhil.Charting.Data;
 using MikePhil.Charting.Interfaces.Datasets;
-using MikePhil.Charting.Util;
-using MikePhil.Charting.Animation;
 using Android.Graphics.Drawables;
 using System.Text;
 using Dratelio.KWL.Droid.Components;
@@ -150,10 +146,9 @@ namespace Dratelio.KWL.Droid.Fragments
                     return;
                 var t = _timespan;
                 var timeres = t;
-                // Only the first zone is listed, and the total for the summary line is taken from
-                // zone index 0.
+                // Only the first zone is listed, with its total in the summary line.
                 var values = _values.SavedEnergy.Value.GetMeasurements(zones[0], timeres).ToArray();
-                var sum = _values.SavedEnergy.Value.GetMeasurementsSum(0, timeres);
+                var sum = _values.SavedEnergy.Value.GetMeasurementsSum(zones[0], timeres);
                 setLabelByTimeResolution(timeres);
                 _liv_summary.Value = Math.Round(sum, 2) + " kWh";
                 if (values != null && values.Count() > 0)

@@ -7,16 +7,13 @@ using Com.OneSignal.Abstractions;
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid.Components;
 using Dratelio.KWL.Droid.Extensions;
-using Dratelio.KWL.Droid.Utils;
 using Xamarin.Essentials;
-using static Android.Runtime.JNINativeWrapper;
 using static Android.Widget.AdapterView;
 using static Android.Widget.Toast;
-using TinyIOC;
+using TinyIoC;
 using MikePhil.Charting.Charts;
 using MikePhil.Charting.Data;
 using Prinemex.PCL.Core.Utils;
-using MikePhil.Charting.Highlight;
 
 namespace Dratelio.KWL.Droid.Fragments
 {
@@ -112,12 +109,6 @@ namespace Dratelio.KWL.Droid.Fragments
                     _liv_Min.UseIcon = false;
                     _liv_Min.Enabled = false;
                 }
-                // The click handler is added again on every refresh, so one tap can push several
-                // picker transactions onto the back stack.
-                _liv_Min.ElementClicked += (sender, e) =>
-                {
-                    FragmentManager.BeginTransaction().Replace(Resource.Id.fl_sideMenuContent, RestrictedFloatWheelPickerFragment.NewInstance("%", _values.Min, GetString(Resource.String.TOOLBARTITLE__FEUCHTE), GetString(Resource.String.Humidity_min))).AddToBackStack("asd").Commit();
-                };
             }
 
             if (_values.Max != null && _values.Max.Value != null)
@@ -129,10 +120,6 @@ namespace Dratelio.KWL.Droid.Fragments
                     _liv_Max.UseIcon = false;
                     _liv_Max.Enabled = false;
                 }
-                _liv_Max.ElementClicked += (sender, e) =>
-                {
-                    FragmentManager.BeginTransaction().Replace(Resource.Id.fl_sideMenuContent, RestrictedFloatWheelPickerFragment.NewInstance("%", _values.Max, GetString(Resource.String.TOOLBARTITLE__FEUCHTE), GetString(Resource.String.Humidity_max))).AddToBackStack("asd").Commit();
-                };
             }
 
         }
@@ -144,6 +131,17 @@ namespace Dratelio.KWL.Droid.Fragments
             _tv_description.Text = GetString(Resource.String.LONGTEXT__FEUCHTE);
             _liv_Max.Label = GetString(Resource.String.Humidity_max);
             _liv_Min.Label = GetString(Resource.String.Humidity_min);
+            // Added once per view; the picker opens once the value is known.
+            _liv_Min.ElementClicked += (sender, e) =>
+            {
+                if (_values.Min.Value != null)
+                    FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, RestrictedFloatWheelPickerFragment.NewInstance("%", _values.Min, GetString(Resource.String.TOOLBARTITLE__FEUCHTE), GetString(Resource.String.Humidity_min))).AddToBackStack("asd").Commit();
+            };
+            _liv_Max.ElementClicked += (sender, e) =>
+            {
+                if (_values.Max.Value != null)
+                    FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, RestrictedFloatWheelPickerFragment.NewInstance("%", _values.Max, GetString(Resource.String.TOOLBARTITLE__FEUCHTE), GetString(Resource.String.Humidity_max))).AddToBackStack("asd").Commit();
+            };
             _graphView = _view.FindViewById<GraphView>(Resource.Id.gv_graph);
             _graphView.UnitText = "%";
             _graphView.Label = GetString(Resource.String.lbl_overavlLoad);

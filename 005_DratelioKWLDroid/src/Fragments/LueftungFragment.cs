@@ -1,5 +1,4 @@
 using System;
-using Android.Animation;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -7,13 +6,9 @@ using Android.Views;
 using Android.Widget;
 using Dratelio.KWL.Core;
 using TinyIoC;
-using Com.PrineMex.Library;
 using Prinemex.PCL.Core.Utils;
-using Dratelio.KWL.Droid.CoreHelper.Remotes;
 using Dratelio.KWL.Droid.Fragments.Ventilation;
-using Dratelio.KWL.Droid.Fragments.Events;
 using Dratelio.KWL.Droid.Components;
-using Dratelio.KWL.Droid.Fragments.Observers;
 using Dratelio.KWL.Droid.Helper;
 
 namespace Dratelio.KWL.Droid.Fragments
@@ -100,7 +95,7 @@ namespace Dratelio.KWL.Droid.Fragments
             _seekBar.CurrentLevel = (VentilationLevel) (_values?.VentilationLevel?.Value?.Value ?? 0);
             // The slider is locked only in Automatic mode. A missing control mode counts as not
             // Automatic, so the slider stays enabled.
-            _seekBar.ControlEnabled = _values?.ControlMode?.Value?.ControlMode != ControlMode.Automatic;
+            _seekBar.ControlEnabled = _values?.ControlMode?.Value?.ControlMode != ControlMode.AutoSensor;
         }
         
         void initVentilatorSettingsViews()
@@ -163,7 +158,7 @@ namespace Dratelio.KWL.Droid.Fragments
             }
             _rl_energy = _view.FindViewById<ListIconView>(Resource.Id.rl_energy);
             // Residents and Geniovent.X devices never see the energy row.
-            if (AndroidApplication.CurrentUserRole == UserRole.Resident ||  isGvx)
+            if (AndroidApplication.CurrentUserRole == UserRole.User ||  isGvx)
             {
                 _rl_energy.Visibility = ViewStates.Gone;
             }
@@ -197,6 +192,12 @@ namespace Dratelio.KWL.Droid.Fragments
                 FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, EnergieFragment.NewInstance(_values)).AddToBackStack("asd").Commit();
             };
 
+            // Added once per view; a filter page opens once its due date is known. The date is
+            // formatted when clicked, so it reflects the value at that moment.
+            _rl_deviceFilter.ElementClicked += (sender, e) => { if (_values.DeviceFilterDueDate.Value != null) FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, FilterFragment.NewInstance(FilterType.Device, _values.DeviceFilterDueDate.Value.Value.ToMonthYearString(_activity))).AddToBackStack("asd").Commit(); };
+            _rl_roomFilter.ElementClicked += (sender, e) => { if (_values.RoomFilterDueDate.Value != null) FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, FilterFragment.NewInstance(FilterType.Room, _values.RoomFilterDueDate.Value.Value.ToMonthYearString(_activity))).AddToBackStack("asd").Commit(); };
+            _rl_outsideFilter.ElementClicked += (sender, e) => { if (_values.ExternalFilterDueDate.Value != null) FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, FilterFragment.NewInstance(FilterType.External, _values.ExternalFilterDueDate.Value.Value.ToMonthYearString(_activity))).AddToBackStack("asd").Commit(); };
+
         }
 
         void initFilterVals() {
@@ -204,12 +205,6 @@ namespace Dratelio.KWL.Droid.Fragments
             if (_values != null && _values.DeviceFilterDueDate != null && _values.DeviceFilterDueDate.Value != null)
             {
                 _rl_deviceFilter.Value = _values.DeviceFilterDueDate.Value.Value.ToMonthYearString(_activity);
-                // Every call to initFilterVals adds another click handler, and it runs on each
-                // filter or level change. Handlers pile up and one click can push several
-                // fragments. The handler also formats the date again when clicked, so it reflects
-                // the value at that moment.
-                _rl_deviceFilter.ElementClicked += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, FilterFragment.NewInstance(FilterType.Device, _values.DeviceFilterDueDate.Value.Value.ToMonthYearString(_activity))).AddToBackStack("asd").Commit();
-        
             } else {
                 _rl_deviceFilter.Value = "–";
             }
@@ -218,8 +213,6 @@ namespace Dratelio.KWL.Droid.Fragments
             if (_values != null && _values.RoomFilterDueDate != null && _values.RoomFilterDueDate.Value != null)
             {
                 _rl_roomFilter.Value = _values.RoomFilterDueDate.Value.Value.ToMonthYearString(_activity);
-                _rl_roomFilter.ElementClicked += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, FilterFragment.NewInstance(FilterType.Room, _values.RoomFilterDueDate.Value.Value.ToMonthYearString(_activity))).AddToBackStack("asd").Commit();
-                
             } else {
                 _rl_roomFilter.Value = "–";
             }
@@ -228,20 +221,17 @@ namespace Dratelio.KWL.Droid.Fragments
             if (_values != null && _values.ExternalFilterDueDate != null && _values.ExternalFilterDueDate.Value != null)
             {
                 _rl_outsideFilter.Value = _values.ExternalFilterDueDate.Value.Value.ToMonthYearString(_activity);
-                _rl_outsideFilter.ElementClicked += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, FilterFragment.NewInstance(FilterType.External, _values.ExternalFilterDueDate.Value.Value.ToMonthYearString(_activity))).AddToBackStack("asd").Commit();
-                
             } else {
                 _rl_outsideFilter.Value = "–";
             }
-            // This runs after the click handlers are added. Residents keep the handlers, but the
-            // row is disabled and shows no icon.
+            // Residents keep the handlers, but the row is disabled and shows no icon.
             makePrivateIfNeeded(_rl_deviceFilter);
             makePrivateIfNeeded(_rl_roomFilter);
             makePrivateIfNeeded(_rl_outsideFilter);
         }
 
         void makePrivateIfNeeded(ListIconView view) {
-            if (AndroidApplication.CurrentUserRole == UserRole.Resident) {
+            if (AndroidApplication.CurrentUserRole == UserRole.User) {
                 view.Enabled = false;
                 view.UseIcon = false;
                 return;

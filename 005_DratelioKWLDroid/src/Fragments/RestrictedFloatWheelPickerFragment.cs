@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 
 using Com.Aigestudio.Wheelpicker;
-using Com.Aigestudio.Wheelpicker.Core;
 
 using Dratelio.KWL.Core;
 using Android.Content;
@@ -62,9 +61,9 @@ namespace Dratelio.KWL.Droid.Fragments {
                 // The accept item only appears once the user has picked a value.
                 m_mi.SetVisible(true);
                 // The item text is the number followed by the unit, so splitting on the unit
-                // leaves the number; it is parsed with the invariant culture.
+                // leaves the number; it is parsed in the culture it was written in.
                 var arr = e.P1.ToString().Split(new string[] { _unit }, StringSplitOptions.None);
-                _tempVal = float.Parse(arr[0], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                _tempVal = float.Parse(arr[0], System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
             };
         }
 
@@ -78,6 +77,7 @@ namespace Dratelio.KWL.Droid.Fragments {
                 var newVal = new RestrictedFloat();
                 newVal.Max = val.Value.Max;
                 newVal.Min = val.Value.Min;
+                newVal.Step = val.Value.Step;
                 newVal.Actual = this._tempVal;
 
                 val.TrySet(newVal);

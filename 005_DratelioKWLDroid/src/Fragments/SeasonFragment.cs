@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
-using Android.Preferences;
 using Android.Views;
 using Android.Support.Percent;
 using Android.Widget;
@@ -134,10 +133,10 @@ namespace Dratelio.KWL.Droid.Fragments
 
             _rl_bypass.Label = GetString(Resource.String.label_bypass);
             _rl_bypass.Icon = Resource.Drawable.ic_more_horiz_24px;
-            _rl_bypass.IconClicked += (sender, e) => _activity.FragmentManager.BeginTransaction().Replace(Resource.Id.Content_Frame, Ventilation.ControlModeDetailFragment.NewInstance(_activity.GetString(Resource.String.mode_bypass_title), _activity.GetString(Resource.String.mode_bypass_info))).AddToBackStack("asd").Commit();
+            _rl_bypass.IconClicked += (sender, e) => _activity.FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(_activity.GetString(Resource.String.mode_bypass_title), _activity.GetString(Resource.String.mode_bypass_info))).AddToBackStack("asd").Commit();
             _rl_antifreeze.Label = GetString(Resource.String.label_antifreeze);
             _rl_antifreeze.Icon = Resource.Drawable.ic_more_horiz_24px;
-            _rl_antifreeze.IconClicked += (sender, e) => _activity.FragmentManager.BeginTransaction().Replace(Resource.Id.Content_Frame, Ventilation.ControlModeDetailFragment.NewInstance(_activity.GetString(Resource.String.mode_antifreeze_title), _activity.GetString(Resource.String.mode_antifreeze_info))).AddToBackStack("asd").Commit();
+            _rl_antifreeze.IconClicked += (sender, e) => _activity.FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(_activity.GetString(Resource.String.mode_antifreeze_title), _activity.GetString(Resource.String.mode_antifreeze_info))).AddToBackStack("asd").Commit();
             }
             _rb_winter = _view.FindViewById<RadioButton>(Resource.Id.rb_winter);
             _rb_summer = _view.FindViewById<RadioButton>(Resource.Id.rb_sommer);
@@ -145,8 +144,8 @@ namespace Dratelio.KWL.Droid.Fragments
             // handler decides whether a change is sent.
             _rb_winter.Clickable = false;
             _rb_summer.Clickable = false;
-            _iv_winter.Click += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.Content_Frame, Ventilation.ControlModeDetailFragment.NewInstance(GetString(Resource.String.mode_winter_title), GetString(Resource.String.mode_winter_info))).AddToBackStack("asd").Commit();
-            _iv_summer.Click += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.Content_Frame, Ventilation.ControlModeDetailFragment.NewInstance(GetString(Resource.String.mode_summer_title), GetString(Resource.String.mode_summer_info))).AddToBackStack("asd").Commit();
+            _iv_winter.Click += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(GetString(Resource.String.mode_winter_title), GetString(Resource.String.mode_winter_info))).AddToBackStack("asd").Commit();
+            _iv_summer.Click += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(GetString(Resource.String.mode_summer_title), GetString(Resource.String.mode_summer_info))).AddToBackStack("asd").Commit();
             // Tapping the season that is already selected sends nothing; only a real change builds
             // new data and asks the device to apply it.
             _rl_summer.Click += (sender, e) =>
@@ -159,9 +158,8 @@ namespace Dratelio.KWL.Droid.Fragments
                 {
                     _rb_summer.Checked = true;
                     _rb_winter.Checked = false;
-                    var currentSeason = _season.Value;
-                    // Changes the object returned by _season.Value before TrySet is called with
-                    // that same object.
+                    // A copy is changed, so a refused change leaves the current value as it was.
+                    var currentSeason = _season.Value.DeepClone();
                     currentSeason.Season = Season.Summer;
                     updateVal(currentSeason);
                 }
@@ -176,7 +174,7 @@ namespace Dratelio.KWL.Droid.Fragments
                 {
                     _rb_winter.Checked = true;
                     _rb_summer.Checked = false;
-                    var currentSeason = _season.Value;
+                    var currentSeason = _season.Value.DeepClone();
                     currentSeason.Season = Season.Winter;
                     updateVal(currentSeason);
                 }
@@ -188,6 +186,11 @@ namespace Dratelio.KWL.Droid.Fragments
             // The spinner stays up until ValueChanged or TrySetFailed fires and both handlers hide
             // it.
             showSpinner();
+            // Outside productive mode the backend is told to accept before the write.
+            if (!AndroidApplication.ProductiveMode)
+            {
+                CoreHelper.Backend.Accept();
+            }
             _season.TrySet(data);
         }
 

@@ -8,12 +8,10 @@ using Com.OneSignal.Abstractions;
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid.Components;
 using Dratelio.KWL.Droid.Extensions;
-using Dratelio.KWL.Droid.Utils;
 using Xamarin.Essentials;
-using static Android.Runtime.JNINativeWrapper;
 using static Android.Widget.AdapterView;
 using static Android.Widget.Toast;
-using TinyIOC;
+using TinyIoC;
 using MikePhil.Charting.Charts;
 using MikePhil.Charting.Data;
 using Prinemex.PCL.Core.Utils;
@@ -142,7 +140,7 @@ namespace Dratelio.KWL.Droid.Fragments
                             // Each zone shows at most one reading: the checks run in order air
                             // quality, smells, relative humidity, particle load, and the first one
                             // present ends the zone with continue.
-                            addItemToList(_activity.GetString(Resource.String.label_airQuality), sensorArrays.AirQuality.Value.Name(_activity), sensorArrays.AirQuality.Value == Quality.Low);
+                            addItemToList(_activity.GetString(Resource.String.label_airQuality), sensorArrays.AirQuality.Value.Name(_activity), sensorArrays.AirQuality.Value == Quality.Optimal);
                             continue;
                         }
                     }
@@ -150,7 +148,7 @@ namespace Dratelio.KWL.Droid.Fragments
                     {
                         if (sensorArrays.Smells.HasValue)
                         {
-                            addItemToList(_activity.GetString(Resource.String.label_smells), sensorArrays.Smells.Value.Name(_activity), sensorArrays.Smells.Value == Quality.Low);
+                            addItemToList(_activity.GetString(Resource.String.label_smells), sensorArrays.Smells.Value.Name(_activity), sensorArrays.Smells.Value == Quality.Optimal);
                             continue;
                         }
                     }
@@ -158,7 +156,7 @@ namespace Dratelio.KWL.Droid.Fragments
                     {
                         if (sensorArrays.RelativeHumidity.HasValue)
                         {
-                            addItemToList(_activity.GetString(Resource.String.label_rHumidity), sensorArrays.RelativeHumidity.Value.Name(_activity), sensorArrays.RelativeHumidity.Value == Quality.Low);
+                            addItemToList(_activity.GetString(Resource.String.label_rHumidity), sensorArrays.RelativeHumidity.Value.Name(_activity), sensorArrays.RelativeHumidity.Value == Quality.Optimal);
                             continue;
                         }
                     }
@@ -166,7 +164,7 @@ namespace Dratelio.KWL.Droid.Fragments
                     {
                         if (sensorArrays.ParticelMeassurement.HasValue)
                         {
-                            addItemToList(_activity.GetString(Resource.String.label_particleLoad), sensorArrays.ParticelMeassurement.Value.Name(_activity), sensorArrays.ParticelMeassurement.Value == Quality.Low);
+                            addItemToList(_activity.GetString(Resource.String.label_particleLoad), sensorArrays.ParticelMeassurement.Value.Name(_activity), sensorArrays.ParticelMeassurement.Value == Quality.Optimal);
                             continue;
                         }
                     }
@@ -176,7 +174,7 @@ namespace Dratelio.KWL.Droid.Fragments
                         if (sensorArrays.AirQuality.HasValue)
                         {
 
-                            addItemToList(_activity.GetString(Resource.String.label_airQuality), sensorArrays.AirQuality.Value.Name(_activity), sensorArrays.AirQuality.Value == Quality.Low);
+                            addItemToList(_activity.GetString(Resource.String.label_airQuality), sensorArrays.AirQuality.Value.Name(_activity), sensorArrays.AirQuality.Value == Quality.Optimal);
                             continue;
                         }
                     }
@@ -188,7 +186,7 @@ namespace Dratelio.KWL.Droid.Fragments
 
         /// <summary>
         /// The row is styled as optimal when the caller passes true, which every caller does for
-        /// Quality.Low.
+        /// Quality.Optimal.
         /// </summary>
         void addItemToList(string label, string val, bool isOptimal)
         {
@@ -234,8 +232,8 @@ namespace Dratelio.KWL.Droid.Fragments
             IRemoteManager manager = TinyIoCContainer.Current.Resolve<IRemoteManager>();
             // Awaited in order, so sensor quality loads only after the zone load finishes; as
             // async void, errors are not seen by the caller.
-            await manager.LoadAsync(Scope.SensorZone);
-            await manager.LoadAsync(Scope.SensorQuality);
+            await manager.LoadAsync(Scope.Sensors);
+            await manager.LoadAsync(Scope.Sensors);
         }
         public override void OnDestroy()
         {

@@ -56,8 +56,6 @@ namespace Dratelio.KWL.Droid.Fragments
         public override void OnStop()
         {
             base.OnStop();
-            // OnStop removes handlers for four air values that initDelegates never subscribes,
-            // while it does subscribe DeviceIntakeAir and RoomReference.
             _values.Room.ValueChanged -= handleRoomValChanged;
             _values.AfterBurner.ValueChanged -= HandleAfterBunerChanged;
             removeFloatValOnChange(_values.DeviceIntakeAir);
@@ -98,12 +96,22 @@ namespace Dratelio.KWL.Droid.Fragments
 
             showHideRaumSoll();
             showHideRoomMaxTemperature();
+
+            // Added once per view; the picker opens once the value is known.
+            _liv_raumsoll.ElementClicked += (object sender, EventArgs e) => { if (_values.RoomReference.Value != null) FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, RestrictedFloatWheelPickerFragment.NewInstance("°C", _values.RoomReference, GetString(Resource.String.room_reference), GetString(Resource.String.room_reference_desc_detail))).AddToBackStack("asd").Commit(); };
+            // The editor gets the RoomMax reference itself, so edits there write to the shared
+            // value.
+            _liv_raummax.ElementClicked += (object sender, EventArgs e) => { if (_values.RoomMax.Value != null) FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, RestrictedFloatWheelPickerFragment.NewInstance("°C", _values.RoomMax, GetString(Resource.String.raummax), GetString(Resource.String.room_max_temp_desc_detail))).AddToBackStack("asd").Commit(); };
         }
 
         void initDelegates()
         {
             initFloatValOnChange(_values.DeviceIntakeAir);
+            initFloatValOnChange(_values.IncomingAir);
+            initFloatValOnChange(_values.OutgoingAir);
+            initFloatValOnChange(_values.ExhaustAir);
             initFloatValOnChange(_values.RoomReference);
+            initFloatValOnChange(_values.RoomMax);
             _values.AfterBurner.ValueChanged += HandleAfterBunerChanged;
             _values.Room.ValueChanged += handleRoomValChanged;
 
@@ -175,9 +183,6 @@ namespace Dratelio.KWL.Droid.Fragments
                     _liv_raumsoll.Enabled = false;
                     _liv_raumsoll.Visibility = ViewStates.Gone;
                 }
-                // As with the filter rows, each refresh adds another click handler to the target
-                // temperature row.
-                _liv_raumsoll.ElementClicked += (object sender, EventArgs e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, RestrictedFloatWheelPickerFragment.NewInstance("°C", _values.RoomReference, GetString(Resource.String.room_reference), GetString(Resource.String.room_reference_desc_detail))).AddToBackStack("asd").Commit();
             }
 
             if (_values.RoomMax != null && _values.RoomMax.Value != null)
@@ -186,14 +191,11 @@ namespace Dratelio.KWL.Droid.Fragments
                 _liv_raummax.UseIcon = true;
 
                 //makePrivate if needed
-                if (AndroidApplication.CurrentUserRole == UserRole.Resident)
+                if (AndroidApplication.CurrentUserRole == UserRole.User)
                 {
                     _liv_raummax.UseIcon = false;
                     _liv_raummax.Enabled = false;
                 }
-                // The editor gets the RoomMax reference itself, so edits there write to the shared
-                // value.
-                _liv_raummax.ElementClicked += (object sender, EventArgs e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, RestrictedFloatWheelPickerFragment.NewInstance("°C", _values.RoomMax, GetString(Resource.String.raummax), GetString(Resource.String.room_max_temp_desc_detail))).AddToBackStack("asd").Commit();
             }
         }
 
@@ -212,8 +214,8 @@ namespace Dratelio.KWL.Droid.Fragments
         public override async void LoadData()
         {
             var manager = TinyIoCContainer.Current.Resolve<IRemoteManager>();
-            await manager.LoadAsync(Scope.Climate);
-            await manager.LoadAsync(Scope.Season);
+            await manager.LoadAsync(Scope.Temperature);
+            await manager.LoadAsync(Scope.Ventilation);
         }
 
         private bool ShowRoomReferenceTemperature()

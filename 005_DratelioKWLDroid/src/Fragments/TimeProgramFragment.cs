@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Content;
-using Android.Provider;
 
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid;
@@ -80,6 +79,49 @@ namespace Dratelio.KWL.Droid.Fragments {
             _ferienROOTContainer = _view.FindViewById<LinearLayout>(Resource.Id.ferienROOTContainer);
             _ferienContainer = _view.FindViewById<LinearLayout>(Resource.Id.ferienContainer);
 
+            // The handlers are added once per view; initViews runs again on every resume and value
+            // change.
+            _fromListItem = _view.FindViewById<ListIconView>(Resource.Id.fromListItem);
+            _toListItem = _view.FindViewById<ListIconView>(Resource.Id.toListItem);
+            _multipleSwitch = _view.FindViewById<Switch>(Resource.Id.switch1);
+            _individualFerienSwitch = _view.FindViewById<Switch>(Resource.Id.individualFerienSwitch);
+            _fromListItem.ElementClicked += (object sender, EventArgs e) =>
+            {
+                // The picker writes straight into the cloned configuration; the change is only
+                // sent when the accept item is chosen.
+                var frag1 = new DatePickerFragment(Configuration.FerienStart,
+                            delegate (DateTime time)
+                            {
+                                Configuration.FerienStart = time;
+                                _fromListItem.Value = time.ToString("m").Trim();
+                            });
+                frag1.Show(FragmentManager, DatePickerFragment.TAG);
+            };
+
+            _toListItem.ElementClicked += (object sender, EventArgs e) =>
+            {
+                var frag1 = new DatePickerFragment(Configuration.FerienEnd,
+                            delegate (DateTime time)
+                            {
+                                Configuration.FerienEnd = time;
+                                _toListItem.Value = time.ToString("m").Trim();
+                            });
+                frag1.Show(FragmentManager, DatePickerFragment.TAG);
+            };
+
+            // Each toggle clears and rebuilds both containers, so it is enough for the handler to
+            // update the configuration flag first.
+            _multipleSwitch.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs e) =>
+            {
+                Configuration.Individual = _multipleSwitch.Checked;
+                initDayConfiguration();
+            };
+            _individualFerienSwitch.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs e) =>
+            {
+                Configuration.IndividualFerien = _individualFerienSwitch.Checked;
+                initDayConfiguration();
+            };
+
             return _view;
         }
 
@@ -134,52 +176,14 @@ namespace Dratelio.KWL.Droid.Fragments {
             _fromListItem.Value = Configuration.FerienStart.ToString("m").Trim();
             _toListItem.Value = Configuration.FerienEnd.ToString("m").Trim();
 
-            _fromListItem.ElementClicked += (object sender, EventArgs e) =>
-            {
-                // The picker writes straight into the cloned configuration; the change is only
-                // sent when the accept item is chosen.
-                var frag1 = new DatePickerFragment(Configuration.FerienStart,
-                            delegate (DateTime time)
-                            {
-                                Configuration.FerienStart = time;
-                                _fromListItem.Value = time.ToString("m").Trim();
-                            });
-                frag1.Show(FragmentManager, DatePickerFragment.TAG);
-            };
-
-            _toListItem.ElementClicked += (object sender, EventArgs e) =>
-            {
-                var frag1 = new DatePickerFragment(Configuration.FerienEnd,
-                            delegate (DateTime time)
-                            {
-                                Configuration.FerienEnd = time;
-                                _toListItem.Value = time.ToString("m").Trim();
-                            });
-                frag1.Show(FragmentManager, DatePickerFragment.TAG);
-            };
-
             _multipleSwitch = _view.FindViewById<Switch>(Resource.Id.switch1);
             _multipleSwitch.Checked = Configuration.Individual;
 
             _individualFerienSwitch = _view.FindViewById<Switch>(Resource.Id.individualFerienSwitch);
             _individualFerienSwitch.Checked = Configuration.IndividualFerien;
 
-            // Each toggle clears and rebuilds both containers, so it is enough for the handler to
-            // update the configuration flag first.
-            _multipleSwitch.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs e) =>
-            {
-                Configuration.Individual = _multipleSwitch.Checked;
-                initDayConfiguration();
-            };
-            // The same rebuild runs again after the second handler is attached, so the tables are
-            // built twice per initViews call.
             initDayConfiguration();
 
-            _individualFerienSwitch.CheckedChange += (object sender, CompoundButton.CheckedChangeEventArgs e) =>
-            {
-                Configuration.IndividualFerien = _individualFerienSwitch.Checked;
-                initDayConfiguration();
-            };
             initDayConfiguration();
 
             // Only shown for GSX
@@ -343,7 +347,7 @@ namespace Dratelio.KWL.Droid.Fragments {
 
                 // Accepting always switches the unit to the time program mode together with the
                 // edited schedule.
-                _controlModeDataValue.ControlMode = ControlMode.TIME_PROGRAMM;
+                _controlModeDataValue.ControlMode = ControlMode.AutoTime;
                 _controlModeData.TrySet(_controlModeDataValue);
             }
 

@@ -8,12 +8,9 @@ using Com.OneSignal.Abstractions;
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid.Components;
 using Dratelio.KWL.Droid.Extensions;
-using Dratelio.KWL.Droid.Utils;
 using Xamarin.Essentials;
-using static Android.Runtime.JNINativeWrapper;
 using static Android.Widget.AdapterView;
 using static Android.Widget.Toast;
-using Com.Aigestudio.Wheelpicker.Widgets;
 using Com.Aigestudio.Wheelpicker;
 using Java.Util;
 

@@ -27,6 +27,7 @@ namespace Android.Host
         static readonly List<Activity> Stack = new List<Activity>();
         static readonly List<Dialog> Dialogs = new List<Dialog>();
         static readonly List<Intent> Outside = new List<Intent>();
+        static readonly List<string> ToastList = new List<string>();
         static readonly List<Exception> CrashList = new List<Exception>();
         static Thread _ui;
         static HttpWatch _http;
@@ -54,6 +55,19 @@ namespace Android.Host
         public static IReadOnlyList<Intent> OutsideIntents
         {
             get { lock (Gate) return Outside.ToList(); }
+        }
+
+        /// <summary>Toasts shown since the start.</summary>
+        public static IReadOnlyList<string> Toasts
+        {
+            get { lock (Gate) return ToastList.ToList(); }
+        }
+
+        internal static void ShowToast(string text)
+        {
+            lock (Gate)
+                ToastList.Add(text);
+            Changed();
         }
 
         /// <summary>Exceptions the app did not catch on the UI thread since the start.</summary>
@@ -107,6 +121,7 @@ namespace Android.Host
                 {
                     Dialogs.Clear();
                     Outside.Clear();
+                    ToastList.Clear();
                     CrashList.Clear();
                 }
             });
@@ -309,11 +324,7 @@ namespace Android.Host
             activity.State = ActivityState.Resumed;
             activity.FragmentManager.DispatchResume();
             if (activity.OptionsMenu == null)
-            {
-                var menu = new Menu();
-                if (activity.OnCreateOptionsMenu(menu))
-                    activity.OptionsMenu = menu;
-            }
+                activity.CreateOptionsMenu();
         }
 
         static void Pause(Activity activity)

@@ -36,6 +36,7 @@ namespace Android.Host
         readonly Dictionary<string, int> _byName = new Dictionary<string, int>();
         readonly Dictionary<string, string> _strings = new Dictionary<string, string>();
         readonly Dictionary<string, string> _colors = new Dictionary<string, string>();
+        readonly Dictionary<string, string[]> _arrays = new Dictionary<string, string[]>();
         readonly ConcurrentDictionary<string, XDocument> _files = new ConcurrentDictionary<string, XDocument>();
         readonly ConcurrentDictionary<string, Type> _viewTypes = new ConcurrentDictionary<string, Type>();
 
@@ -64,7 +65,17 @@ namespace Android.Host
                             _strings[name] = StringValue(e);
                         else if (e.Name.LocalName == "color")
                             _colors[name] = e.Value.Trim();
+                        else if (e.Name.LocalName == "string-array")
+                            _arrays[name] = e.Elements("item").Select(StringValue).ToArray();
                     }
+        }
+
+        /// <summary>An attribute of the manifest element of AndroidManifest.xml beside the app (package,
+        /// or android:versionName and the like).</summary>
+        public string Manifest(string name)
+        {
+            var root = XDocument.Load(Path.Combine(Path.GetDirectoryName(_dir), "AndroidManifest.xml")).Root;
+            return (string)(root.Attribute(name) ?? root.Attribute(XName.Get(name, AndroidNs)));
         }
 
         /// <summary>The id's name as the app's code spells it (or its number when unknown).</summary>
@@ -101,6 +112,12 @@ namespace Android.Host
             if (_strings.TryGetValue(name, out text))
                 return text;
             throw new Content.Res.Resources.NotFoundException("String resource " + name);
+        }
+
+        /// <summary>The items of a string-array; @string/ references give the strings' texts.</summary>
+        public string[] GetStringArray(int id)
+        {
+            return _arrays[NameOf(id, "Array")].Select(Resolve).ToArray();
         }
 
         public int GetColor(int id)
@@ -207,12 +224,18 @@ namespace Android.Host
                 var assemblies = new[] { typeof(View).Assembly, _app }
                     .Concat(_app.GetReferencedAssemblies().Select(Assembly.Load)).Distinct();
                 foreach (var assembly in assemblies)
+                {
                     foreach (var candidate in names)
                     {
                         var type = assembly.GetType(candidate, false, true);
                         if (type != null && typeof(View).IsAssignableFrom(type))
                             return type;
                     }
+                    var bound = assembly.GetTypes().FirstOrDefault(t => typeof(View).IsAssignableFrom(t)
+                        && t.GetCustomAttribute<Runtime.RegisterAttribute>()?.Name.Replace('/', '.') == n);
+                    if (bound != null)
+                        return bound;
+                }
                 throw new InflateException("Error inflating class " + n);
             });
         }

@@ -71,19 +71,41 @@ namespace Android.Host
             });
         }
 
+        /// <summary>Picks the item at the position of a spinner, list or wheel, or moves a slider.</summary>
         public static void Select(string id, int position)
         {
-            Act(id, (view, icon) => throw new ScreenException(id + " is not a list or spinner"));
+            Act(id, (view, icon) =>
+            {
+                if (!view.Enabled)
+                    throw new ScreenException(id + " is disabled");
+                return () => view.Select(position);
+            });
         }
 
+        /// <summary>Sets the date of the open date dialog (whatever the id) and presses its OK.</summary>
         public static void Date(string id, DateTime date)
         {
-            Act(id, (view, icon) => throw new ScreenException(id + " is not a date field"));
+            Device.Run(() =>
+            {
+                var dialog = Device.VisibleDialogs(Top()).LastOrDefault() as DatePickerDialog;
+                if (dialog == null)
+                    throw new ScreenException("No date dialog is open to take " + id);
+                Guard(() => dialog.Pick(date));
+            });
         }
 
+        /// <summary>Sets hour and minute of a time picker (a restricted minute wheel must offer the
+        /// minute).</summary>
         public static void Time(string id, TimeSpan time)
         {
-            Act(id, (view, icon) => throw new ScreenException(id + " is not a time field"));
+            Act(id, (view, icon) =>
+            {
+                var picker = view as TimePicker;
+                if (picker == null || !picker.Enabled)
+                    throw new ScreenException(id + " is not a time field that takes input");
+                var minute = picker.MinuteValue(time.Minutes);
+                return () => picker.SetTime(time.Hours, minute);
+            });
         }
 
         /// <summary>Chooses an item of the options menu by id name, or "home" for the up arrow.</summary>
@@ -107,7 +129,7 @@ namespace Android.Host
                     if (item == null)
                         throw new ScreenException("The menu has no item " + id);
                 }
-                Guard(() => activity.OnOptionsItemSelected(item));
+                Guard(() => activity.SelectOptionsItem(item));
             });
         }
 
@@ -254,6 +276,8 @@ namespace Android.Host
                         RenderViews(dialog.ContentView, activity, text);
                 }
             }
+            foreach (var toast in Device.Toasts)
+                text.AppendLine("Toast: \"" + toast + "\"");
             foreach (var intent in Device.OutsideIntents)
                 text.AppendLine("Opened outside the app: " + intent);
             foreach (var crash in Device.Crashes)
@@ -311,6 +335,8 @@ namespace Android.Host
                 if (textView.GetCompoundDrawables()[2] != null)
                     line.Append(" [icon: tap " + label + ":icon]");
             }
+            else if (view.StateText != null)
+                line.Append(": " + view.StateText);
             else if (view is ViewGroup && label == "-" && !view.Clickable)
                 return null;
             else if (view.GetType() == typeof(View) && label == "-")

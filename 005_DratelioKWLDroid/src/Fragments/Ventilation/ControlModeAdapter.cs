@@ -84,7 +84,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 			// to match list positions, e.g. unit value Punctual+1 selects list entry Punctual+2.
 			var specialControlMode = _controlModeData.Value.ControlMode;
 
-			if (specialControlMode >= ControlMode.Punctual)
+			if (specialControlMode >= ControlMode.AutoTime)
 			{
 				specialControlMode += 1;
 			}
@@ -99,7 +99,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 
 			controlModeTitle.Text = currentControlMode.Name(_activity);
 
-			if (isSpecia && currentControlMode == ControlMode.Punctual)
+			if (isSpecia && currentControlMode == ControlMode.AutoTime)
 			{
 				controlModeTitle.SetTextColor(new Color(ContextCompat.GetColor(_activity, Resource.Color.dratelioHighlightRed)));
 			}
@@ -110,7 +110,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 			// this check is skipped.
 			if (isWinter && !isSpecia)
 			{
-				if (currentControlMode == ControlMode.Preventilation15 || currentControlMode == ControlMode.Preventilation14)
+				if (currentControlMode == ControlMode.EcoAirIntake || currentControlMode == ControlMode.EcoAirExhaust)
 				{
 					controlModeTitle.SetTextColor(new Color(ContextCompat.GetColor(_activity, Resource.Color.dratelioHighlightRed)));
 					isDisabledInWinter = true;
@@ -125,7 +125,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 				{
 					// On a 75 unit only a technician can select Punctual; for others the check
 					// state stays as it was.
-					if (!isSpecia || currentControlMode != ControlMode.Punctual || AndroidApplication.CurrentUserRole == UserRole.Technician)
+					if (!isSpecia || currentControlMode != ControlMode.AutoTime || AndroidApplication.CurrentUserRole == UserRole.Technician)
 					{
 						foreach(RadioButton button in radioButtons)
 						{
@@ -137,12 +137,12 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 
 					// Non-technicians get the weekly time program instead of sending Punctual; a
 					// technician sends it like any other mode.
-					if (currentControlMode == ControlMode.Punctual && AndroidApplication.CurrentUserRole != UserRole.Technician)
+					if (currentControlMode == ControlMode.AutoTime && AndroidApplication.CurrentUserRole != UserRole.Technician)
 					{
 						if (!isSpecia)
 						{
 							_fragmentManager.BeginTransaction()
-							         .Replace(Resource.Id.container, TimeProgramFragment.NewInstance())
+							         .Replace(Resource.Id.fragment_container, TimeProgramFragment.NewInstance())
 							         .AddToBackStack("asd")
 							         .Commit();
 							return;
@@ -158,7 +158,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 						{
 							// Reverses the shift from the display: list entry Punctual+2 is sent
 							// as unit value Punctual+1.
-							if (currentControlMode > ControlMode.Punctual)
+							if (currentControlMode > ControlMode.AutoTime)
 							{
 								controlmode.ControlMode = currentControlMode - 1;
 							}
@@ -185,7 +185,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 			controlModeHelp.Click += delegate
 			{
 				_fragmentManager.BeginTransaction()
-				         .Replace(Resource.Id.container, ControlModeDetailFragment.NewInstance(currentControlMode.Name(_activity), currentControlMode.Description(_activity)))
+				         .Replace(Resource.Id.fragment_container, ControlModeDetailFragment.NewInstance(currentControlMode.Name(_activity), currentControlMode.Description(_activity)))
 				         .AddToBackStack("asd")
 				         .Commit();
 			};

@@ -1,11 +1,9 @@
 using Android.Content;
 using Android.OS;
-using Android.Support.Design.Widget;
 using Android.Text;
 using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
-using Android.Webkit;
 
 namespace Dratelio.KWL.Droid.Fragments.Ventilation
 {

@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 using Dratelio.KWL.Core;
 using TinyIoC;
-using static Java.Util.Jar.Attributes;
 
 namespace Dratelio.KWL.Droid.Fragments.Ventilation
 {

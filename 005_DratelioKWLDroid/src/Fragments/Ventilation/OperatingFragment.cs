@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Android.Bluetooth;
 using Android.Content;
 using Android.Net;
 using Android.OS;
-using Android.Preferences;
-using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
-using KWLApp.Models;
 using Dratelio.KWL.Core;
 using TinyIoC;
 
