@@ -177,14 +177,15 @@ namespace Android.Host
         {
             Device.Run(() =>
             {
+                // An open dialog takes the input: only the views it shows can be used.
                 var activity = Top();
-                if (Device.VisibleDialogs(activity).Count > 0)
-                    throw new ScreenException("A dialog is open: press one of its buttons or go back");
+                var dialog = Device.VisibleDialogs(activity).LastOrDefault();
+                var root = dialog == null ? activity.Content : dialog.ContentView;
                 var icon = target.EndsWith(":icon");
                 var name = icon ? target.Substring(0, target.Length - 5) : target;
-                View view;
-                if (!Labels(activity.Content).TryGetValue(name, out view))
-                    throw new ScreenException("No view " + name + " on the screen");
+                View view = null;
+                if (root == null || !Labels(root).TryGetValue(name, out view))
+                    throw new ScreenException(dialog != null ? "A dialog is open: press one of its buttons or go back" : "No view " + name + " on the screen");
                 Guard(action(view, icon));
             });
         }
