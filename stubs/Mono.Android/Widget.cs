@@ -473,6 +473,8 @@ namespace Android.Widget
         {
             if (!Enabled)
                 throw new ScreenException("The slider is disabled");
+            if (position < 0 || position > Max)
+                throw new ScreenException("The slider goes from 0 to " + Max);
             SetProgress(position, true);
         }
     }

@@ -121,14 +121,16 @@ namespace KWL.Tests
         public void TemperatureSetsTheRoomReferenceThroughThePicker()
         {
             LoginAs("owner@example.com", "PORTAL-1234");
-            Menu("menu_temperature", "liv_raumsoll: \"Raumsolltemperatur: 20°C\"");
+            // Once the screen's own load is in, so it does not close the picker.
+            Menu2("menu_temperature", "liv_raumsoll: \"Raumsolltemperatur: 20°C\"");
 
             Screen.Tap("liv_raumsoll");
-            Assert.Contains("WheelPicker wv_picker: [20°C] of 15 (18°C … 25°C)", Now());
-            Assert.DoesNotContain("menu_mi_accept", Now());
+            var screen = Screen.WaitFor("WheelPicker wv_picker");
+            Assert.Contains("WheelPicker wv_picker: [20°C] of 15 (18°C … 25°C)", screen);
+            Assert.DoesNotContain("menu_mi_accept", screen);
             Screen.Select("wv_picker", 6);
             Screen.Menu("menu_mi_accept");
-            var screen = Screen.WaitFor("«TemperaturFragment»");
+            screen = Screen.WaitFor("«TemperaturFragment»");
 
             Assert.Contains("liv_raumsoll: \"Raumsolltemperatur: 21°C\"", screen);
             Assert.Equal(21.0, (double)Service(HttpMethod.Get, "temperature")["RoomReference"]["actual"]);
@@ -143,7 +145,7 @@ namespace KWL.Tests
             try
             {
                 Demo();
-                Menu("menu_temperature", "«TemperaturFragment»");
+                Menu2("menu_temperature", "«TemperaturFragment»");
                 Screen.Tap("liv_raumsoll");
                 Assert.Contains("[20°C] of 15 (18°C … 25°C)", Now());
 
@@ -163,7 +165,7 @@ namespace KWL.Tests
         public void HumiditySetsItsMinimumAndMaximum()
         {
             Demo();
-            Menu("menu_humidity", "«FeuchteFragment»");
+            Menu2("menu_humidity", "«FeuchteFragment»");
             var humidity = TinyIoCContainer.Current.Resolve<IHumidity>();
 
             Screen.Tap("liv_min");

@@ -128,8 +128,8 @@ namespace Dratelio.KWL.Droid.Fragments {
         public override void OnResume()
         {
             base.OnResume();
-            // Runs on every resume, so views and handlers are rebuilt each time the fragment comes
-            // back to the foreground.
+            // Runs on every resume, so the views are filled again each time the fragment comes back
+            // to the foreground.
             initData();
             initViews();
             initDelegats();
