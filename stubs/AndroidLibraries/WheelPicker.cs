@@ -39,21 +39,18 @@ namespace Com.Aigestudio.Wheelpicker
             if (Data == null || position < 0 || position >= Data.Count)
                 throw new Android.Host.ScreenException("The wheel has no item " + position);
             _position = position;
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, Data[position], position));
+            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(Data[position]));
         }
 
         public class ItemSelectedEventArgs : EventArgs
         {
-            public ItemSelectedEventArgs(WheelPicker p0, object p1, int p2)
+            public ItemSelectedEventArgs(object p1)
             {
-                P0 = p0;
                 P1 = p1;
-                P2 = p2;
             }
 
-            public WheelPicker P0 { get; }
+            /// <summary>The item picked.</summary>
             public object P1 { get; }
-            public int P2 { get; }
         }
     }
 }

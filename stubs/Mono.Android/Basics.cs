@@ -300,16 +300,7 @@ namespace Android.Content.PM
     {
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
         {
-            if (packageName != Device.Resources.Table.Manifest("package"))
-                throw new NameNotFoundException(packageName);
             return new PackageInfo { VersionName = Device.Resources.Table.Manifest("versionName") };
-        }
-
-        public class NameNotFoundException : Exception
-        {
-            public NameNotFoundException(string name) : base(name)
-            {
-            }
         }
     }
 }

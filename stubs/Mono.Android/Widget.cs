@@ -307,8 +307,6 @@ namespace Android.Widget
 
     public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
     {
-        internal event EventHandler Changed;
-
         public abstract int Count { get; }
 
         public abstract Java.Lang.Object GetItem(int position);
@@ -317,9 +315,10 @@ namespace Android.Widget
 
         public abstract View GetView(int position, View convertView, ViewGroup parent);
 
+        /// <summary>The views built from the adapter read it anew; the screen has changed.</summary>
         public void NotifyDataSetChanged()
         {
-            Changed?.Invoke(this, EventArgs.Empty);
+            Device.Changed();
         }
     }
 
@@ -427,14 +426,12 @@ namespace Android.Widget
 
     public class ProgressChangedEventArgs : EventArgs
     {
-        public ProgressChangedEventArgs(SeekBar seekBar, int progress, bool fromUser)
+        public ProgressChangedEventArgs(int progress, bool fromUser)
         {
-            SeekBar = seekBar;
             Progress = progress;
             FromUser = fromUser;
         }
 
-        public SeekBar SeekBar { get; }
         public int Progress { get; }
         public bool FromUser { get; }
     }
@@ -464,15 +461,13 @@ namespace Android.Widget
             if (progress == _progress)
                 return;
             _progress = progress;
-            ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, progress, fromUser));
+            ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(progress, fromUser));
         }
 
         internal override string StateText => _progress + " of 0…" + Max;
 
         internal override void Select(int position)
         {
-            if (!Enabled)
-                throw new ScreenException("The slider is disabled");
             if (position < 0 || position > Max)
                 throw new ScreenException("The slider goes from 0 to " + Max);
             SetProgress(position, true);

@@ -50,10 +50,13 @@ namespace KWL.Tests
             }
         }
 
-        private static void Menu(string id, string expected)
+        /// <summary>Chooses the menu entry; the screen once it shows and its own load is in.</summary>
+        private static string Menu(string id, string expected)
         {
             Screen.Menu(id);
             Screen.WaitFor(expected);
+            Device.WaitIdle();
+            return Screen.Text();
         }
 
         [Fact]
@@ -121,8 +124,7 @@ namespace KWL.Tests
         public void TemperatureSetsTheRoomReferenceThroughThePicker()
         {
             LoginAs("owner@example.com", "PORTAL-1234");
-            // Once the screen's own load is in, so it does not close the picker.
-            Menu2("menu_temperature", "liv_raumsoll: \"Raumsolltemperatur: 20°C\"");
+            Menu("menu_temperature", "liv_raumsoll: \"Raumsolltemperatur: 20°C\"");
 
             Screen.Tap("liv_raumsoll");
             var screen = Screen.WaitFor("WheelPicker wv_picker");
@@ -145,7 +147,7 @@ namespace KWL.Tests
             try
             {
                 Demo();
-                Menu2("menu_temperature", "«TemperaturFragment»");
+                Menu("menu_temperature", "«TemperaturFragment»");
                 Screen.Tap("liv_raumsoll");
                 Assert.Contains("[20°C] of 15 (18°C … 25°C)", Now());
 
@@ -165,7 +167,7 @@ namespace KWL.Tests
         public void HumiditySetsItsMinimumAndMaximum()
         {
             Demo();
-            Menu2("menu_humidity", "«FeuchteFragment»");
+            Menu("menu_humidity", "«FeuchteFragment»");
             var humidity = TinyIoCContainer.Current.Resolve<IHumidity>();
 
             Screen.Tap("liv_min");
@@ -210,7 +212,7 @@ namespace KWL.Tests
         public void SettingsShowTheDeviceAndOpenTheContactsAndLogoutDeactivates()
         {
             LoginAs("owner@example.com", "PORTAL-1234");
-            var screen = Menu2("menu_settings", "tv_device_name");
+            var screen = Menu("menu_settings", "tv_device_name");
             Assert.Contains("TextView tv_device_name: \"WS 170\"", screen);
             Assert.Contains("TextView tv_device_serial: \"430-1237-1234\"", screen);
             Assert.Contains("TextView tv_app_version: \"1.0\"", screen);
@@ -226,14 +228,6 @@ namespace KWL.Tests
             Assert.False(TinyIoCContainer.Current.Resolve<IActivationManager>().Activated);
         }
 
-        private static string Menu2(string id, string expected)
-        {
-            Screen.Menu(id);
-            Screen.WaitFor(expected);
-            Device.WaitIdle();
-            return Screen.Text();
-        }
-
         [Fact]
         public void ResidentsAndTheServicePlatformSeeTheirRowsReadOnly()
         {
@@ -241,13 +235,13 @@ namespace KWL.Tests
             Assert.Contains("ListIconView rl_deviceFilter: \"Gerätefilter: ", screen);
             Assert.Contains("(tap) (disabled)", screen.Substring(screen.IndexOf("rl_deviceFilter")));
             Assert.DoesNotContain("rl_energy", screen);
-            screen = Menu2("menu_temperature", "liv_raummax");
+            screen = Menu("menu_temperature", "liv_raummax");
             Assert.Contains("liv_raummax: \"Max. Raumtemperatur: 26°C\" (tap) (disabled)", screen);
             Assert.Contains("liv_raumsoll: \"Raumsolltemperatur: 20°C\" [icon", screen);
 
             TinyIoCContainer.Current.Resolve<IActivationManager>().Deactivate();
             LoginAs("service@example.com", "PORTAL-3456");
-            screen = Menu2("menu_humidity", "liv_min");
+            screen = Menu("menu_humidity", "liv_min");
             Assert.Contains("liv_min: \"Minimale Luftfeuchte: 40%\" (tap) (disabled)", screen);
             Assert.Contains("liv_max: \"Maximale Luftfeuchte: 55%\" (tap) (disabled)", screen);
         }
