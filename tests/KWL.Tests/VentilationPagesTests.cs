@@ -149,6 +149,12 @@ namespace KWL.Tests
 
             Assert.Contains("liv_summary: \"Summe des Jahres: 1355.5 kWh\"", screen);
             Assert.Equal(4, screen.Split('\n').Count(l => l.Contains("ListIconView -:") && l.Contains(" kWh\"")));
+
+            Screen.Back();
+            Screen.WaitFor("«LueftungFragment»");
+            TinyIoCContainer.Current.Resolve<IRemoteManager>().LoadAsync(Scope.Ventilation).Wait();
+            Device.WaitIdle();
+            Assert.Empty(Device.Crashes);
         }
 
         [Fact]

@@ -70,10 +70,12 @@ namespace Dratelio.KWL.Droid.Fragments
             base.OnResume();
 
             initToolbar(true, GetString(Resource.String.label_menu_energy), true);
+        }
 
-            // ValueChanged is subscribed again on every resume, and fillValues subscribes once
-            // more, so loadEnergy may run several times for one change.
-            initDelegates();
+        public override void OnPause()
+        {
+            base.OnPause();
+            _values.SavedEnergy.ValueChanged -= HandleSavedEnergyChanged;
         }
 
         public override void fillValues()
@@ -118,13 +120,15 @@ namespace Dratelio.KWL.Droid.Fragments
         private void initDelegates()
         {
 
-            _values.SavedEnergy.ValueChanged += (object sender, EventArgs<FloatMeasurements> e) =>
+            _values.SavedEnergy.ValueChanged += HandleSavedEnergyChanged;
+        }
+
+        private void HandleSavedEnergyChanged(object sender, EventArgs<FloatMeasurements> e)
+        {
+            _activity.RunOnUiThread(() =>
             {
-                _activity.RunOnUiThread(() =>
-                {
-                    loadEnergy();
-                });
-            };
+                loadEnergy();
+            });
         }
 
 
