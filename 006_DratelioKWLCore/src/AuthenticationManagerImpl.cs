@@ -95,9 +95,9 @@ namespace Dratelio.KWL.Core
                     throw ambientException;
                 }
 
-                // The original request is replayed once through the manager, so a second rejection
-                // enters this filter again.
-                return await _communicationManager.RequestResponseAsync(request);
+                // The original request is replayed once through the filters after this one, so a
+                // second rejection reaches the caller instead of entering this filter again.
+                return await nextFilter(request);
             }
         }
     }

@@ -127,6 +127,12 @@ namespace KWL.Tests
 
             Assert.Equal(40f, TestPlatform.Resolve<IHumidity>().Min.Value.Actual);
             Assert.Equal(new[] { "/api/mobile/humidity", "/api/mobile/authenticate", "/api/mobile/humidity" }, Memory._requestQueue.Select(r => r.Item2));
+
+            // A request rejected again after re-authentication is not replayed a second time.
+            Memory._requestQueue.Clear();
+            for (var i = 0; i < 5; i++) { Answer(null, HttpStatusCode.BadRequest); Answer(true); }
+            await TestPlatform.Resolve<IRemoteManager>().LoadAsync(Scope.Humidity);
+            Assert.Equal(3, Memory._requestQueue.Count);
         }
 
         [Fact]
