@@ -143,7 +143,7 @@ namespace Dratelio.KWL.Core.IoC {
             // Create a file to write to.     
             var file = await folder.CreateFileAsync(fileName, CreationCollisionOption.ReplaceExisting);
             // Reads headers only, so the body is streamed in chunks instead of buffered whole.
-            HttpResponseMessage response = await _client.GetAsync(new Uri(_address, url), HttpCompletionOption.ResponseHeadersRead, cancelToken);
+            using HttpResponseMessage response = await _client.GetAsync(new Uri(_address, url), HttpCompletionOption.ResponseHeadersRead, cancelToken);
 
             long downloaded = 0;
             // -1 means the server sent no length; progress reports -1 then.
@@ -250,9 +250,9 @@ namespace Dratelio.KWL.Core.IoC {
 
             // Any error, including cancellation, is returned as BadRequest.
             try {
-                var request = new HttpRequestMessage(HttpMethod.Put, new Uri(_address, url));
+                using var request = new HttpRequestMessage(HttpMethod.Put, new Uri(_address, url));
                 request.Content = uploadContent;
-                var response = await _client.SendAsync(request, cancelToken);
+                using var response = await _client.SendAsync(request, cancelToken);
                 return response.StatusCode;
             }
             catch (Exception) {
