@@ -123,8 +123,8 @@ namespace Prinemex.PCL.Core.Network {
             // default headers apply.
             url = this.NormalizeRelativeAddress(url);
 
-            // Remains Unused when the failure happens before a response, such as a missing folder
-            // or an existing file.
+            // Returned as Unused when anything fails, such as a missing folder, an existing file
+            // or a body that breaks off.
             var statusCode = HttpStatusCode.Unused;
             try {
                 IFolder folder = await FileSystem.Current.GetFolderFromPathAsync(path);
@@ -157,7 +157,7 @@ namespace Prinemex.PCL.Core.Network {
             catch (Exception) {
                 // All exceptions, including ones from progressAction, are swallowed; a partial
                 // file may remain on disk.
-                return statusCode;
+                return HttpStatusCode.Unused;
             }
 
             return statusCode;

@@ -33,8 +33,8 @@ namespace Prinemex.PCL.Core.Network {
         {
             using (var wc = new HttpClient())
             {
-                // Stays Unused if anything fails before a response arrives, so callers can tell
-                // "no response" from an HTTP status.
+                // Unused is returned if anything fails, before or after a response arrives, so
+                // callers can tell a failed download from an HTTP status.
                 var statusCode = HttpStatusCode.Unused;
                 try
                 {
@@ -78,9 +78,8 @@ namespace Prinemex.PCL.Core.Network {
                 catch (Exception)
                 {
                     // Every failure, including file, network or callback exceptions, is swallowed
-                    // and the last known status is returned; a partly written file is left in
-                    // place.
-                    return statusCode;
+                    // and Unused is returned; a partly written file is left in place.
+                    return HttpStatusCode.Unused;
                 }
 
                 return statusCode;

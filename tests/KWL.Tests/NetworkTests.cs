@@ -236,7 +236,12 @@ namespace KWL.Tests
 
                 // An existing file is not overwritten; no request is sent.
                 Assert.Equal(HttpStatusCode.Unused, await Downloader.DownloadFileToPath(server.Url + "files/c.txt", _folder, "a.txt", null));
-                Assert.Equal(new[] { "/files/a.txt", "/files/b.txt" }, server.Paths);
+
+                // A write that fails partway is no success.
+                Action<DownloadProgressInformation> failing = p => throw new IOException("disk full");
+                Assert.Equal(HttpStatusCode.Unused, await Downloader.DownloadFileToPath(server.Url + "files/d.txt", _folder, "d.txt", failing));
+                Assert.Equal(HttpStatusCode.Unused, await client.DownloadAsync("/e.txt", _folder, "e.txt", failing));
+                Assert.Equal(new[] { "/files/a.txt", "/files/b.txt", "/files/d.txt", "/files/e.txt" }, server.Paths);
             }
         }
 
