@@ -57,8 +57,11 @@ namespace Prinemex.PCL.Core.Network
             Preconditions.CheckNotNull(request);
 
             Response response = await RequestResponseAsync(request);
-            // If the response had no "data" property, Data is null here and this line throws,
-            // which the caller sees directly since it is outside the wrapping try.
+            // A response without a "data" property has nothing to convert, so it is a protocol
+            // fault like a response without content.
+            if (response.Data == null)
+                throw new CommunicationException(CommunicationExceptionCode.Protocol,
+                    "The response carried no data, the server maybe didn't follow the protocol.");
             return response.Data.ToObject<T>();
         }
 

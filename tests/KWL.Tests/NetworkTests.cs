@@ -108,7 +108,7 @@ namespace KWL.Tests
         }
 
         // "/values/N" echoes the request body as data, "/denied" refuses with the service's own
-        // status, anything else is not JSON.
+        // status, "/empty" answers without data, anything else is not JSON.
         private static void AnswerEnvelope(HttpListenerContext context)
         {
             var path = context.Request.Url.AbsolutePath;
@@ -120,6 +120,10 @@ namespace KWL.Tests
             else if (path == "/denied")
             {
                 LocalHttpServer.Reply(context, 401, "{\"status\":\"12\",\"msg\":\"no session\"}");
+            }
+            else if (path == "/empty")
+            {
+                LocalHttpServer.Reply(context, 200, "{\"status\":\"0\",\"msg\":\"ok\"}");
             }
             else
             {
@@ -160,13 +164,16 @@ namespace KWL.Tests
                 var broken = await Assert.ThrowsAsync<CommunicationException>(() => manager.RequestResponseAsync(new ValuesRequest(RequestType.GET, "page")));
                 Assert.Equal(CommunicationExceptionCode.Unknown, broken.Code);
 
+                var empty = await Assert.ThrowsAsync<CommunicationException>(() => manager.RequestAsync(new ValuesRequest(RequestType.GET, "empty")));
+                Assert.Equal(CommunicationExceptionCode.Protocol, empty.Code);
+
                 var offline = new CommunicationManager(client, new Offline());
                 var log = new List<string>();
                 offline.Filters.Add(new RecordingFilter("A", log));
                 var network = await Assert.ThrowsAsync<CommunicationException>(() => offline.RequestAsync(new ValuesRequest(RequestType.GET, "values/1")));
                 Assert.Equal(CommunicationExceptionCode.Network, network.Code);
                 Assert.Empty(log);
-                Assert.Equal(new[] { "/denied", "/page" }, server.Paths);
+                Assert.Equal(new[] { "/denied", "/page", "/empty" }, server.Paths);
             }
         }
 
