@@ -302,10 +302,13 @@ namespace Prinemex.PCL.Core.Network
 				throw new FileNotFoundException(String.Format("The path '{0}' seems to be malformed.", path));
 			}
 
-			IFolder rootFolder = FileSystem.Current.GetFolderFromPathAsync(PortablePath.DirectorySeparatorChar + parts[0]).Result;
+			// The first segment keeps the path's own start, so "/a/b" opens "/a" and a relative
+			// "a/b" opens "a" in the current folder.
+			var rootPath = localPath.Substring(0, localPath.IndexOf(parts[0]) + parts[0].Length);
+			IFolder rootFolder = FileSystem.Current.GetFolderFromPathAsync(rootPath).Result;
 			if (rootFolder == null)
 			{
-				throw new FileNotFoundException(String.Format("Can't reach root folder '{0}'.", PortablePath.DirectorySeparatorChar + parts[0]));
+				throw new FileNotFoundException(String.Format("Can't reach root folder '{0}'.", rootPath));
 			}
 
 			var current = rootFolder;

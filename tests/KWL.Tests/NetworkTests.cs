@@ -253,6 +253,22 @@ namespace KWL.Tests
         }
 
         [Fact]
+        public void DownloadManagerCreatesARelativeDefaultDestination()
+        {
+            // Relative to the current folder, whose first segment exists.
+            var first = Directory.CreateDirectory(Path.GetFileName(_folder)).Name;
+            try
+            {
+                var manager = new DownloadManagerImpl(first + "/dl/today");
+                Assert.Equal(Path.GetFullPath(first + "/dl/today"), manager.DefaultDestination);
+            }
+            finally
+            {
+                Directory.Delete(first, true);
+            }
+        }
+
+        [Fact]
         public async Task DownloadManagerFetchesQueuedFilesByPriorityAndAFailureDoesNotStopIt()
         {
             using (var server = new LocalHttpServer(AnswerFiles))
