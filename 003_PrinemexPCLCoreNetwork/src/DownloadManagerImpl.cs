@@ -184,7 +184,7 @@ namespace Prinemex.PCL.Core.Network
 				// first.
 				HttpResponseMessage response = await client.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead);
 				response.EnsureSuccessStatusCode();
-				Stream stream = await response.Content.ReadAsStreamAsync();
+				using Stream stream = await response.Content.ReadAsStreamAsync();
 				// -1 marks an unknown length when the response has no Content-Length.
 				long contentLength = response.Content.Headers.ContentLength ?? -1;
 
@@ -192,7 +192,7 @@ namespace Prinemex.PCL.Core.Network
 
 				// Open file
 				IFile file = await OpenFileAsync(download, resuming);
-				Stream fileStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite);
+				using Stream fileStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite);
 
 				// The buffer is about one hundredth of the content, capped at 64 KiB; an unknown
 				// length or one under 100 bytes also gets 64 KiB. For example, 2,000,000 bytes
@@ -229,6 +229,7 @@ namespace Prinemex.PCL.Core.Network
 			}
 			catch (Exception e)
 			{
+				client.Dispose();
 				download.State = DownloadState.Failed;
 				download.Exception = e;
 				download.OnFailed(e);
