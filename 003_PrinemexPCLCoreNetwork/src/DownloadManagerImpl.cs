@@ -93,10 +93,14 @@ namespace Prinemex.PCL.Core.Network
 
 		/// <summary>
 		/// Returns at once; the loop keeps running until StopAsync cancels it. Calling this again
-		/// replaces the running task and its switch.
+		/// while the loop runs leaves it as it is.
 		/// </summary>
 		public Task StartAsync()
 		{
+			if (_runningTask != null && !_runningTask.IsCompleted)
+			{
+				return Task.FromResult(true);
+			}
 			_runningTaskStopSwitch = new CancellationTokenSource();
 			// Unwrap is needed because StartNew with an async delegate yields a Task of Task;
 			// without it, StopAsync would await only the first synchronous part of RunAsync.
