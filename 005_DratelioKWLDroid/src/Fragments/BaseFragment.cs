@@ -24,8 +24,8 @@ namespace Dratelio.KWL.Droid.Fragments
             // Hides the toolbar by default; subclasses that want it must call initToolbar again
             // after base.OnResume.
             initToolbar(false, "", false);
-            // A new timer is made on every resume and disposed in OnStop, so only one should run
-            // while the screen is shown.
+            // A new timer is made on every resume, replacing and disposing the one before, and
+            // disposed in OnStop, so only one runs while the screen is shown.
             StartLoadDataTimer();
             InitViews();
             fillValues();
@@ -164,6 +164,10 @@ namespace Dratelio.KWL.Droid.Fragments
         {
             var autoEvent = new System.Threading.TimerCallback(Tick);
             // Due time 0 starts a load at once, then every 60000 ms (one minute).
+            if (_dispatcherTimer != null)
+            {
+                _dispatcherTimer.Dispose();
+            }
             _dispatcherTimer = new System.Threading.Timer(autoEvent, null, 0, 60000);
         }
 
