@@ -110,6 +110,17 @@ namespace KWL.Tests
         }
 
         [Fact]
+        public void TheControlModeRowOpensItsPageBeforeTheSeasonIsKnown()
+        {
+            Service(HttpMethod.Put, "ventilation", "{\"Season\":null}");
+            LoginAs("owner@example.com", "PORTAL-1234");
+
+            Screen.Tap("rl_controlMode");
+
+            Assert.Contains("rb_controlMode#2: [x]", Screen.WaitFor("«OperatingFragment»"));
+        }
+
+        [Fact]
         public void TheSliderIsLockedInTheAutomaticMode()
         {
             Service(HttpMethod.Put, "ventilation", "{\"ControlModeData\":{\"available\":[0,1,2,3],\"mode\":3,\"configuration\":null}}");

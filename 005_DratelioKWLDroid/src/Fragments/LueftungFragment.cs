@@ -132,11 +132,10 @@ namespace Dratelio.KWL.Droid.Fragments
         }
 
         private bool isWinter() {
-            if (_values.Season == null) {
+            if (_values.Season == null || _values.Season.Value == null) {
                 return false;
             }
-            // Only the season value 0 counts as winter. A null Season.Value is not checked and
-            // will throw.
+            // Only the season value 0 counts as winter.
             if(_values.Season.Value.Season != 0) {
                 return false;
             }
