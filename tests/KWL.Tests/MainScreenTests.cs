@@ -3,11 +3,13 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Text.Json.Nodes;
 using Android.Host;
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid;
+using Dratelio.KWL.Droid.Fragments;
 using TinyIoC;
 using Xunit;
 
@@ -193,6 +195,35 @@ namespace KWL.Tests
             Assert.Equal(humidity.Min.Value.Min, humidity.Min.Value.Actual);
             Assert.Equal(humidity.Max.Value.Min, humidity.Max.Value.Actual);
             Assert.Contains("liv_max: \"Maximale Luftfeuchte: " + humidity.Max.Value.Min + "%\"", screen);
+        }
+
+        /// <summary>How many handlers screens of type T hold on the shared value's ValueChanged.</summary>
+        private static int Handlers<T>(object value)
+        {
+            var handlers = (Delegate)value.GetType().GetField("ValueChanged", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(value);
+            return handlers == null ? 0 : handlers.GetInvocationList().Count(d => d.Target is T);
+        }
+
+        [Fact]
+        public void ScreensHoldOneHandlerOnTheSharedValuesWhileTheyShowAndNoneOnceLeft()
+        {
+            Demo();
+            var level = TinyIoCContainer.Current.Resolve<IVentilationValues>().VentilationLevel;
+            var humidity = TinyIoCContainer.Current.Resolve<IHumidity>().Min;
+            var zones = TinyIoCContainer.Current.Resolve<ISensors>().Zones;
+
+            Screen.Tap("rl_season");
+            Screen.WaitFor("«SeasonFragment»");
+            Screen.Menu("home");
+            Screen.WaitFor("«LueftungFragment»");
+            Assert.Equal(1, Handlers<LueftungFragment>(level));
+            Menu("menu_humidity", "«FeuchteFragment»");
+            Assert.Equal(1, Handlers<FeuchteFragment>(humidity));
+            Menu("menu_sensors", "«SensorenFragment»");
+            Assert.Equal(1, Handlers<SensorenFragment>(zones));
+            Menu("menu_settings", "«EinstellungenFragment»");
+
+            Assert.Equal(0, Handlers<LueftungFragment>(level) + Handlers<FeuchteFragment>(humidity) + Handlers<SensorenFragment>(zones));
         }
 
         [Fact]

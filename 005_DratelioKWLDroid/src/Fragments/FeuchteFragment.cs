@@ -62,9 +62,6 @@ namespace Dratelio.KWL.Droid.Fragments
             // which writes into these views.
             initViews();
             base.OnResume();
-            // This and the call inside fillValues both subscribe, so every resume adds the
-            // handlers twice.
-            initDelegates();
         }
 
         public override void fillValues()
@@ -75,8 +72,7 @@ namespace Dratelio.KWL.Droid.Fragments
         }
         void initDelegates()
         {
-            // Only the Overall handler is removed in OnDetach; the Min and Max handlers stay
-            // attached to the shared values.
+            // Added once per resume by fillValues; OnPause removes all three.
             _values.Overall.ValueChanged += HandleOverallValueChanged;
             initFloatValOnChange(_values.Max);
             initFloatValOnChange(_values.Min);
@@ -89,10 +85,12 @@ namespace Dratelio.KWL.Droid.Fragments
             initGraph();
         }
 
-        public override void OnDetach()
+        public override void OnPause()
         {
-            base.OnDetach();
+            base.OnPause();
             _values.Overall.ValueChanged -= HandleOverallValueChanged;
+            removeFloatValOnChange(_values.Max);
+            removeFloatValOnChange(_values.Min);
         }
         public override void fillFloatVals()
         {

@@ -244,13 +244,7 @@ namespace Dratelio.KWL.Droid.Fragments
             _values.VentilationLevel.ValueChanged += HandleVentilatorLevelChanged;
             // A failed write restores the slider to the last confirmed level and clears the
             // spinner started in VentilationChanged.
-            _values.VentilationLevel.TrySetFailed += (sender, e) => {
-                _activity.RunOnUiThread(() =>
-                {
-                    hideSpinner();
-                    initVentilationSeekbar();
-                });
-            };
+            _values.VentilationLevel.TrySetFailed += HandleVentilatorLevelTrySetFailed;
 
             _seekBar.VentilationChanged+= (object sender, Reference<VentilationLevel> e) => {
                 // Outside productive mode the backend is told to accept before each write.
@@ -292,6 +286,15 @@ namespace Dratelio.KWL.Droid.Fragments
             });
         }
 
+        void HandleVentilatorLevelTrySetFailed(object sender, TrySetFailedEventArgs<Dratelio.KWL.Core.Reference<Dratelio.KWL.Core.VentilationLevel>> e)
+        {
+            _activity.RunOnUiThread(() =>
+            {
+                hideSpinner();
+                initVentilationSeekbar();
+            });
+        }
+
         void FilterChanged(object sender, EventArgs<Dratelio.KWL.Core.Reference<DateTime>> e)
         {
             _activity.RunOnUiThread(() =>
@@ -300,13 +303,14 @@ namespace Dratelio.KWL.Droid.Fragments
             });
         }
 
-        public override void OnDetach()
+        public override void OnDestroyView()
         {
-            base.OnDetach();
-            // The TrySetFailed and slider lambdas are anonymous and cannot be removed here, so
-            // they outlive detach.
+            base.OnDestroyView();
+            // OnCreateView subscribes again for each new view; the slider's handler goes with
+            // its view.
             _values.FlowRate.ValueChanged -= HandleFlowRateChanged;
             _values.VentilationLevel.ValueChanged -= HandleVentilatorLevelChanged;
+            _values.VentilationLevel.TrySetFailed -= HandleVentilatorLevelTrySetFailed;
             _values.DeviceFilterDueDate.ValueChanged -= FilterChanged;
             _values.RoomFilterDueDate.ValueChanged -= FilterChanged;
             _values.ExternalFilterDueDate.ValueChanged -= FilterChanged;

@@ -70,7 +70,6 @@ namespace Dratelio.KWL.Droid.Fragments
             // Views must exist before base.OnResume, because the base calls fillValues, which
             // fills the chart and the list.
             initViews();
-            initDelegates();
             base.OnResume();
         }
 
@@ -207,19 +206,18 @@ namespace Dratelio.KWL.Droid.Fragments
         }
         void initDelegates()
         {
-            // An anonymous handler cannot be removed, so each resume adds another rebuild of the
-            // list on every zone change.
-            _zones.ValueChanged += (sender, e) =>
-            {
-                // ValueChanged may arrive off the UI thread, so the rebuild runs on the UI thread.
-                _activity.RunOnUiThread(() =>
-                {
-                    loadSensors(_context);
-                });
-            };
-            // Added on each resume but removed only once in OnDestroy, so handlers pile up across
-            // resumes.
+            // Added once per resume by fillValues and removed in OnPause.
+            _zones.ValueChanged += HandleZonesChanged;
             _values.SensorMeasurements.ValueChanged += HandleGraphValueChanged;
+        }
+
+        void HandleZonesChanged(object sender, Prinemex.PCL.Core.Utils.EventArgs<Zones> e)
+        {
+            // ValueChanged may arrive off the UI thread, so the rebuild runs on the UI thread.
+            _activity.RunOnUiThread(() =>
+            {
+                loadSensors(_context);
+            });
         }
 
         void HandleGraphValueChanged(object sender, Prinemex.PCL.Core.Utils.EventArgs<FloatMeasurements> e)
@@ -235,9 +233,10 @@ namespace Dratelio.KWL.Droid.Fragments
             await manager.LoadAsync(Scope.Sensors);
             await manager.LoadAsync(Scope.Sensors);
         }
-        public override void OnDestroy()
+        public override void OnPause()
         {
-            base.OnDestroy();
+            base.OnPause();
+            _zones.ValueChanged -= HandleZonesChanged;
             _values.SensorMeasurements.ValueChanged -= HandleGraphValueChanged;
         }
     }
