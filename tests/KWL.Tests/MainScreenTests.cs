@@ -188,9 +188,13 @@ namespace KWL.Tests
             Screen.Menu("menu_mi_accept");
             Screen.WaitFor("«FeuchteFragment»");
             Screen.Tap("liv_max");
+            Menu("menu_sensors", "«SensorenFragment»");
+            Screen.Back();
+            Screen.WaitFor("wv_picker");
             Screen.Select("wv_picker", 0);
             Screen.Menu("menu_mi_accept");
-            var screen = Screen.WaitFor("«FeuchteFragment»");
+            Screen.WaitFor("«FeuchteFragment»");
+            var screen = Now();
 
             Assert.Equal(humidity.Min.Value.Min, humidity.Min.Value.Actual);
             Assert.Equal(humidity.Max.Value.Min, humidity.Max.Value.Actual);

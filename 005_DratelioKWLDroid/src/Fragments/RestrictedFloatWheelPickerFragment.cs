@@ -43,13 +43,13 @@ namespace Dratelio.KWL.Droid.Fragments {
         public override void OnResume() {
             base.OnResume();
 
-            // Subscribed in OnResume and removed in OnDetach.
+            // Subscribed in OnResume and removed in OnPause.
             val.TrySetFailed += HandleTrySetFailed;
             val.ValueChanged += HandleValueChanged;
         }
 
-        public override void OnDetach() {
-            base.OnDetach();
+        public override void OnPause() {
+            base.OnPause();
 
             val.TrySetFailed -= HandleTrySetFailed;
             val.ValueChanged -= HandleValueChanged;
@@ -108,8 +108,10 @@ namespace Dratelio.KWL.Droid.Fragments {
         /// On failure the picker is reset to the stored value and stays open.
         /// </summary>
         private void HandleTrySetFailed(object sender, TrySetFailedEventArgs<RestrictedFloat> e) {
-            InitWheelPicker();
-            hideSpinner();
+            _activity.RunOnUiThread(() => {
+                InitWheelPicker();
+                hideSpinner();
+            });
         }
     }
 }
