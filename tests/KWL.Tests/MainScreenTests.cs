@@ -201,6 +201,18 @@ namespace KWL.Tests
             Assert.Contains("liv_max: \"Maximale Luftfeuchte: " + humidity.Max.Value.Min + "%\"", screen);
         }
 
+        [Fact]
+        public void ThePickerFindsTheValueOnAFractionalStepAndKeepsTheLastOne()
+        {
+            Service(HttpMethod.Put, "humidity", "{\"HumidityMin\":{\"min\":30.0,\"max\":45.0,\"step\":0.1,\"actual\":40.4}}");
+            LoginAs("owner@example.com", "PORTAL-1234");
+            Menu("menu_humidity", "liv_min: \"Minimale Luftfeuchte: 40.4%\"");
+
+            Screen.Tap("liv_min");
+
+            Assert.Contains("WheelPicker wv_picker: [40.4%] of 151 (30% … 45%)", Screen.WaitFor("WheelPicker wv_picker"));
+        }
+
         /// <summary>How many handlers screens of type T hold on the shared value's ValueChanged.</summary>
         private static int Handlers<T>(object value)
         {

@@ -84,12 +84,13 @@ namespace Dratelio.KWL.Droid.Fragments
         {
             var stringList = new List<String>();
             int index = 0;
-            // Built by adding a float step each time, so rounding error can build up and the last
-            // value may be left out.
-            for (float i = _startNumber; i <= _endNumber; i = i + _step)
+            // Each value is computed from its index, so no rounding error builds up and the last
+            // value is kept.
+            for (float i = _startNumber; i <= _endNumber; i = _startNumber + index * _step)
             {
-                // Exact float comparison; if the value never matches, position 0 is kept.
-                if (_actualNumber == i)
+                // Compared within half a step, as float values are seldom exact; if none matches,
+                // position 0 is kept.
+                if (Math.Abs(_actualNumber - i) < _step / 2)
                 {
                     _actualPosition = index;
                 }
