@@ -173,14 +173,13 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
                 llShop.Click += (sender, e) =>
                 {
                     openShop();
-                    // Hide keeps the dialog object alive; only the back button also calls Cancel.
-                    adDialog.Hide();
+                    adDialog.Dismiss();
                 };
 
                 llMail.Click += (sender, e) =>
                 {
                     sendEmail();
-                    adDialog.Hide();
+                    adDialog.Dismiss();
                 };
 
                 adDialog.SetTitle(GetString(Resource.String.ventilation_filter_order_online));
