@@ -34,6 +34,8 @@ namespace Dratelio.KWL.Droid {
         bool _observingWarnings = false;
         // The read mark of the warning shown last; the next one is shown once it is done.
         Task<bool> _markingAsRead = Task.FromResult ( false );
+        // The warning dialog on the screen; a poll shows no other one over it.
+        Dialog _warningDialog;
 
         #endregion
 
@@ -219,8 +221,7 @@ namespace Dratelio.KWL.Droid {
             // A null list counts as no warnings; only the first unread one is shown at a time.
             var warning = unreadWarnings?.FirstOrDefault ();
             if ( warning != null ) {
-                var dialog = ShowAlertDialog ( warning.Title, warning.Text, warning );
-                dialog.DismissEvent += WarningViewController_Finished;
+                ShowAlertDialog ( warning.Title, warning.Text, warning );
             }
         }
 
@@ -229,6 +230,7 @@ namespace Dratelio.KWL.Droid {
             // Each dialog is subscribed once, so the handler is removed before the next warning is
             // shown. The chain ends when no unread warning remains.
             dialog.DismissEvent -= WarningViewController_Finished;
+            _warningDialog = null;
 
             // try to present next warning, once the one just confirmed is marked as read
             await _markingAsRead;
@@ -238,16 +240,20 @@ namespace Dratelio.KWL.Droid {
         Dialog ShowAlertDialog ( string title, string message, Warning _warning ) {
             Dialog d = null;
             CurrentActivity.RunOnUiThread ( () => {
+                if ( _warningDialog != null )
+                    return;
                 Android.App.AlertDialog.Builder alert = new Android.App.AlertDialog.Builder ( CurrentActivity );
                 alert.SetTitle ( title );
                 alert.SetMessage ( message );
-                // The warning is marked as read only when OK is pressed.
+                // The warning is marked as read only when OK is pressed, which alone closes it.
                 alert.SetPositiveButton ( "OK", async ( senderAlert, args ) => {
                     _markingAsRead = TinyIoCContainer.Current.Resolve<IWarnings> ().TryMarkAsReadAsync ( _warning );
                     bool ret = await _markingAsRead;
                 } );
                 //run the alert in UI thread to display in the screen
-                d = alert.Create ();
+                _warningDialog = d = alert.Create ();
+                d.SetCancelable ( false );
+                d.DismissEvent += WarningViewController_Finished;
                 d.Show ();
             } );
             return d;

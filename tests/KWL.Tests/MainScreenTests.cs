@@ -311,6 +311,10 @@ namespace KWL.Tests
             var screen = Login("owner@example.com", "PORTAL-1234", "Title: \"Filter change due\"");
             Device.WaitIdle();
             Assert.Single(Screen.Text().Split('\n'), l => l == "Dialog:");
+            // The next poll, 20 s on, shows no second dialog over the open one.
+            System.Threading.Thread.Sleep(20000);
+            Device.WaitIdle();
+            Assert.Single(Screen.Text().Split('\n'), l => l == "Dialog:");
 
             Screen.Dialog("positive");
             Screen.WaitFor("Title: \"Frost protection active\"");
