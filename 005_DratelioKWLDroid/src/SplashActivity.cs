@@ -17,9 +17,9 @@ namespace Dratelio.KWL.Droid
     {
         static readonly string TAG = "X:" + typeof(SplashActivity).Name;
 
-        public override void OnCreate(Bundle savedInstanceState, PersistableBundle persistentState)
+        protected override void OnCreate(Bundle savedInstanceState)
         {
-            base.OnCreate(savedInstanceState, persistentState);
+            base.OnCreate(savedInstanceState);
 
             //Important for versions < android 5 
             Android.Support.V7.App.AppCompatDelegate.CompatVectorFromResourcesEnabled = true;

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Android.Host;
+using Android.Support.V7.App;
 using Com.OneSignal;
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid;
@@ -208,10 +209,12 @@ namespace KWL.Tests
         {
             Start("Activity: LoginActivity");
             Login("technician@example.com", "PORTAL-5678", "Activity: MainActivity");
+            AppCompatDelegate.CompatVectorFromResourcesEnabled = false;
 
             Start("Activity: MainActivity");
             Device.WaitIdle();
 
+            Assert.True(AppCompatDelegate.CompatVectorFromResourcesEnabled);
             Assert.True(TinyIoCContainer.Current.Resolve<IAuthenticationManager>().Authenticated);
             Assert.Equal(UserRole.Technician, AndroidApplication.CurrentUserRole);
         }
