@@ -294,7 +294,7 @@ namespace Dratelio.KWL.Droid
             progress.Indeterminate = true;
             progress.SetProgressStyle(Android.App.ProgressDialogStyle.Spinner);
             progress.SetMessage("Sending ... Please wait...");
-            // The spinner cannot be dismissed; it is hidden only once the send returns.
+            // The spinner cannot be dismissed by the user; it is dismissed once the send returns.
             progress.SetCancelable(false);
             progress.Show();
             var _platform = TinyIoCContainer.Current.Resolve<Dratelio.KWL.Core.IPlatformConfiguration>();
@@ -315,8 +315,8 @@ namespace Dratelio.KWL.Droid
 
             var _contactInfoManager = TinyIoCContainer.Current.Resolve<IContactInfoManager>();
             var result = await _contactInfoManager.SendContactInfoAsync(_ci);
-            // The spinner is hidden before the result dialog appears, so the two never overlap.
-            progress.Hide();
+            // The spinner is dismissed before the result dialog appears, so the two never overlap.
+            progress.Dismiss();
             if (result)
             {
                 showAlertDialog(this.GetString(Resource.String.contact_send_success_title), this.GetString(Resource.String.contact_send_success_message));

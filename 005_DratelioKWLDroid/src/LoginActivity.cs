@@ -156,8 +156,8 @@ namespace Dratelio.KWL.Droid
         {
             if (_progress != null)
             {
-                // Hide keeps the dialog object; showSpinner creates a new dialog each time.
-                _progress.Hide();
+                // Dismiss releases the dialog's window; showSpinner creates a new dialog each time.
+                _progress.Dismiss();
             }
         }
 
@@ -192,13 +192,14 @@ namespace Dratelio.KWL.Droid
                 IAuthenticationManager authenticationManager = TinyIoCContainer.Current.Resolve<IAuthenticationManager>();
                 var authResult = await authenticationManager.AuthenticateAsync();
 
-                // A failed authentication only removes the spinner and shows no message, unlike a
+                // A failed authentication removes the spinner and shows the same message as a
                 // failed activation.
                 if (authResult.IsFaulted)
                 {
                     RunOnUiThread(() =>
                     {
                         hideSpinner();
+                        showAlertDialog(GetString(Resource.String.error_login_title), GetString(Resource.String.error_login_message));
                     });
                     return;
                 }
@@ -231,11 +232,14 @@ namespace Dratelio.KWL.Droid
                 // Starts demo mode with a fixed device type.
                 await ((AndroidApplication)Application).EnableDemoMode(DeviceType.KWLEC270);
                 OneSignal.Current.SendTag("state", "demomode");
-                // StartActivity, Hide and Finish run on the background thread after the await, not
-                // through RunOnUiThread as in login.
-                this.StartActivity(typeof(MainActivity)); ;
-                progress.Hide();
-                this.Finish();
+                // After the await this runs on a background thread, so StartActivity, Dismiss and
+                // Finish go through RunOnUiThread as in login.
+                RunOnUiThread(() =>
+                {
+                    this.StartActivity(typeof(MainActivity)); ;
+                    progress.Dismiss();
+                    this.Finish();
+                });
             });
         }
 
