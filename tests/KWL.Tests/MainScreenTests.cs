@@ -10,6 +10,7 @@ using Android.Host;
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid;
 using Dratelio.KWL.Droid.Fragments;
+using Microsoft.AspNetCore.Builder;
 using TinyIoC;
 using Xunit;
 
@@ -264,6 +265,30 @@ namespace KWL.Tests
             Assert.Contains("TextView tv_volume_label: \"Luftqualität\"", screen);
             Assert.Contains("TextView tv_volume_value: \"1250 ppm\"", screen);
             Assert.Contains("LineChart lineChart: 3 points", screen);
+
+            // A zone with a particle sensor shows its particle load.
+            Service(HttpMethod.Put, "settings", "{\"ZoneNames\":[{\"Id\":1,\"Name\":\"zone.2\",\"NameValue\":\"3\",\"Type\":1},{\"Id\":2,\"Name\":\"zone.3\",\"NameValue\":\"4\",\"Type\":3}]}");
+            Menu("menu_ventilation", "«LueftungFragment»");
+            Menu("menu_sensors", "ListLabelView");
+            Screen.Select("spinnerZone", 1);
+            Assert.Contains("TextView tv_volume_label: \"Partikelbelastung\"\n        TextView tv_volume_value: \"1250 µg/m³\"", Now());
+        }
+
+        [Fact]
+        public void TheChartCardFlagsNoServerThatAnswersItsCheck()
+        {
+            LoginAs("owner@example.com", "PORTAL-1234");
+            var server = WebApplication.Create();
+            server.Urls.Add("http://127.0.0.1:" + TestPlatform.FreePort());
+            server.MapGet("/api/mobile/warnings", () => "{}");
+            server.StartAsync().Wait();
+            Environment.SetEnvironmentVariable("KWL_SERVICE_URL", server.Urls.First());
+
+            var screen = Menu("menu_temperature", "«TemperaturFragment»");
+            KwlService.Program.Stop(server);
+
+            Assert.Contains("GraphView graphValue", screen);
+            Assert.DoesNotContain("btnNoConnection", screen);
         }
 
         [Fact]

@@ -236,7 +236,10 @@ namespace Dratelio.KWL.Droid.Components
         if (!this._hasError && !this.unreachable)
         {
           internetConnectionError = false;
-          _btNoConnection.Visibility = ViewStates.Invisible;
+          ((Android.App.Activity)_context).RunOnUiThread(() =>
+          {
+            _btNoConnection.Visibility = ViewStates.Invisible;
+          });
         }
 
       }
@@ -274,7 +277,10 @@ namespace Dratelio.KWL.Droid.Components
             if (!this.unreachable && !this.internetConnectionError)
             {
               _hasError = false;
-              _btNoConnection.Visibility = ViewStates.Invisible;
+              ((Android.App.Activity)_context).RunOnUiThread(() =>
+              {
+                _btNoConnection.Visibility = ViewStates.Invisible;
+              });
             }
           }
 
@@ -314,8 +320,8 @@ namespace Dratelio.KWL.Droid.Components
 
     /// <summary>
     /// Server check. A 1.5 s timer marks the server unreachable if no response has come back by
-    /// then, while the HttpClient gives up after 3 s. A timeout or other exception is swallowed
-    /// after the timer is stopped.
+    /// then, while the HttpClient gives up after 3 s. A timeout or other exception stops the timer
+    /// and marks the server unreachable.
     /// </summary>
     public async void checkReachability()
     {
@@ -323,7 +329,7 @@ namespace Dratelio.KWL.Droid.Components
 
       try
       {
-        var wrapper = new System.Net.Http.HttpClient();
+        using var wrapper = new System.Net.Http.HttpClient();
         // KWL_SERVICE_URL points the check at the same service as the core's client.
         var url = new Uri(string.Format("{0}/api/mobile/warnings", (Environment.GetEnvironmentVariable("KWL_SERVICE_URL") ?? "https://service.example").TrimEnd('/')));
 
@@ -350,10 +356,10 @@ namespace Dratelio.KWL.Droid.Components
         Timer1.Stop();
         Timer1.Dispose();
 
-        // A 401 answer leaves the flags untouched. Any other status sets unreachable if it was
-        // clear; if it was already set, it is cleared, but only when no device or internet error
-        // is present.
-        if (response.StatusCode != System.Net.HttpStatusCode.Unauthorized)
+        // A success or 401 answer shows the server reachable: a set unreachable is cleared, but
+        // only when no device or internet error is present. Any other status sets unreachable if
+        // it was clear.
+        if (!response.IsSuccessStatusCode && response.StatusCode != System.Net.HttpStatusCode.Unauthorized)
         {
           if (!unreachable)
           {
@@ -363,19 +369,19 @@ namespace Dratelio.KWL.Droid.Components
               _btNoConnection.Visibility = ViewStates.Visible;
             });
           }
-          else
+        }
+        else
+        {
+          if (unreachable)
           {
-            if (unreachable)
+            if (!_hasError && !internetConnectionError)
             {
-              if (!_hasError && !internetConnectionError)
+              unreachable = false;
+              ((Android.App.Activity)_context).RunOnUiThread(() =>
               {
-                unreachable = false;
-                ((Android.App.Activity)_context).RunOnUiThread(() =>
-                {
-                  _btNoConnection.Visibility = ViewStates.Invisible;
-                });
+                _btNoConnection.Visibility = ViewStates.Invisible;
+              });
 
-              }
             }
           }
         }
@@ -384,7 +390,11 @@ namespace Dratelio.KWL.Droid.Components
       {
         Timer1.Stop();
         Timer1.Dispose();
-
+        unreachable = true;
+        ((Android.App.Activity)_context).RunOnUiThread(() =>
+        {
+          _btNoConnection.Visibility = ViewStates.Visible;
+        });
       }
 
 
@@ -423,9 +433,9 @@ namespace Dratelio.KWL.Droid.Components
           UnitText = "%";
           break;
 
-        //TEMPERATURE
+        //PARTICULATE MATTER
         case SensorType.PM:
-          Label = _context.GetString(Resource.String.temperature_reading);
+          Label = _context.GetString(Resource.String.label_particleLoad);
           UnitText = "µg/m³";
           break;
       }
@@ -765,7 +775,7 @@ namespace Dratelio.KWL.Droid.Components
         {
           if (DateExtensions.UnixTime(measurement.Timestamp) <= DateExtensions.UnixTime(end))
           {
-            points.Add(new Entry((DateExtensions.UnixTime(measurement.Timestamp) / 100), measurement.Value));
+            points.Add(new Entry((DateExtensions.UnixTime(measurement.Timestamp) / 100), measurement.Value * this._valueMultiplier));
           }
         }
       }
