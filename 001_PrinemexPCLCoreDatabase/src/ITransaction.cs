@@ -5,7 +5,7 @@ namespace Prinemex.PCL.Core.Database
     using System;
 
     /// <summary>
-    /// Disposing without Commit or Rollback commits.
+    /// Disposing without Commit or Rollback rolls back.
     /// </summary>
     public interface ITransaction : IDisposable
     {

@@ -1,8 +1,8 @@
 namespace Prinemex.PCL.Core.Database
 {
     /// <summary>
-    /// Dispose commits when neither Commit nor Rollback has run, so a using block without an
-    /// explicit outcome keeps its changes.
+    /// Dispose rolls back when neither Commit nor Rollback has run, so a using block left by an
+    /// exception before Commit keeps none of its changes.
     /// </summary>
     internal class TransactionImpl : ITransaction
     {
@@ -40,7 +40,7 @@ namespace Prinemex.PCL.Core.Database
         {
             if (this.Active)
             {
-                this.Commit();
+                this.Rollback();
             }
         }
     }

@@ -134,15 +134,26 @@ namespace KWL.Tests
         }
 
         [Fact]
-        public void TransactionsCommitOnDisposeAndRollBackOnRequest()
+        public void TransactionsCommitOnRequestAndRollBackOtherwise()
         {
             var factory = BuildFactory("transactions");
             using (var session = factory.OpenSession())
             {
-                using (session.BeginTransaction())
+                using (var committed = session.BeginTransaction())
                 {
                     session.Save(new DbNote { Id = "kept" });
+                    committed.Commit();
                 }
+
+                // A block left by an exception before Commit keeps none of its work.
+                Assert.Throws<InvalidOperationException>((Action)(() =>
+                {
+                    using (session.BeginTransaction())
+                    {
+                        session.Save(new DbNote { Id = "failed" });
+                        throw new InvalidOperationException("failed");
+                    }
+                }));
 
                 var transaction = session.BeginTransaction();
                 session.Save(new DbNote { Id = "dropped" });
@@ -153,6 +164,7 @@ namespace KWL.Tests
             {
                 Assert.NotNull(session.Get<DbNote>("kept"));
                 Assert.Null(session.Get<DbNote>("dropped"));
+                Assert.Null(session.Get<DbNote>("failed"));
             }
         }
 
