@@ -122,46 +122,56 @@ namespace Prinemex.PCL.Core.Database{
 			// The sequence is copied once so it is not enumerated twice and the count stays fixed.
 			var batch = entities.Cast<object> ().ToList ();
 
+			// An empty batch has no rows to insert.
+			if (batch.Count == 0) {
+				return;
+			}
+
 			// Access the column mappings for our type.
 			var mapping = DatabaseConnector.Instance.DatabaseConnection.GetMapping<T> ();
 			// InsertColumns leave out auto-increment keys, so those are assigned by SQLite.
 			var columns = mapping.InsertColumns;
 
-			// Use a string builder to generate our SQL.
-			var sql = new StringBuilder ();
+			// SQLite binds at most 999 parameters in one statement (its default limit before
+			// version 3.32), so the rows go in statements of as many rows as fit within it.
+			var rowsPerStatement = 999 / columns.Length;
 
-			// Add the standard insert statement and column list.
-			sql.AppendFormat ("INSERT OR REPLACE INTO \"{0}\"", mapping.TableName);
-			sql.AppendFormat ("({0})", string.Join (", ", columns.Select (column => "\"" + column.Name + "\"")));
-			sql.Append (" VALUES ");
+			for (int start = 0; start < batch.Count; start += rowsPerStatement) {
+				var count = Math.Min (rowsPerStatement, batch.Count - start);
 
-			// This element is replicated once for each item in our batch.
-			var valuesTemplate = string.Format ("({0})", string.Join (", ", columns.Select (column => "?")));
+				// Use a string builder to generate our SQL.
+				var sql = new StringBuilder ();
 
-			// Build an array to hold the values we'll include in our query.
-			var values = new object[columns.Length * batch.Count];
+				// Add the standard insert statement and column list.
+				sql.AppendFormat ("INSERT OR REPLACE INTO \"{0}\"", mapping.TableName);
+				sql.AppendFormat ("({0})", string.Join (", ", columns.Select (column => "\"" + column.Name + "\"")));
+				sql.Append (" VALUES ");
 
-			// Everything goes into a single statement; SQLite's limit on bound parameters caps
-			// batch size, and an empty batch leaves "VALUES" with nothing after it, which is not
-			// valid SQL.
-			for (int i = 0; i < batch.Count; i++) {
-				// Pull the values we care about and store them in our arrays.
-				for (int j = 0; j < columns.Length; j++) {
-					values [(i * columns.Length) + j] = columns [j].GetValue (batch [i]);
+				// This element is replicated once for each item in this statement.
+				var valuesTemplate = string.Format ("({0})", string.Join (", ", columns.Select (column => "?")));
+
+				// Build an array to hold the values we'll include in our query.
+				var values = new object[columns.Length * count];
+
+				for (int i = 0; i < count; i++) {
+					// Pull the values we care about and store them in our arrays.
+					for (int j = 0; j < columns.Length; j++) {
+						values [(i * columns.Length) + j] = columns [j].GetValue (batch [start + i]);
+					}
+
+					// Add the template.
+					sql.Append (valuesTemplate);
+
+					// Add a comma if this isn't the last item.
+					if (i < count - 1) {
+						sql.Append (", ");
+					}
 				}
 
-				// Add the template.
-				sql.Append (valuesTemplate);
-
-				// Add a comma if this isn't the last item.
-				if (i < batch.Count - 1) {
-					sql.Append (", ");
-				}
+				// Runs outside any transaction and writes no children.
+				var cmd = DatabaseConnector.Instance.DatabaseConnection.CreateCommand (sql.ToString (), values);
+				cmd.ExecuteNonQuery ();
 			}
-
-			// Runs outside any transaction and writes no children.
-			var cmd = DatabaseConnector.Instance.DatabaseConnection.CreateCommand (sql.ToString (), values);
-			cmd.ExecuteNonQuery ();
 		}
 	}
 }

@@ -193,6 +193,12 @@ namespace KWL.Tests
 
             dao.DeleteAll<DbNote>(n => n.Text == "z");
             Assert.Equal(0, GenericDAO<DbNote>.Count());
+
+            // An empty batch inserts nothing, and one beyond SQLite's limit of bound parameters
+            // inserts every row.
+            dao.BatchInsert<DbNote>(new DbNote[0]);
+            dao.BatchInsert<DbNote>(Enumerable.Range(0, 20000).Select(i => new DbNote { Id = "n" + i }).ToList());
+            Assert.Equal(20000, dao.Count<DbNote>());
         }
 
         [Fact]
