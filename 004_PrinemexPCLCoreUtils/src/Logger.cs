@@ -116,10 +116,8 @@ namespace Prinemex.PCL.Core.Utils
                 {
                     _loggers[type] = LogManagerFactory.DefaultLogManager.GetLogger(type);
                 }
+                return _loggers[type];
             }
-            // This read happens outside the lock, while another thread may be adding to the
-            // dictionary.
-            return _loggers[type];
         }
 
         /// <summary>
