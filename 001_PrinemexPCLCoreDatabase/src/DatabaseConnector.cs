@@ -131,9 +131,8 @@ namespace Prinemex.PCL.Core.Database{
 
 					// Check if directory already exists.
 					var databaseDir = databasePath.LastPathComponent ();
-					// Replace removes every occurrence of the last component, not only the
-					// trailing one, so a folder with the same name as the file is also cut out.
-					var databasePathOnly = databasePath.Replace (databaseDir, string.Empty);
+					// Only the trailing file name is cut off, so a folder containing the same name stays.
+					var databasePathOnly = databasePath.Substring (0, databasePath.Length - databaseDir.Length);
 
 					IFolder folder = FileSystem.Current.GetFolderFromPathAsync (databasePathOnly).Result;
 
