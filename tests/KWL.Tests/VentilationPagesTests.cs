@@ -1,10 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using Android.Host;
+using Android.Widget;
 using Dratelio.KWL.Core;
+using Dratelio.KWL.Droid;
 using Dratelio.KWL.Droid.CoreHelper;
+using Dratelio.KWL.Droid.Fragments.Ventilation;
 using TinyIoC;
 using Xunit;
 
@@ -79,6 +83,37 @@ namespace KWL.Tests
             Assert.Equal(2, (int)period["level"]);
             Assert.EndsWith("T07:15:00", (string)period["start"]);
             Assert.EndsWith("T09:30:00", (string)period["end"]);
+        }
+
+        [Fact]
+        public void ARecycledControlModeRowShowsAndSendsOnlyTheModeItNowShows()
+        {
+            LoginAs("owner@example.com", "PORTAL-1234");
+            var activity = AndroidApplication.CurrentActivity;
+            var data = TinyIoCContainer.Current.Resolve<IVentilationValues>().ControlMode;
+            var sent = new List<ControlMode>();
+            ((IInternalObservableProperty<ControlModeData>)data).ValueTriedToSet += (sender, e) => sent.Add(e.Data.ControlMode);
+            var adapter = new ControlModeAdapter(activity, new List<ControlMode> { ControlMode.Manual, ControlMode.Off, ControlMode.AutoSensor }, activity.FragmentManager, false);
+            adapter.setControlModeData(data);
+            Android.Views.View row = null;
+            activity.RunOnUiThread(() => row = adapter.GetView(0, null, null));
+            var radio = row.FindViewById<RadioButton>(Resource.Id.rb_controlMode);
+            Assert.True(radio.Checked);
+
+            // The list scrolls and hands the row of "Manuell" over to "Aus".
+            activity.RunOnUiThread(() => adapter.GetView(1, row, null));
+            Assert.False(radio.Checked);
+            activity.RunOnUiThread(() => row.FindViewById<ImageView>(Resource.Id.iv_controlModeHelp).PerformClick());
+            Screen.WaitFor("«ControlModeDetailFragment»");
+            Assert.Contains("TextView tv_name: \"Aus\"", Now());
+            Assert.Equal(1, activity.FragmentManager.BackStackEntryCount);
+            Screen.Back();
+            Screen.WaitFor("«LueftungFragment»");
+
+            activity.RunOnUiThread(() => { adapter.GetView(2, row, null); row.PerformClick(); });
+            Device.WaitIdle();
+            Assert.Equal(new[] { ControlMode.AutoSensor }, sent);
+            Assert.Equal(3, (int)ControlModeAtService()["mode"]);
         }
 
         [Fact]

@@ -31,6 +31,12 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 		/// once; a click unchecks every entry it holds.
 		/// </summary>
 		List<RadioButton> radioButtons = new List<RadioButton>();
+		/// <summary>
+		/// The click handlers each row view got at its last bind, taken off when the view is bound
+		/// again for another mode.
+		/// </summary>
+		Dictionary<View, EventHandler> rowClickHandlers = new Dictionary<View, EventHandler>();
+		Dictionary<View, EventHandler> helpClickHandlers = new Dictionary<View, EventHandler>();
 		bool isWinter;
 
 		public ControlModeAdapter(Activity activity, List<ControlMode> controlModes, Android.App.FragmentManager fragmentManager, bool isWinter)
@@ -73,6 +79,16 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 
 			var controlModeTitle = view.FindViewById<TextView>(Resource.Id.tv_controlModeTitle);
 			var controlModeHelp = view.FindViewById<ImageView>(Resource.Id.iv_controlModeHelp);
+
+			EventHandler oldHandler;
+			if (rowClickHandlers.TryGetValue(view, out oldHandler))
+				view.Click -= oldHandler;
+			if (helpClickHandlers.TryGetValue(view, out oldHandler))
+				controlModeHelp.Click -= oldHandler;
+
+			// A recycled view still shows the check and colour of the mode it was bound to before.
+			controlModeRadioButton.Checked = false;
+			controlModeTitle.SetTextColor(new Color(ContextCompat.GetColor(_activity, Resource.Color.textColor)));
 
 			if (!isSpecia && currentControlMode.Name(_activity).Equals(_controlModeData.Value.ControlMode.Name(_activity)))
 			{
@@ -119,9 +135,9 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 
 			if (!isDisabledInWinter)
 			{
-				// A handler is added each time a view is bound, so a recycled view gathers several
-				// handlers.
-				view.Click += delegate
+				// A handler is added each time a view is bound; the one of its previous bind was taken
+				// off above.
+				EventHandler rowClickHandler = delegate
 				{
 					// On a 75 unit only a technician can select Punctual; for others the check
 					// state stays as it was.
@@ -180,15 +196,19 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 						_controlModeData.TrySet(controlmode);
 					}
 				};
+				view.Click += rowClickHandler;
+				rowClickHandlers[view] = rowClickHandler;
 			}
 
-			controlModeHelp.Click += delegate
+			EventHandler helpClickHandler = delegate
 			{
 				_fragmentManager.BeginTransaction()
 				         .Replace(Resource.Id.fragment_container, ControlModeDetailFragment.NewInstance(currentControlMode.Name(_activity), currentControlMode.Description(_activity)))
 				         .AddToBackStack("asd")
 				         .Commit();
 			};
+			controlModeHelp.Click += helpClickHandler;
+			helpClickHandlers[view] = helpClickHandler;
 
 			return view;
 		}
