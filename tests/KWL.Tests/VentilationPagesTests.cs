@@ -2,12 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Android.Host;
 using Android.Widget;
 using Dratelio.KWL.Core;
 using Dratelio.KWL.Droid;
 using Dratelio.KWL.Droid.CoreHelper;
+using Dratelio.KWL.Droid.Fragments;
 using Dratelio.KWL.Droid.Fragments.Ventilation;
 using TinyIoC;
 using Xunit;
@@ -26,6 +28,30 @@ namespace KWL.Tests
         }
 
         private static JsonNode ControlModeAtService() => Service(HttpMethod.Get, "ventilation")["ControlModeData"];
+
+        /// <summary>Another app's screen.</summary>
+        private class OtherApp : Android.App.Activity
+        {
+        }
+
+        /// <summary>Another app covers the main screen and is left with Back: the page shown
+        /// resumes on its views.</summary>
+        private static string AwayAndBack(string expected)
+        {
+            AndroidApplication.CurrentActivity.StartActivity(typeof(OtherApp));
+            Screen.WaitFor("Activity: OtherApp");
+            Screen.Back();
+            Screen.WaitFor(expected);
+            return Now();
+        }
+
+        /// <summary>Whether a page of the type still listens to the shared property.</summary>
+        private static bool Listens<T>(IObservableProperty<T> property, Type page)
+        {
+            return new[] { "ValueChanged", "TrySetFailed" }.Any(name =>
+                ((Delegate)property.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(property))?
+                    .GetInvocationList().Any(d => d.Target?.GetType() == page) == true);
+        }
 
         [Fact]
         public void TheControlModeListShowsTheModesAndChoosingOneSetsIt()
@@ -83,6 +109,10 @@ namespace KWL.Tests
             Assert.Equal(2, (int)period["level"]);
             Assert.EndsWith("T07:15:00", (string)period["start"]);
             Assert.EndsWith("T09:30:00", (string)period["end"]);
+
+            Screen.Menu("home");
+            Screen.WaitFor("«OperatingFragment»");
+            Assert.False(Listens(TinyIoCContainer.Current.Resolve<IVentilationValues>().ControlMode, typeof(TimeProgramFragment)));
         }
 
         [Fact]
@@ -146,10 +176,17 @@ namespace KWL.Tests
             Assert.Equal(1, (int)Service(HttpMethod.Get, "ventilation")["Season"]["season"]);
             Assert.Contains("RadioButton rb_sommer: [x]", Screen.Text());
 
+            AwayAndBack("«SeasonFragment»");
             Assert.Contains("TextView tv_name: \"Sommerbetrieb\"", Open("iv_sommerinfo", "«ControlModeDetailFragment»"));
             Screen.Tap("tv_description");
             Screen.WaitFor("«SeasonFragment»");
             Assert.Contains("«ControlModeDetailFragment»", Open("rl_bypass:icon", "tv_name"));
+
+            Screen.Back();
+            Screen.WaitFor("«SeasonFragment»");
+            Screen.Menu("home");
+            Screen.WaitFor("«LueftungFragment»");
+            Assert.False(Listens(TinyIoCContainer.Current.Resolve<IVentilationValues>().Season, typeof(SeasonFragment)));
         }
 
         [Fact]

@@ -80,14 +80,26 @@ namespace Dratelio.KWL.Droid.Fragments
         {
             base.OnResume();
 
-            // Views and handlers are wired on every resume, not once in OnCreateView, so each
-            // return to this screen adds another set of click and ValueChanged handlers.
+            // Views and handlers are wired on every resume, not once in OnCreateView; OnPause takes
+            // the info and ValueChanged handlers off again, and a season row's extra click handler
+            // finds its row already checked and sends nothing.
             initToolbar(true, GetString(Resource.String.label_state), true);
             initViews();
             initDelegates();
 
             // Runs last because it writes into the views that initViews has just looked up.
             fillVals();
+        }
+
+        public override void OnPause()
+        {
+            base.OnPause();
+            _rl_bypass.IconClicked -= HandleBypassInfoClicked;
+            _rl_antifreeze.IconClicked -= HandleAntifreezeInfoClicked;
+            _iv_winter.Click -= HandleWinterInfoClicked;
+            _iv_summer.Click -= HandleSummerInfoClicked;
+            _season.ValueChanged -= HandleSeasonChanged;
+            _season.TrySetFailed -= HandleSeasonTrySetFailed;
         }
 
         private void fillVals()
@@ -133,10 +145,10 @@ namespace Dratelio.KWL.Droid.Fragments
 
             _rl_bypass.Label = GetString(Resource.String.label_bypass);
             _rl_bypass.Icon = Resource.Drawable.ic_more_horiz_24px;
-            _rl_bypass.IconClicked += (sender, e) => _activity.FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(_activity.GetString(Resource.String.mode_bypass_title), _activity.GetString(Resource.String.mode_bypass_info))).AddToBackStack("asd").Commit();
+            _rl_bypass.IconClicked += HandleBypassInfoClicked;
             _rl_antifreeze.Label = GetString(Resource.String.label_antifreeze);
             _rl_antifreeze.Icon = Resource.Drawable.ic_more_horiz_24px;
-            _rl_antifreeze.IconClicked += (sender, e) => _activity.FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(_activity.GetString(Resource.String.mode_antifreeze_title), _activity.GetString(Resource.String.mode_antifreeze_info))).AddToBackStack("asd").Commit();
+            _rl_antifreeze.IconClicked += HandleAntifreezeInfoClicked;
             }
             _rb_winter = _view.FindViewById<RadioButton>(Resource.Id.rb_winter);
             _rb_summer = _view.FindViewById<RadioButton>(Resource.Id.rb_sommer);
@@ -144,8 +156,8 @@ namespace Dratelio.KWL.Droid.Fragments
             // handler decides whether a change is sent.
             _rb_winter.Clickable = false;
             _rb_summer.Clickable = false;
-            _iv_winter.Click += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(GetString(Resource.String.mode_winter_title), GetString(Resource.String.mode_winter_info))).AddToBackStack("asd").Commit();
-            _iv_summer.Click += (sender, e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(GetString(Resource.String.mode_summer_title), GetString(Resource.String.mode_summer_info))).AddToBackStack("asd").Commit();
+            _iv_winter.Click += HandleWinterInfoClicked;
+            _iv_summer.Click += HandleSummerInfoClicked;
             // Tapping the season that is already selected sends nothing; only a real change builds
             // new data and asks the device to apply it.
             _rl_summer.Click += (sender, e) =>
@@ -181,6 +193,14 @@ namespace Dratelio.KWL.Droid.Fragments
             };
         }
 
+        private void HandleBypassInfoClicked(object sender, EventArgs e) => _activity.FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(_activity.GetString(Resource.String.mode_bypass_title), _activity.GetString(Resource.String.mode_bypass_info))).AddToBackStack("asd").Commit();
+
+        private void HandleAntifreezeInfoClicked(object sender, EventArgs e) => _activity.FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(_activity.GetString(Resource.String.mode_antifreeze_title), _activity.GetString(Resource.String.mode_antifreeze_info))).AddToBackStack("asd").Commit();
+
+        private void HandleWinterInfoClicked(object sender, EventArgs e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(GetString(Resource.String.mode_winter_title), GetString(Resource.String.mode_winter_info))).AddToBackStack("asd").Commit();
+
+        private void HandleSummerInfoClicked(object sender, EventArgs e) => FragmentManager.BeginTransaction().Replace(Resource.Id.fragment_container, Ventilation.ControlModeDetailFragment.NewInstance(GetString(Resource.String.mode_summer_title), GetString(Resource.String.mode_summer_info))).AddToBackStack("asd").Commit();
+
         private void updateVal(SeasonData data)
         {
             // The spinner stays up until ValueChanged or TrySetFailed fires and both handlers hide
@@ -196,27 +216,31 @@ namespace Dratelio.KWL.Droid.Fragments
 
         private void initDelegates()
         {
-            _season.ValueChanged += (object sender, EventArgs<SeasonData> e) =>
-            {
-                if (_activity != null)
-                    _activity.RunOnUiThread(() =>
-                    {
-                        hideSpinner();
-                        fillVals();
-                    });
-            };
+            _season.ValueChanged += HandleSeasonChanged;
 
             // On failure the views are filled again from the current value, which resets the radio
             // buttons after the optimistic toggle in the click handler.
-            _season.TrySetFailed += (object sender, TrySetFailedEventArgs<SeasonData> e) =>
-            {
-                if (_activity != null)
-                    _activity.RunOnUiThread(() =>
-                    {
-                        hideSpinner();
-                        fillVals();
-                    });
-            };
+            _season.TrySetFailed += HandleSeasonTrySetFailed;
+        }
+
+        private void HandleSeasonChanged(object sender, EventArgs<SeasonData> e)
+        {
+            if (_activity != null)
+                _activity.RunOnUiThread(() =>
+                {
+                    hideSpinner();
+                    fillVals();
+                });
+        }
+
+        private void HandleSeasonTrySetFailed(object sender, TrySetFailedEventArgs<SeasonData> e)
+        {
+            if (_activity != null)
+                _activity.RunOnUiThread(() =>
+                {
+                    hideSpinner();
+                    fillVals();
+                });
         }
     }
 }

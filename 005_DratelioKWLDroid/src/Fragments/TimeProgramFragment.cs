@@ -136,6 +136,13 @@ namespace Dratelio.KWL.Droid.Fragments {
             initToolbar(true, GetString(Resource.String.IDS_SETTINGS_TIMEPROGRM_TITLE), true);
         }
 
+        public override void OnPause()
+        {
+            base.OnPause();
+            _controlModeData.ValueChanged -= HandleControlModeChanged;
+            _controlModeData.TrySetFailed -= HandleControlModeTrySetFailed;
+        }
+
         private void initData()
         {
             
@@ -309,16 +316,23 @@ namespace Dratelio.KWL.Droid.Fragments {
         {
            // Device updates may arrive off the UI thread, so views are rebuilt through
            // RunOnUiThread.
-           _controlModeData.ValueChanged += ( (sender, e) => {
+           _controlModeData.ValueChanged += HandleControlModeChanged;
+
+         // On failure the local edits are thrown away and replaced by a fresh deep copy of the
+         // current device value.
+         _controlModeData.TrySetFailed += HandleControlModeTrySetFailed;
+        }
+
+        private void HandleControlModeChanged(object sender, Prinemex.PCL.Core.Utils.EventArgs<ControlModeData> e)
+        {
                 _activity.RunOnUiThread(() => {
                     hideSpinner();
                     initViews();
                 });
-            });
+        }
 
-         // On failure the local edits are thrown away and replaced by a fresh deep copy of the
-         // current device value.
-         _controlModeData.TrySetFailed += (sender, e) => {
+        private void HandleControlModeTrySetFailed(object sender, TrySetFailedEventArgs<ControlModeData> e)
+        {
 	            _activity.RunOnUiThread (() => {
                     hideSpinner();
 	                _controlModeData = _values.ControlMode;
@@ -329,7 +343,6 @@ namespace Dratelio.KWL.Droid.Fragments {
 	                }
 	                initViews();
 	            });
-	        };
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)
