@@ -91,6 +91,8 @@ namespace Android.Widget
             _footers.Add(v);
         }
 
+        public int FooterViewsCount => _footers.Count;
+
         internal override void Select(int position)
         {
             if (_adapter == null || position < 0 || position >= _adapter.Count)

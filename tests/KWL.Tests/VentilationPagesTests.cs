@@ -62,6 +62,7 @@ namespace KWL.Tests
             var titles = screen.Split('\n').Where(l => l.Contains("tv_controlModeTitle")).Select(l => l.Substring(l.IndexOf('"'))).ToArray();
             Assert.Equal(new[] { "\"Aus\"", "\"Manuell\"", "\"Zeitprogramm\"", "\"Automatik (Sensor)\"" }, titles);
             Assert.Contains("RadioButton rb_controlMode#2: [x]", screen);
+            Assert.Single(AwayAndBack("«OperatingFragment»").Split('\n'), l => l.Contains("tv_footer"));
 
             Screen.Tap("tv_controlModeTitle#4");
             Device.WaitIdle();

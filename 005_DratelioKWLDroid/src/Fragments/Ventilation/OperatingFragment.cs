@@ -55,9 +55,10 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
             var footer = ((LayoutInflater)this._activity.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.member_list_footer, null, false);
             TextView tvFooter = footer.FindViewById<TextView>(Resource.Id.tv_footer);
             tvFooter.Text = GetString(Resource.String.ventilation_mode_info);
-            // A footer is added on every resume to the same list. The footer must be added before
-            // the adapter is set.
-            _list.AddFooterView(footer);
+            // OnResume runs again on the same list when the fragment comes back without a new view,
+            // so the footer is added only once. It must be added before the adapter is set.
+            if (_list.FooterViewsCount == 0)
+                _list.AddFooterView(footer);
             _list.Adapter = adapter;
         }
 
