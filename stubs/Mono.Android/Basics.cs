@@ -44,6 +44,18 @@ namespace Android.OS
             _values[key] = value;
         }
 
+        public void PutBoolean(string key, bool value)
+        {
+            _values[key] = value;
+        }
+
+        /// <summary>false when the key holds no bool.</summary>
+        public bool GetBoolean(string key)
+        {
+            object value;
+            return _values.TryGetValue(key, out value) && value is bool && (bool)value;
+        }
+
         /// <summary>0 when the key holds no int.</summary>
         public int GetInt(string key)
         {

@@ -19,17 +19,19 @@ namespace Dratelio.KWL.Droid.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            _name = Arguments.GetString("name");
+            _description = Arguments.GetString("description");
         }
 
         /// <summary>
-        /// Name and description live only in fields, so after the system recreates the fragment
-        /// both are null.
+        /// Name and description are kept in the Arguments, so a fragment the system recreates
+        /// reads them back in OnCreate.
         /// </summary>
         public static InfoFragment NewInstance(string name, string description)
         {
             var frag = new InfoFragment { Arguments = new Bundle() };
-            frag._name = name;
-            frag._description = description;
+            frag.Arguments.PutString("name", name);
+            frag.Arguments.PutString("description", description);
 
             return frag;
         }

@@ -20,17 +20,19 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 		{
 			base.OnCreate(savedInstanceState);
 			initToolbar(false, "", false);
+			_name = Arguments.GetString("name");
+			_description = Arguments.GetString("description");
 		}
 
 		/// <summary>
-		/// Name and description sit in fields, not in Arguments, so they are empty if the fragment
-		/// is recreated by the system.
+		/// Name and description are kept in Arguments, so a fragment recreated by the system reads
+		/// them back in OnCreate.
 		/// </summary>
 		public static ControlModeDetailFragment NewInstance(string name, string description)
 		{
 			ControlModeDetailFragment controlModeDetailFragment = new ControlModeDetailFragment { Arguments = new Bundle() };
-			controlModeDetailFragment._name = name;
-			controlModeDetailFragment._description = description;
+			controlModeDetailFragment.Arguments.PutString("name", name);
+			controlModeDetailFragment.Arguments.PutString("description", description);
 			return controlModeDetailFragment;
 		}
 

@@ -23,20 +23,21 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
         bool isWinter;
         public static OperatingFragment NewInstance(bool isWinter)
         {
-            // A constructor with a parameter carries isWinter, and it is not stored in the Bundle,
-            // so a recreated fragment cannot get it back.
-            var frag = new OperatingFragment(isWinter);
+            // isWinter is kept in the Bundle, so a fragment the system recreates with the default
+            // constructor gets it back in OnCreate.
+            var frag = new OperatingFragment();
             var arguments = new Bundle();
+            arguments.PutBoolean("isWinter", isWinter);
             frag.Arguments = arguments;
             return frag;
         }
-        public OperatingFragment(bool isWinter)
+        public OperatingFragment()
         {
-            this.isWinter = isWinter;
         }
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            isWinter = Arguments.GetBoolean("isWinter");
         }
 
         public override void OnResume()
