@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using Android.Host;
 using Android.Widget;
@@ -43,14 +42,6 @@ namespace KWL.Tests
             Screen.Back();
             Screen.WaitFor(expected);
             return Now();
-        }
-
-        /// <summary>Whether a page of the type still listens to the shared property.</summary>
-        private static bool Listens<T>(IObservableProperty<T> property, Type page)
-        {
-            return new[] { "ValueChanged", "TrySetFailed" }.Any(name =>
-                ((Delegate)property.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(property))?
-                    .GetInvocationList().Any(d => d.Target?.GetType() == page) == true);
         }
 
         [Fact]
@@ -113,7 +104,7 @@ namespace KWL.Tests
 
             Screen.Menu("home");
             Screen.WaitFor("«OperatingFragment»");
-            Assert.False(Listens(TinyIoCContainer.Current.Resolve<IVentilationValues>().ControlMode, typeof(TimeProgramFragment)));
+            Assert.Equal(0, Handlers<TimeProgramFragment>(TinyIoCContainer.Current.Resolve<IVentilationValues>().ControlMode));
         }
 
         [Fact]
@@ -187,7 +178,7 @@ namespace KWL.Tests
             Screen.WaitFor("«SeasonFragment»");
             Screen.Menu("home");
             Screen.WaitFor("«LueftungFragment»");
-            Assert.False(Listens(TinyIoCContainer.Current.Resolve<IVentilationValues>().Season, typeof(SeasonFragment)));
+            Assert.Equal(0, Handlers<SeasonFragment>(TinyIoCContainer.Current.Resolve<IVentilationValues>().Season));
         }
 
         [Fact]
