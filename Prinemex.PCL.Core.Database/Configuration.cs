@@ -39,7 +39,7 @@ namespace Prinemex.PCL.Core.Database{
 		}
 
         /// <summary>
-        /// The platform this the documentation will run on.
+        /// The platform the application will run on.
         /// </summary>
         public ISQLitePlatform Platform { get; private set; }
 

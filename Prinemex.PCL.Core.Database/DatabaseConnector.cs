@@ -130,13 +130,13 @@ namespace Prinemex.PCL.Core.Database{
 				if (file == null) {
 
 					// Check if directory already exists.
-					var databaseDir = databasePath.LastPathComponent ();
+					var databaseFileName = databasePath.LastPathComponent ();
 					// Only the trailing file name is cut off, so a folder containing the same name stays.
-					var databasePathOnly = databasePath.Substring (0, databasePath.Length - databaseDir.Length);
+					var databasePathOnly = databasePath.Substring (0, databasePath.Length - databaseFileName.Length);
 
 					IFolder folder = FileSystem.Current.GetFolderFromPathAsync (databasePathOnly).Result;
 
-					// Create new LocalRole folder for Database.
+					// Create new local folder for Database.
 					if (folder == null) {
 						// Empty entries are dropped, so leading, doubled or trailing separators
 						// add no empty folder names.
@@ -154,7 +154,7 @@ namespace Prinemex.PCL.Core.Database{
 							throw new System.IO.FileNotFoundException ("Rootfolder for database creation does not exist!");
 						}
 
-						//Create new LocalRole path for Database.
+						//Create new local path for Database.
 						for (int i = 1; i < pathComponents.Length; i++) {
 							var pathComponent = pathComponents [i];
 							// OpenIfExists lets this loop run again over folders that already

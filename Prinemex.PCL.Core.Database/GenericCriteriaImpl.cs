@@ -8,8 +8,6 @@ namespace Prinemex.PCL.Core.Database
 {
     using Prinemex.PCL.Core.Utils;
 
-    using System.Linq.Expressions;
-
     /// <summary>
     /// Works on a table query held as object for a type known only at run time; methods are reached
     /// by reflection.
@@ -20,11 +18,11 @@ namespace Prinemex.PCL.Core.Database
         private readonly Type _type;
         private object _tableQuery;
 
-        public GenericCriteriaImpl(IInternalSession _session, object _tableQuery, Type _type)
+        public GenericCriteriaImpl(IInternalSession session, object tableQuery, Type type)
         {
-            this._session = _session;
-            this._tableQuery = _tableQuery;
-            this._type = _type;
+            this._session = session;
+            this._tableQuery = tableQuery;
+            this._type = type;
         }
 
         public ICriteria<T> Add(Expression<Func<T, bool>> predicate)

@@ -2,8 +2,6 @@ using System;
 
 namespace Prinemex.PCL.Core.Database
 {
-    using System;
-
     /// <summary>
     /// Disposing without Commit or Rollback rolls back.
     /// </summary>

@@ -102,7 +102,7 @@ namespace Prinemex.PCL.Core.Database
                 throw new PCLStorage.Exceptions.FileNotFoundException ($"Folder '{rootFolderPath}' for database creation does not exist.");
             }
 
-            //Create new LocalRole path for Database.
+            //Create new local path for Database.
             var folder = rootFolder;
             for (int i = 1; i < pathComponents.Length; i++)
             {

@@ -43,8 +43,8 @@ namespace Prinemex.PCL.Core.Database
         }
 
         /// <summary>
-        /// Opens a transaction on the shared connection; the returned object only records whether
-        /// Commit or Rollback has been called.
+        /// Opens a transaction on the session's connection; the returned object commits or rolls it
+        /// back.
         /// </summary>
         public ITransaction BeginTransaction()
         {
