@@ -81,8 +81,8 @@ namespace Prinemex.PCL.Core.Network {
 		public async Task<Tuple<HttpStatusCode, string>> ExecuteAsync(RequestType type, string url, string content) {
             url = this.NormalizeRelativeAddress(url);
 
-            // Normalizing again is harmless since only one leading slash is removed per call, but
-            // "//x" would become "/x" here.
+            // The url is normalized a second time for the request only, so "//x" is sent as "x"
+            // while the measurement below reports "/x".
             var response = await this.GetResponseAsync(type, this.NormalizeRelativeAddress(url), content);
             // The body is read regardless of status; non-success responses are returned, not
             // thrown.
@@ -139,7 +139,7 @@ namespace Prinemex.PCL.Core.Network {
                 using (Stream fileStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite)) {
                     const int bufferSize = 32768; // number of bytes from stream each iteration
                     long accumulatedBytes = 0;
-                    var totalBytes = response.Content.Headers.ContentLength ?? -1;
+                    var totalBytes = response.Content.Headers.ContentLength ?? DownloadProgressInformation.UnknownContentLength;
                     var buffer = new byte[bufferSize];
 
                     while (true) {

@@ -84,8 +84,7 @@ namespace Prinemex.PCL.Core.Network
 
             try
             {
-                Response response = await _filters.FilterAsync(request);
-                return response;
+                return await _filters.FilterAsync(request);
             }
             catch (Exception exception)
             {
@@ -140,7 +139,7 @@ namespace Prinemex.PCL.Core.Network
                 data.Remove();
 
             // Parse the remaining object where the protocol specific information are left.
-            RawResponse rawResponse = JsonConvert.DeserializeObject<RawResponse>(((object)responseObject).ToString());
+            RawResponse rawResponse = JsonConvert.DeserializeObject<RawResponse>(responseObject.ToString());
 
             // Process the first wrapper of the content there we can distinguish if the content is valid or not. If not it will throw a ProtocolException because the user would keep nothing useable in his hand if continued.
             // Protocol exceptions is there also to define the behavior of a successful while not regular ending operation e.g. user not logged in or a not found page.

@@ -190,7 +190,7 @@ namespace Prinemex.PCL.Core.Network
 				response.EnsureSuccessStatusCode();
 				using Stream stream = await response.Content.ReadAsStreamAsync();
 				// -1 marks an unknown length when the response has no Content-Length.
-				long contentLength = response.Content.Headers.ContentLength ?? -1;
+				long contentLength = response.Content.Headers.ContentLength ?? DownloadProgressInformation.UnknownContentLength;
 
 				var resuming = false;
 
@@ -253,8 +253,7 @@ namespace Prinemex.PCL.Core.Network
 				throw new FileNotFoundException(String.Format("Can't access destination'{0}'.", download.Destination));
 			}
 			var option = resuming ? CreationCollisionOption.OpenIfExists : CreationCollisionOption.ReplaceExisting;
-			var file = await folder.CreateFileAsync(fileName, option);
-			return file;
+			return await folder.CreateFileAsync(fileName, option);
 		}
 
 		#endregion IManageableDownloadManager
