@@ -129,38 +129,38 @@ namespace Prinemex.PCL.Core.Utils
         {
             ILogger logger = null;
             // Levels other than the six handled below are dropped without logging anything.
-            switch ((int)level) {
-            case (int)LogLevel.Trace:
+            switch (level) {
+            case LogLevel.Trace:
                     logger = obj.GetLogger ();
                     if (logger.IsTraceEnabled) {
                         logger.Trace (ConstructMessage (level, message, ex, fileName, lineNumber, memberName));
                     }
                     break;
-            case (int)LogLevel.Debug:
+            case LogLevel.Debug:
                     logger = obj.GetLogger ();
                     if (logger.IsDebugEnabled) {
                         logger.Debug (ConstructMessage (level, message, ex, fileName, lineNumber, memberName));
                     }
                     break;
-            case (int)LogLevel.Info:
+            case LogLevel.Info:
                     logger = obj.GetLogger ();
                     if (logger.IsInfoEnabled) {
                         logger.Info (ConstructMessage (level, message, ex, fileName, lineNumber, memberName));
                     }
                     break;
-            case (int)LogLevel.Warn:
+            case LogLevel.Warn:
                     logger = obj.GetLogger ();
                     if (logger.IsWarnEnabled) {
                         logger.Warn (ConstructMessage (level, message, ex, fileName, lineNumber, memberName));
                     }
                     break;
-            case (int)LogLevel.Error:
+            case LogLevel.Error:
                     logger = obj.GetLogger ();
                     if (logger.IsErrorEnabled) {
                         logger.Error (ConstructMessage (level, message, ex, fileName, lineNumber, memberName));
                     }
                     break;
-            case (int)LogLevel.Fatal:
+            case LogLevel.Fatal:
                     logger = obj.GetLogger ();
                     if (logger.IsFatalEnabled) {
                         logger.Fatal (ConstructMessage (level, message, ex, fileName, lineNumber, memberName));
@@ -177,8 +177,8 @@ namespace Prinemex.PCL.Core.Utils
             // name only, the line and the member.
             string logMessage = string.Format ("{0} ({1}): {2}({3}):{4}", level, threadId, fileName.LastPathComponent (), lineNumber, memberName);
 
-            // This calls the string overload of IsNullOrEmpty from outside this file, not the
-            // collection extension, so a null message is allowed.
+            // This is the IEnumerable<char> overload in CollectionExtensions, which treats a null
+            // message as empty.
             if (message.IsNullOrEmpty () == false) {
                 logMessage = logMessage + " - " + message;
             }

@@ -9,8 +9,9 @@ namespace Prinemex.PCL.Core.Utils
     public static class ReflectionExtensions
     {
         /// <summary>
-        /// The key is built from the type name, method name, type argument names and parameter
-        /// count; it is shared by every call and guarded by locking this dictionary.
+        /// The key is built from the type's full name, the method name, the type arguments' full
+        /// names and the parameter count; it is shared by every call and guarded by locking this
+        /// dictionary.
         /// </summary>
         private readonly static IDictionary<string, MethodInfo> GENERIC_METHOD_CACHE = 
             new Dictionary<string, MethodInfo>();
