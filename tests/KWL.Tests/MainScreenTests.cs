@@ -87,7 +87,8 @@ namespace KWL.Tests
         {
             var screen = LoginAs("owner@example.com", "PORTAL-1234");
             Assert.Contains("TextView tv_volume_value: \"92.5 m³/h\"", screen);
-            Assert.Contains("LineChart lineChart: 3 points", screen);
+            // The chart shows today; the seed's four points lie six hours apart, the newest now.
+            Assert.Contains($"LineChart lineChart: {Math.Min(4, DateTime.Now.Hour / 6 + 1)} points", screen);
             Assert.Contains("SeekbarView seekbar: 3 of 0…4", screen);
             Assert.Contains("rl_controlMode: \"Betriebsart: Manuell\"", screen);
             Assert.Contains("rl_season: \"Jahreszeit: Winter\"", screen);
@@ -264,7 +265,7 @@ namespace KWL.Tests
 
             Assert.Contains("TextView tv_volume_label: \"Luftqualität\"", screen);
             Assert.Contains("TextView tv_volume_value: \"1250 ppm\"", screen);
-            Assert.Contains("LineChart lineChart: 3 points", screen);
+            Assert.Contains($"LineChart lineChart: {Math.Min(3, DateTime.Now.Hour / 6 + 1)} points", screen);
 
             // A zone with a particle sensor shows its particle load.
             Service(HttpMethod.Put, "settings", "{\"ZoneNames\":[{\"Id\":1,\"Name\":\"zone.2\",\"NameValue\":\"3\",\"Type\":1},{\"Id\":2,\"Name\":\"zone.3\",\"NameValue\":\"4\",\"Type\":3}]}");
