@@ -194,10 +194,9 @@ namespace Dratelio.KWL.Droid {
                 if ( ProductiveMode ) {
                     _observingWarnings = true;
                     if ( _warningsLoadTimer == null ) {
-                        TimerCallback tcb = LoadWarnings;
                         // The first callback is due immediately and then repeats every 20000 ms,
                         // which is 20 seconds.
-                        _warningsLoadTimer = new System.Threading.Timer ( tcb, null, 0, 20000 );
+                        _warningsLoadTimer = new System.Threading.Timer ( LoadWarnings, null, 0, 20000 );
                     }
                 }
             }
@@ -248,7 +247,7 @@ namespace Dratelio.KWL.Droid {
                 // The warning is marked as read only when OK is pressed, which alone closes it.
                 alert.SetPositiveButton ( "OK", async ( senderAlert, args ) => {
                     _markingAsRead = TinyIoCContainer.Current.Resolve<IWarnings> ().TryMarkAsReadAsync ( _warning );
-                    bool ret = await _markingAsRead;
+                    await _markingAsRead;
                 } );
                 //run the alert in UI thread to display in the screen
                 _warningDialog = d = alert.Create ();

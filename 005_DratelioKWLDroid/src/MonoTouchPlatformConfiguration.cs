@@ -10,9 +10,7 @@ namespace Dratelio.KWL.Droid
         {
             get
             {
-                // Depends on the running application being an AndroidApplication; the cast throws
-                // otherwise.
-                return ((AndroidApplication)AndroidApplication.Self).isProductive(); ;
+                return AndroidApplication.Self.isProductive();
             }
         }
 

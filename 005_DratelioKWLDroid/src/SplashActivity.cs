@@ -43,7 +43,7 @@ namespace Dratelio.KWL.Droid
             // screen.
             if (_activationManager.Activated)
             {
-                Guid? id = await AppCenter.GetInstallIdAsync();
+                await AppCenter.GetInstallIdAsync();
 
                 AndroidApplication.AuthenticateApp();
                 // The manager is resolved again so the second check reads whatever instance is
@@ -73,7 +73,7 @@ namespace Dratelio.KWL.Droid
         {
             await Task.Delay(1000); //Simulate a bit of startup work.
 
-            Guid? id = await AppCenter.GetInstallIdAsync();
+            await AppCenter.GetInstallIdAsync();
 
             // The container is disposed and filled again, so the login screen starts with fresh
             // registrations and no state left over from the activation attempt.

@@ -921,7 +921,7 @@ namespace Dratelio.KWL.Droid.Components
     protected int Magnitude(float value)
     {
       var magnitude = 0;
-      var tmp = (float)Math.Abs(value);
+      var tmp = Math.Abs(value);
 
       if (tmp != 0)
       {
@@ -955,7 +955,7 @@ namespace Dratelio.KWL.Droid.Components
       {
         return value;
       }
-      return (float)(Math.Floor((float)(value / dividable)) * dividable);
+      return (float)(Math.Floor(value / dividable) * dividable);
     }
 
     float CeilToDividable(float value, float dividable)
@@ -965,7 +965,7 @@ namespace Dratelio.KWL.Droid.Components
         return value * 1.2f;
       }
 
-      return (float)(Math.Ceiling((float)(value / dividable)) * dividable);
+      return (float)(Math.Ceiling(value / dividable) * dividable);
     }
 
     /// <summary>
@@ -1005,16 +1005,16 @@ namespace Dratelio.KWL.Droid.Components
       switch (resolution)
       {
         case TimeSpanResolution.Day:
-          date = this.EndDate(resolution, anchor).AddHours(-24);
+          date = this.EndDate(resolution, anchor).AddHours(-Constants.HoursPerDay);
           break;
         case TimeSpanResolution.Week:
-          date = this.EndDate(resolution, anchor).AddDays(-7).EndOfDay();
+          date = this.EndDate(resolution, anchor).AddDays(-Constants.DaysPerWeek).EndOfDay();
           break;
         case TimeSpanResolution.Month:
-          date = this.EndDate(resolution, anchor).AddDays(-30);
+          date = this.EndDate(resolution, anchor).AddDays(-Constants.DaysPerMonth);
           break;
         case TimeSpanResolution.Year:
-          date = this.EndDate(resolution, anchor).AddMonths(-12);
+          date = this.EndDate(resolution, anchor).AddMonths(-Constants.MonthsPerYear);
           break;
       }
       return date;

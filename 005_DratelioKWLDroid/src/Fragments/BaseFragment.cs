@@ -162,13 +162,12 @@ namespace Dratelio.KWL.Droid.Fragments
 
         void StartLoadDataTimer()
         {
-            var autoEvent = new System.Threading.TimerCallback(Tick);
             // Due time 0 starts a load at once, then every 60000 ms (one minute).
             if (_dispatcherTimer != null)
             {
                 _dispatcherTimer.Dispose();
             }
-            _dispatcherTimer = new System.Threading.Timer(autoEvent, null, 0, 60000);
+            _dispatcherTimer = new System.Threading.Timer(Tick, null, 0, 60000);
         }
 
         public override void OnStop()

@@ -56,7 +56,7 @@ namespace Dratelio.KWL.Droid.Fragments
 
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
-            var view = base.OnCreateView(inflater, container, savedInstanceState);
+            base.OnCreateView(inflater, container, savedInstanceState);
             _view = inflater.Inflate(Resource.Layout.fragment_einstellungen, null);
 
             // The manual row's click handler reads _values, which is set only in OnResume; a tap

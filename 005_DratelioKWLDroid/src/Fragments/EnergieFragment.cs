@@ -59,7 +59,7 @@ namespace Dratelio.KWL.Droid.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var parent = base.OnCreateView(inflater, container, savedInstanceState);
+            base.OnCreateView(inflater, container, savedInstanceState);
             _view = inflater.Inflate(Resource.Layout.fragment_ventilation_energie, null);
 
             return _view;
@@ -148,8 +148,7 @@ namespace Dratelio.KWL.Droid.Fragments
                 var timereso = _values.SavedEnergy.Value.AvailableMeasurementTimeSpanResolutions.ToArray();
                 if (timereso == null || timereso.Count() == 0)
                     return;
-                var t = _timespan;
-                var timeres = t;
+                var timeres = _timespan;
                 // Only the first zone is listed, with its total in the summary line.
                 var values = _values.SavedEnergy.Value.GetMeasurements(zones[0], timeres).ToArray();
                 var sum = _values.SavedEnergy.Value.GetMeasurementsSum(zones[0], timeres);

@@ -50,7 +50,7 @@ namespace Dratelio.KWL.Droid.Fragments
 
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
-            var view = base.OnCreateView(inflater, container, savedInstanceState);
+            base.OnCreateView(inflater, container, savedInstanceState);
             // Inflated without a parent, so the layout's root layout parameters are not applied
             // from the container.
             _view = inflater.Inflate(Resource.Layout.fragment_feuchte, null);

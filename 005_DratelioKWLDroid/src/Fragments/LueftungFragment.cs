@@ -90,9 +90,8 @@ namespace Dratelio.KWL.Droid.Fragments
 
         void initVentilationSeekbar()
         {
-            // If any link in the chain is null, the level falls back to 0 cast to
-            // VentilationLevel.
-            _seekBar.CurrentLevel = (VentilationLevel) (_values?.VentilationLevel?.Value?.Value ?? 0);
+            // If any link in the chain is null, the level falls back to None.
+            _seekBar.CurrentLevel = _values?.VentilationLevel?.Value?.Value ?? VentilationLevel.None;
             // The slider is locked only in Automatic mode. A missing control mode counts as not
             // Automatic, so the slider stays enabled.
             _seekBar.ControlEnabled = _values?.ControlMode?.Value?.ControlMode != ControlMode.AutoSensor;
@@ -108,7 +107,7 @@ namespace Dratelio.KWL.Droid.Fragments
 				// mode that follows Nightly.
 				if(isGenioX && _values.ControlMode.Value.ControlMode >= ControlMode.Nightly) {
 					var controlMode = _values.ControlMode.Value.ControlMode;
-                    _rl_controlMode.Value = _values.ControlMode != null ? ((ControlMode) (controlMode + 1)).Name(_activity) : "–";
+                    _rl_controlMode.Value = _values.ControlMode != null ? (controlMode + 1).Name(_activity) : "–";
 				
                 }
 				else {
@@ -135,8 +134,7 @@ namespace Dratelio.KWL.Droid.Fragments
             if (_values.Season == null || _values.Season.Value == null) {
                 return false;
             }
-            // Only the season value 0 counts as winter.
-            if(_values.Season.Value.Season != 0) {
+            if(_values.Season.Value.Season != Season.Winter) {
                 return false;
             }
             return true;

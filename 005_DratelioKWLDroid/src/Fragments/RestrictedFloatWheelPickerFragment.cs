@@ -30,12 +30,12 @@ namespace Dratelio.KWL.Droid.Fragments {
 
             // Rounds the current value to the nearest step, for example step 0.5 gives a
             // multiplier of 2, so 21.3 becomes round(42.6) / 2 = 21.5.
-            var  multiplikator = (1/(float)RoomMax.Value.Step.Value);
-            frag1._startNumber = (float)RoomMax.Value.Min.Value;
-            frag1._endNumber = (float)RoomMax.Value.Max.Value;
-            frag1._step = (float)RoomMax.Value.Step.Value;
+            var  multiplikator = (1/RoomMax.Value.Step.Value);
+            frag1._startNumber = RoomMax.Value.Min.Value;
+            frag1._endNumber = RoomMax.Value.Max.Value;
+            frag1._step = RoomMax.Value.Step.Value;
             frag1.val = RoomMax;
-            frag1._actualNumber = (float)System.Math.Round((float)RoomMax.Value.Actual.Value * multiplikator, MidpointRounding.AwayFromZero) / multiplikator;
+            frag1._actualNumber = (float)System.Math.Round(RoomMax.Value.Actual.Value * multiplikator, MidpointRounding.AwayFromZero) / multiplikator;
             frag1._unit = unit;
             return frag1;
         }

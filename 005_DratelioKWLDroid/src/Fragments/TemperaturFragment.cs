@@ -224,7 +224,7 @@ namespace Dratelio.KWL.Droid.Fragments
             {
                 // If the afterburner value is null, this returns false and the target temperature
                 // row stays shown.
-                return (bool) !_values.AfterBurner.Value.Value;
+                return !_values.AfterBurner.Value.Value;
             } else
            {
                 return false;

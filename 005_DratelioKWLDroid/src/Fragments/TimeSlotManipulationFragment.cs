@@ -117,14 +117,14 @@ namespace Dratelio.KWL.Droid.Fragments{
             _wpFrom.TimeChanged += (object sender, TimePicker.TimeChangedEventArgs e) =>
             {
                 // Converts the wheel index back into minutes, for example index 2 gives 30.
-                int minute = e.Minute * 15;
+                int minute = e.Minute * interval;
                 _unit.Start = Get24HourTime(e.HourOfDay, minute);
                 updateTextViews(_fromListItem, _unit.Start);
             };
 
             _wpTo.TimeChanged += (object sender, TimePicker.TimeChangedEventArgs e) =>
             {
-                int minute = e.Minute * 15;
+                int minute = e.Minute * interval;
                 _unit.End = Get24HourTime(e.HourOfDay, minute);
                 updateTextViews(_toListItem, _unit.End);
             };
@@ -162,8 +162,7 @@ namespace Dratelio.KWL.Droid.Fragments{
                 _toListItem.Visibility = ViewStates.Gone;
             }
 
-            View v = _view;
-            return v;
+            return _view;
         }
 
         public override void OnResume()

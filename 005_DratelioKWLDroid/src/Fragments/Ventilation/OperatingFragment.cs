@@ -66,7 +66,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var parent = base.OnCreateView(inflater, container, savedInstanceState);
+            base.OnCreateView(inflater, container, savedInstanceState);
             _view = inflater.Inflate(Resource.Layout.fragment_ventilation_mode, null);
             return _view;
         }
@@ -95,16 +95,16 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
             if (_controlModeData == null || _controlModeData.Value == null)
                 return null;
 
-            var temp = (IList<Core.ControlMode>)new List<Core.ControlMode>();
+            var availableModes = new List<Core.ControlMode>();
             var modes = ControlModeExtensions.SortedControlModes();
 
             foreach (var mode in modes){
                 if (_controlModeData.Value.AvailableControlModes.Contains(mode))
                 {
-                    temp.Add(mode);
+                    availableModes.Add(mode);
                 }
             }
-            return temp;
+            return availableModes;
         }
     }
 }
