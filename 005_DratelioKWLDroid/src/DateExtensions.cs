@@ -16,9 +16,9 @@ namespace Dratelio.KWL.Droid
         public static DateTime EndOfMonth (this DateTime theDate) {
             // Day is never below 1, so this is always 1 and the result is always the first instant
             // of the next month, e.g. 15 Mar 10:00 gives 1 Apr 00:00.
-            var minutesToAdd = (theDate.Day > 0 || theDate.Hour > 0 || theDate.Minute > 0 ||
+            var monthsToAdd = (theDate.Day > 0 || theDate.Hour > 0 || theDate.Minute > 0 ||
                     theDate.Second > 0 || theDate.Millisecond > 0) ? 1 : 0;
-            return new DateTime (theDate.Year, theDate.Month, 1, 0, 0, 0).AddMonths (minutesToAdd);
+            return new DateTime (theDate.Year, theDate.Month, 1, 0, 0, 0).AddMonths (monthsToAdd);
         }
 
         public static DateTime StartOfDay (this DateTime theDate) {
@@ -37,9 +37,9 @@ namespace Dratelio.KWL.Droid
         public static DateTime EndOfHour (this DateTime theDate) {
             // A time exactly on the hour returns itself; any later time rounds up to the next full
             // hour, e.g. 10:00 stays 10:00 and 10:01 gives 11:00.
-            var minutesToAdd = (theDate.Minute > 0 || theDate.Second > 0 ||
+            var hoursToAdd = (theDate.Minute > 0 || theDate.Second > 0 ||
                       theDate.Millisecond > 0) ? 1 : 0;
-            return new DateTime (theDate.Year, theDate.Month, theDate.Day, theDate.Hour, 0, 0).AddHours (minutesToAdd);
+            return new DateTime (theDate.Year, theDate.Month, theDate.Day, theDate.Hour, 0, 0).AddHours (hoursToAdd);
         }
 
         public static long UnixTime (this DateTime theDate) {

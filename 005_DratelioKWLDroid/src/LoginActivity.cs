@@ -42,7 +42,7 @@ namespace Dratelio.KWL.Droid
             // Lets vector drawables from resources be used by AppCompat on older Android versions.
             AppCompatDelegate.CompatVectorFromResourcesEnabled = true;
 
-            var infoLabel = FindViewById<TextView>(Resource.Id.textView1);
+            var demoLabel = FindViewById<TextView>(Resource.Id.textView1);
             var helpLabel = FindViewById<TextView>(Resource.Id.helpLabel);
             var email = FindViewById<EditText>(Resource.Id.identification);
             var token = FindViewById<EditText>(Resource.Id.code);
@@ -119,7 +119,7 @@ namespace Dratelio.KWL.Droid
                 login(email.Text, token.Text);
             };
 
-            infoLabel.Click += (e, arg) =>
+            demoLabel.Click += (e, arg) =>
             {
                 startDemoMode();
             }; ;

@@ -83,9 +83,9 @@ namespace Dratelio.KWL.Droid
             // Not awaited. The version keys load while the login screen opens.
             _remoteManager.LoadAsync(Dratelio.KWL.Core.Scope.VersionKeys);
 
-            Intent mainActivity = new Intent(this, typeof(LoginActivity));
-            mainActivity.AddFlags(ActivityFlags.NewTask);
-            StartActivity(mainActivity);
+            Intent loginActivity = new Intent(this, typeof(LoginActivity));
+            loginActivity.AddFlags(ActivityFlags.NewTask);
+            StartActivity(loginActivity);
         }
     }
 }

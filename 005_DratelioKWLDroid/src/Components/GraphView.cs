@@ -325,7 +325,7 @@ namespace Dratelio.KWL.Droid.Components
     /// </summary>
     public async void checkReachability()
     {
-      System.Timers.Timer Timer1 = new System.Timers.Timer();
+      System.Timers.Timer timeoutTimer = new System.Timers.Timer();
 
       try
       {
@@ -335,26 +335,26 @@ namespace Dratelio.KWL.Droid.Components
 
         wrapper.Timeout = TimeSpan.FromSeconds(3);
 
-        Timer1.Start();
-        Timer1.Interval = 1500;
-        Timer1.Enabled = true;
-        Timer1.Elapsed += (object sender, ElapsedEventArgs e) =>
+        timeoutTimer.Start();
+        timeoutTimer.Interval = 1500;
+        timeoutTimer.Enabled = true;
+        timeoutTimer.Elapsed += (object sender, ElapsedEventArgs e) =>
         {
-          Timer1.Stop();
+          timeoutTimer.Stop();
           unreachable = true;
           ((Android.App.Activity)_context).RunOnUiThread(() =>
           {
             _btNoConnection.Visibility = ViewStates.Visible;
           });
 
-          Timer1.Dispose();
+          timeoutTimer.Dispose();
         };
 
-        Timer1.Start();
+        timeoutTimer.Start();
         var response = await wrapper.GetAsync(url);
 
-        Timer1.Stop();
-        Timer1.Dispose();
+        timeoutTimer.Stop();
+        timeoutTimer.Dispose();
 
         // A success or 401 answer shows the server reachable: a set unreachable is cleared, but
         // only when no device or internet error is present. Any other status sets unreachable if
@@ -388,8 +388,8 @@ namespace Dratelio.KWL.Droid.Components
       }
       catch (Exception ex)
       {
-        Timer1.Stop();
-        Timer1.Dispose();
+        timeoutTimer.Stop();
+        timeoutTimer.Dispose();
         unreachable = true;
         ((Android.App.Activity)_context).RunOnUiThread(() =>
         {
@@ -713,21 +713,21 @@ namespace Dratelio.KWL.Droid.Components
     /// </summary>
     protected Tuple<float, float> Boundaries(IEnumerable<Measurement<float>> measurements)
     {
-        float minvalue = float.MinValue;
-        float maxvalue = float.MaxValue;
+        float largest = float.MinValue;
+        float smallest = float.MaxValue;
         foreach (var measurement in measurements)
         {
-          if (measurement.Value > minvalue)
+          if (measurement.Value > largest)
           {
-            minvalue = measurement.Value;
+            largest = measurement.Value;
           }
-          if (measurement.Value < maxvalue)
+          if (measurement.Value < smallest)
           {
-            maxvalue = measurement.Value;
+            smallest = measurement.Value;
           }
         }
 
-        return new Tuple<float, float>(maxvalue, minvalue);
+        return new Tuple<float, float>(smallest, largest);
     }
 
     /// <summary>
@@ -788,11 +788,11 @@ namespace Dratelio.KWL.Droid.Components
     /// </summary>
     protected void UpdateVerticalAxis(float smallest, float biggest, int rows)
     {
-      var threeq = biggest - smallest;
+      var range = biggest - smallest;
       var labels = new List<string>();
       for (var i = 1; i <= rows; i++)
       {
-        var val = smallest + i * (threeq / rows);
+        var val = smallest + i * (range / rows);
         labels.Add(val.LocalizedString(1));
       }
 

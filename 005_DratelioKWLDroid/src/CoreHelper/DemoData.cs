@@ -43,14 +43,14 @@ namespace Dratelio.KWL.Droid.CoreHelper
             var rnd = new Random();
             var result = new FloatMeasurementsTransport();
 
-            var hourly = FloatMeasurements(12, 80, 480, TimeSpanResolution.Year, rnd);
+            var yearly = FloatMeasurements(12, 80, 480, TimeSpanResolution.Year, rnd);
             var res = new Dictionary<TimeSpanResolution, MeasurementTransport<float>[]>();
-            res.Add(TimeSpanResolution.Year, hourly);
+            res.Add(TimeSpanResolution.Year, yearly);
 
             result.Measurements = new Dictionary<int, Dictionary<TimeSpanResolution, MeasurementTransport<float>[]>>();
             result.Measurements.Add(0, res);
 
-            var last = hourly.LastOrDefault();
+            var last = yearly.LastOrDefault();
 
             // Falls back to 0 only if the series is empty.
             result.Current = last != null ? last.Value : 0;

@@ -49,10 +49,10 @@ namespace Dratelio.KWL.Droid.Fragments
         }
 
 
-        public static EnergieFragment NewInstance(IVentilationValues savedEnergy)
+        public static EnergieFragment NewInstance(IVentilationValues values)
         {
             var frag = new EnergieFragment { Arguments = new Bundle() };
-            frag._values = savedEnergy;
+            frag._values = values;
 
             return frag;
         }

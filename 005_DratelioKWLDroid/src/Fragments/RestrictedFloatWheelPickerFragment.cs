@@ -22,7 +22,7 @@ namespace Dratelio.KWL.Droid.Fragments {
 
         public RestrictedFloatWheelPickerFragment() : base() { }
 
-        public static RestrictedFloatWheelPickerFragment NewInstance(string unit, IObservableProperty<RestrictedFloat> RoomMax, string title, string description) {
+        public static RestrictedFloatWheelPickerFragment NewInstance(string unit, IObservableProperty<RestrictedFloat> property, string title, string description) {
             var frag1 = new RestrictedFloatWheelPickerFragment();
             frag1.Arguments = new Bundle();
             frag1._title = title;
@@ -30,12 +30,12 @@ namespace Dratelio.KWL.Droid.Fragments {
 
             // Rounds the current value to the nearest step, for example step 0.5 gives a
             // multiplier of 2, so 21.3 becomes round(42.6) / 2 = 21.5.
-            var  multiplikator = (1/RoomMax.Value.Step.Value);
-            frag1._startNumber = RoomMax.Value.Min.Value;
-            frag1._endNumber = RoomMax.Value.Max.Value;
-            frag1._step = RoomMax.Value.Step.Value;
-            frag1.val = RoomMax;
-            frag1._actualNumber = (float)System.Math.Round(RoomMax.Value.Actual.Value * multiplikator, MidpointRounding.AwayFromZero) / multiplikator;
+            var  multiplikator = (1/property.Value.Step.Value);
+            frag1._startNumber = property.Value.Min.Value;
+            frag1._endNumber = property.Value.Max.Value;
+            frag1._step = property.Value.Step.Value;
+            frag1.val = property;
+            frag1._actualNumber = (float)System.Math.Round(property.Value.Actual.Value * multiplikator, MidpointRounding.AwayFromZero) / multiplikator;
             frag1._unit = unit;
             return frag1;
         }
