@@ -154,7 +154,7 @@ namespace Dratelio.KWL.Droid {
          * 
          */
         public static UserRole CurrentUserRole {
-            // In demo mode the role is always A, and the activation manager is not consulted.
+            // In demo mode the role is always Administrator, and the activation manager is not consulted.
             get {
                 // can't work with the core library because uri is defined in android...
                 if ( !ProductiveMode )

@@ -8,7 +8,7 @@ namespace Dratelio.KWL.Droid
     public static class AntifreezeExtensions
     {
         /// <summary>
-        /// Returns null for any value other than AUTO and MANUAL.
+        /// Returns null for any value other than Inactive and Active.
         /// </summary>
         public static string Name(this Antifreeze antifreeze, Activity context)
         {

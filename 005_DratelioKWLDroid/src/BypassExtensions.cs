@@ -8,7 +8,7 @@ namespace Dratelio.KWL.Droid
     public static class BypassExtensions
     {
         /// <summary>
-        /// Returns null for any value other than OFF and ON.
+        /// Returns null for any value other than Closed and Open.
         /// </summary>
         public static string Name(this Bypass bypass, Activity context)
         {

@@ -205,7 +205,7 @@ namespace Dratelio.KWL.Droid
                 }
 
                 var remote = TinyIoCContainer.Current.Resolve<IRemoteManager>();
-                // The stations are loaded before production mode starts, so the following screens
+                // All data is loaded before production mode starts, so the following screens
                 // have data.
                 await remote.LoadAsync(Scope.All);
 

@@ -17,14 +17,14 @@ namespace Dratelio.KWL.Droid {
                 if (Application.Context != null) {
                     try {
                         // A null ActiveNetworkInfo (no connection) throws here and is reported as
-                        // INTERNET by the catch, like any other failure; only a Wifi network maps
-                        // to WIFI, every other type maps to CELLULAR.
+                        // UNKNOWN by the catch, like any other failure; only a Wifi network maps
+                        // to WIFI, every other type maps to WAN.
                         return ((ConnectivityManager)Application.Context.GetSystemService (Android.Content.Context.ConnectivityService)).ActiveNetworkInfo.Type == ConnectivityType.Wifi ? NetworkConnectionType.WIFI : NetworkConnectionType.WAN;
                     } catch (Exception e) {
                         return NetworkConnectionType.UNKNOWN;
                     }
                 }
-                // Without an application context the type cannot be read, so INTERNET is the
+                // Without an application context the type cannot be read, so UNKNOWN is the
                 // fallback.
                 return NetworkConnectionType.UNKNOWN;
             }

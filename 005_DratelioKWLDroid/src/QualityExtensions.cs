@@ -9,7 +9,7 @@ namespace Dratelio.KWL.Droid
     public static class QualityExtensions
     {
         /// <summary>
-        /// Returns null for any quality other than GOOD and BAD, which the empty default case lets
+        /// Returns null for any quality other than Optimal and Critical, which the empty default case lets
         /// through.
         /// </summary>
         public static string Name(this Dratelio.KWL.Core.Quality quality, Activity context)

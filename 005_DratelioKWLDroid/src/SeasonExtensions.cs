@@ -8,7 +8,7 @@ namespace Dratelio.KWL.Droid
     public static class SeasonExtensions
     {
         /// <summary>
-        /// WINTER maps to the season2 string and SUMMER to season1, so the resource numbers follow
+        /// Winter maps to the season2 string and Summer to season1, so the resource numbers follow
         /// the order of AllSeasons rather than the order of the switch.
         /// </summary>
         public static string Name(this Season season, Activity context)

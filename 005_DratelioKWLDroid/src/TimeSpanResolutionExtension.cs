@@ -7,7 +7,7 @@ namespace Dratelio.KWL.Droid
     public static class TimeSpanResolutionExtension
     {
         /// <summary>
-        /// Returns null for any resolution other than WEEK, DAY, HOUR and MINUTE, so a new
+        /// Returns null for any resolution other than Week, Day, Hour and Minute, so a new
         /// resolution needs a case here and a string resource.
         /// </summary>
         internal static string Name(this Dratelio.KWL.Core.TimeSpanResolution timeSpanResolution, Activity context)

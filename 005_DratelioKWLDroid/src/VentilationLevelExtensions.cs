@@ -8,8 +8,8 @@ namespace Dratelio.KWL.Droid
     public static class VentilationLevelExtensions
     {
         /// <summary>
-        /// Only covers OFF to LEVEL4; every other level gives null, while Name also covers LEVEL5
-        /// to INTENSIVE.
+        /// Only covers None to Level4; every other level gives null, while Name also covers Level5
+        /// to Level11.
         /// </summary>
         public static string ShortName(this VentilationLevel level)
         {
@@ -38,8 +38,8 @@ namespace Dratelio.KWL.Droid
         }
 
         /// <summary>
-        /// Every level outside OFF to LEVEL4 falls through as 0, the same number as OFF, so BOOST
-        /// or INTENSIVE cannot be told apart from OFF by this value.
+        /// Every level outside None to Level4 falls through as 0, the same number as None, so Level10
+        /// or Level11 cannot be told apart from None by this value.
         /// </summary>
         public static int Lvl (this VentilationLevel level) {
             int lvl1 = 0;
@@ -100,8 +100,8 @@ namespace Dratelio.KWL.Droid
                 case VentilationLevel.Level9:
                     name = context.GetString(Resource.String.filter_change_stage_level_9);
                     break;
-                // BOOST and INTENSIVE use the level_10 and level_11 strings, one after the other
-                // after LEVEL9.
+                // Level10 and Level11 use the level_10 and level_11 strings, one after the other
+                // after Level9.
                 case VentilationLevel.Level10:
                     name = context.GetString(Resource.String.filter_change_stage_level_10);
                     break;

@@ -481,7 +481,7 @@ namespace Dratelio.KWL.Droid.Components
         _currentRes = this.TimeSpanResolutions[this._currentTimeSpinnerValue];
         this._lineChart.Clear();
 
-        // Defaults for any resolution not handled in the switch. For DAY, from 15:00 onwards five
+        // Defaults for any resolution not handled in the switch. For Day, from 15:00 onwards five
         // x labels are used instead of three, because more of the day has data.
         this._returnFormat = "d MMM";
         this._labelCount = 4;
@@ -969,8 +969,8 @@ namespace Dratelio.KWL.Droid.Components
     }
 
     /// <summary>
-    /// DAY ends at 23:59:59 today, WEEK at the anchor as given, MONTH at the start of today and
-    /// YEAR at the start of the current month.
+    /// Day ends at 23:59:59 today, Week at the anchor as given, Month at the start of today and
+    /// Year at the start of the current month.
     /// </summary>
     protected DateTime EndDate(TimeSpanResolution resolution, DateTime anchor)
     {

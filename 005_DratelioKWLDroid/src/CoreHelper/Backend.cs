@@ -91,7 +91,7 @@ namespace Dratelio.KWL.Droid.CoreHelper
         {
             var manager = TinyIoCContainer.Current.Resolve<IRemoteManager>();
 
-            // Only HV_PANEL gets the PHK settings; every other device type falls back to the WS
+            // Only PHK gets the PHK settings; every other device type falls back to the WS
             // settings.
             var settingsChanges = type == DeviceType.PHK ? DemoData.SettingsPHKValues() : DemoData.SettingsWSValues();
             Change(settingsChanges);

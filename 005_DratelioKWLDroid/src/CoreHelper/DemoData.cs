@@ -169,7 +169,7 @@ namespace Dratelio.KWL.Droid.CoreHelper
 
             result.Sensors = new Dictionary<int, SensorArrayTransport>();
 
-            // Each zone is graded randomly as GOOD or AVERAGE for its own sensor type only; the
+            // Each zone is graded randomly as Optimal or Average for its own sensor type only; the
             // other quality fields stay unset.
             var qualities = new List<Quality>() { Quality.Optimal, Quality.Average };
             var rnd = new Random();

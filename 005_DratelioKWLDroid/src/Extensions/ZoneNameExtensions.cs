@@ -12,7 +12,7 @@ namespace Dratelio.KWL.Droid.Extensions
     }
 
     /// <summary>
-    /// Extensions of the list label view; the settings screen imports it, no member is used yet.
+    /// Extensions of the list label view; the settings screen imports it.
     /// </summary>
     public static class IListLabelViewExtension
     {

@@ -92,8 +92,8 @@ namespace Dratelio.KWL.Droid.Fragments
         {
             // If any link in the chain is null, the level falls back to None.
             _seekBar.CurrentLevel = _values?.VentilationLevel?.Value?.Value ?? VentilationLevel.None;
-            // The slider is locked only in Automatic mode. A missing control mode counts as not
-            // Automatic, so the slider stays enabled.
+            // The slider is locked only in AutoSensor mode. A missing control mode counts as not
+            // AutoSensor, so the slider stays enabled.
             _seekBar.ControlEnabled = _values?.ControlMode?.Value?.ControlMode != ControlMode.AutoSensor;
         }
         

@@ -228,8 +228,7 @@ namespace Dratelio.KWL.Droid.Fragments
         public async override void LoadData()
         {
             IRemoteManager manager = TinyIoCContainer.Current.Resolve<IRemoteManager>();
-            // Awaited in order, so sensor quality loads only after the zone load finishes; as
-            // async void, errors are not seen by the caller.
+            // Awaited in order; as async void, errors are not seen by the caller.
             await manager.LoadAsync(Scope.Sensors);
             await manager.LoadAsync(Scope.Sensors);
         }

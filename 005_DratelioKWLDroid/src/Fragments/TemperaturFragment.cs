@@ -126,7 +126,7 @@ namespace Dratelio.KWL.Droid.Fragments
         }
 
         void showHideRaumSoll() {
-            // The branch below is overwritten by line 429, so the target row always ends up
+            // The branch below is overwritten by the assignment after it, so the target row always ends up
             // visible here. initRaumSollMax may hide it later.
             if (_values != null && _values.AfterBurner != null && _values.AfterBurner.Value != null && !_values.AfterBurner.Value.Value) {
                 _liv_raumsoll.Visibility = ViewStates.Gone;

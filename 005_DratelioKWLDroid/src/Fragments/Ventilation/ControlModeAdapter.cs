@@ -95,9 +95,9 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 				controlModeRadioButton.Checked = true;
 			}
 
-			// On a 75 unit the list has one more entry than the unit's mode values: Punctual is
-			// present in the list but not on the unit. Modes at or above Punctual shift up by one
-			// to match list positions, e.g. unit value Punctual+1 selects list entry Punctual+2.
+			// On a 75 unit the list has one more entry than the unit's mode values: AutoTime is
+			// present in the list but not on the unit. Modes at or above AutoTime shift up by one
+			// to match list positions, e.g. unit value AutoTime+1 selects list entry AutoTime+2.
 			var specialControlMode = _controlModeData.Value.ControlMode;
 
 			if (specialControlMode >= ControlMode.AutoTime)
@@ -139,7 +139,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 				// off above.
 				EventHandler rowClickHandler = delegate
 				{
-					// On a 75 unit only a technician can select Punctual; for others the check
+					// On a 75 unit only a technician can select AutoTime; for others the check
 					// state stays as it was.
 					if (!isSpecia || currentControlMode != ControlMode.AutoTime || AndroidApplication.CurrentUserRole == UserRole.Technician)
 					{
@@ -151,7 +151,7 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 						controlModeRadioButton.Checked = !controlModeRadioButton.Checked;
 					}
 
-					// Non-technicians get the weekly time program instead of sending Punctual; a
+					// Non-technicians get the weekly time program instead of sending AutoTime; a
 					// technician sends it like any other mode.
 					if (currentControlMode == ControlMode.AutoTime && AndroidApplication.CurrentUserRole != UserRole.Technician)
 					{
@@ -172,8 +172,8 @@ namespace Dratelio.KWL.Droid.Fragments.Ventilation
 
 						if (isSpecia)
 						{
-							// Reverses the shift from the display: list entry Punctual+2 is sent
-							// as unit value Punctual+1.
+							// Reverses the shift from the display: list entry AutoTime+2 is sent
+							// as unit value AutoTime+1.
 							if (currentControlMode > ControlMode.AutoTime)
 							{
 								controlmode.ControlMode = currentControlMode - 1;
