@@ -76,8 +76,6 @@ namespace Dratelio.KWL.Core
                     throw;
                 }
 
-                var ambientException = exception;
-
                 // Clearing the flag first is required, because AuthenticateAsync returns early
                 // while Authenticated is true.
                 Authenticated = false;
@@ -92,7 +90,7 @@ namespace Dratelio.KWL.Core
 
                     // The caller sees the original rejection, not the re-authentication failure;
                     // subscribers to SessionLost get that failure.
-                    throw ambientException;
+                    throw exception;
                 }
 
                 // The original request is replayed once through the filters after this one, so a

@@ -26,8 +26,7 @@ namespace Dratelio.KWL.Core
             }
 
             var entity = new ComplexValueEntity();
-            var tmp = _converter.ConvertForth(value);
-            entity.Content = JsonConvert.SerializeObject(tmp);
+            entity.Content = JsonConvert.SerializeObject(_converter.ConvertForth(value));
 
             return entity;
         }
@@ -39,8 +38,7 @@ namespace Dratelio.KWL.Core
                 return default(TSource);
             }
 
-            var tmp = JsonConvert.DeserializeObject<TTarget>(value.Content);
-            return _converter.ConvertBack(tmp);
+            return _converter.ConvertBack(JsonConvert.DeserializeObject<TTarget>(value.Content));
         }
     }
 

@@ -20,8 +20,7 @@ namespace Dratelio.KWL.Core
 
             try
             {
-                var success = await _communicationManager.RequestAsync(request);
-                return success;
+                return await _communicationManager.RequestAsync(request);
             }
             catch (Exception)
             {

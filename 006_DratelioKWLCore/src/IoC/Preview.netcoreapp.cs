@@ -147,7 +147,7 @@ namespace Dratelio.KWL.Core.IoC {
 
             long downloaded = 0;
             // -1 means the server sent no length; progress reports -1 then.
-            long contentLength = -1;
+            long contentLength = DownloadProgressInformation.UnknownContentLength;
 
             if (response.IsSuccessStatusCode) {
                 using (Stream fileStream = await file.OpenAsync(PCLStorage.FileAccess.ReadAndWrite)) {
@@ -203,7 +203,7 @@ namespace Dratelio.KWL.Core.IoC {
             }
             var status = response.StatusCode;
             // Without a Content-Length, contentLength stays -1 and there is no length to compare.
-            if (status == System.Net.HttpStatusCode.OK && contentLength != -1 && downloaded != contentLength) {
+            if (status == System.Net.HttpStatusCode.OK && contentLength != DownloadProgressInformation.UnknownContentLength && downloaded != contentLength) {
                 status = System.Net.HttpStatusCode.BadRequest;
             }
             return status;
@@ -276,8 +276,7 @@ namespace Dratelio.KWL.Core.IoC {
                 // The body is sent as UTF-8 JSON.
                 return await _client.PutAsync (url, new StringContent (content, Encoding.UTF8, "application/json"));
             case RequestType.POST:
-                var multipartContent = new StringContent(content, Encoding.UTF8, "application/json");
-                return await _client.PostAsync (url, multipartContent);
+                return await _client.PostAsync (url, new StringContent (content, Encoding.UTF8, "application/json"));
             case RequestType.DELETE:
                 return await _client.DeleteAsync (url);
 

@@ -22,8 +22,7 @@ namespace Dratelio.KWL.Core.Business.Helper
 			// Fraction of the span: 0 at start, 1 at end, outside 0..1 beyond them. With a 10 h
 			// span and a point 2.5 h in, it gives 0.25. If end equals start, float division gives
 			// NaN or infinity, not an exception.
-			float p = (float)a/(float) b;
-			return p;
+			return (float)a/(float) b;
 		}
 
 		/// <summary>
@@ -37,7 +36,7 @@ namespace Dratelio.KWL.Core.Business.Helper
 			// into [1, 10) when it is below 1. Examples: 250 gives 3, 1 gives 1, 0.05 gives -2.
 			int magnitude = 0;
 
-			float val = (float)Math.Abs (value);
+			float val = Math.Abs (value);
 
 			// Zero would never leave the multiply loop, so it returns 0 at once.
 			if (val == 0) {
