@@ -17,7 +17,7 @@ namespace Dratelio.KWL.Core
 		/// <summary>
 		/// The placeholder is passed in by the caller for use when a zone has no name.
 		/// </summary>
-		string NameForZone(int i, string placeholder);
-		ZoneName ZoneNameById(int i);
+		string NameForZone(int zoneId, string placeholder);
+		ZoneName ZoneNameById(int zoneId);
 	}
 }

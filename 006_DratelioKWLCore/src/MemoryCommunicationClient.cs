@@ -11,7 +11,7 @@ using Newtonsoft.Json;
 namespace Dratelio.KWL.Core
 {
     /// <summary>
-    /// In-memory client for tests: responses are queued ahead and handed out in order, and every
+    /// In-memory client for demo mode and tests: responses are queued ahead and handed out in order, and every
     /// request is recorded for later checking.
     /// </summary>
     public class MemoryCommunicationClient : ICommunicationClient

@@ -23,8 +23,8 @@ namespace Dratelio.KWL.Core
 
             // Round-trips through a JSON string so the struct is serialized the same way
             // Newtonsoft would anywhere else, e.g. an enum as its number.
-            var jtoken = Newtonsoft.Json.JsonConvert.SerializeObject(value.Value);
-            return JToken.Parse(jtoken);
+            var json = Newtonsoft.Json.JsonConvert.SerializeObject(value.Value);
+            return JToken.Parse(json);
         }
 
         public Reference<T> ConvertBack(JToken value)

@@ -88,36 +88,36 @@ namespace Dratelio.KWL.Core
         /// Returns the first name whose Id matches; otherwise the placeholder plus the id, e.g.
         /// placeholder "Zone" and id 1 give "Zone 1".
         /// </summary>
-        public string NameForZone (int i, string placeholder)
+        public string NameForZone (int zoneId, string placeholder)
         {
-            var temp = _zoneNames?.Value;
+            var zoneNames = _zoneNames?.Value;
 
-            if (temp != null)
+            if (zoneNames != null)
             {
-                foreach (var item in temp)
+                foreach (var item in zoneNames)
                 {
-                    if (item.Id == i)
+                    if (item.Id == zoneId)
                     {
                         return item.NameValue;
                     }
                 }
             }
-            return placeholder + " " + i;
+            return placeholder + " " + zoneId;
         }
 
         /// <summary>
         /// Same lookup as NameForZone but returns the whole entry, or null when none matches or
         /// names are not loaded.
         /// </summary>
-        public ZoneName ZoneNameById (int i)
+        public ZoneName ZoneNameById (int zoneId)
         {
-            var temp = _zoneNames?.Value;
+            var zoneNames = _zoneNames?.Value;
 
-            if (temp != null)
+            if (zoneNames != null)
             {
-                foreach (var item in temp)
+                foreach (var item in zoneNames)
                 {
-                    if (item.Id == i)
+                    if (item.Id == zoneId)
                     {
                         return item;
                     }

@@ -44,20 +44,20 @@ namespace Dratelio.KWL.Core
         public async Task<bool> TryMarkAsReadAsync(Warning warning)
         {
             // Stays false if the request throws, so any failure reports the warning as not read.
-            var resultPostURL = false;
+            var markedAsRead = false;
             try
             {
                 // Send a mark as read request with the warning id. 
                 MarkWarningAsReadRequest requestMarkAsRead = new MarkWarningAsReadRequest(warning.Id);
-                resultPostURL = await _communicationManager.RequestAsync<bool>(requestMarkAsRead);
+                markedAsRead = await _communicationManager.RequestAsync<bool>(requestMarkAsRead);
                 // The local flag is written only after the server confirms, so local and remote
                 // read state stay in step.
-                if (resultPostURL == true)
+                if (markedAsRead == true)
                 {
                     // Mark locally with storage entry on success
                     _configurationDAO.SetInt(_warningPrefix + warning.Id, _warningReadInt);
                 }
-                return resultPostURL;
+                return markedAsRead;
             }
             catch
             {

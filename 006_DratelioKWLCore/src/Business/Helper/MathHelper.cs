@@ -10,19 +10,19 @@ namespace Dratelio.KWL.Core.Business.Helper
 		/// <summary>
 		/// Method to calculate a relative timestamp between start and end
 		/// </summary>
-		/// <param name="m"></param>
+		/// <param name="measurement"></param>
 		/// <param name="start"></param>
 		/// <param name="end"></param>
 		/// <returns></returns>
-		public static float RelativeTimestamp <T>(Measurement<T> m, DateTime start, DateTime end)
+		public static float RelativeTimestamp <T>(Measurement<T> measurement, DateTime start, DateTime end)
 		{
 			// Ticks of the measurement after start; negative if it lies before start.
-			long a = m.Timestamp.Subtract (start).Ticks;
-			long b = end.Subtract (start).Ticks;
+			long elapsedTicks = measurement.Timestamp.Subtract (start).Ticks;
+			long spanTicks = end.Subtract (start).Ticks;
 			// Fraction of the span: 0 at start, 1 at end, outside 0..1 beyond them. With a 10 h
 			// span and a point 2.5 h in, it gives 0.25. If end equals start, float division gives
 			// NaN or infinity, not an exception.
-			return (float)a/(float) b;
+			return (float)elapsedTicks/(float) spanTicks;
 		}
 
 		/// <summary>

@@ -12,7 +12,7 @@ namespace Dratelio.KWL.Core.Business.Ventilation.Model
 		/// <summary>
 		/// Replaced through Date, because it use more.
 		/// </summary>
-		private DateTime e;
+		private DateTime date;
 
 		/// <summary>
 		/// Represent the date for this Element/EventHandler.
@@ -49,14 +49,14 @@ namespace Dratelio.KWL.Core.Business.Ventilation.Model
 		/// <summary>
 		/// Constructor to make his instance to his over hand over parameter
 		/// </summary>
-		/// <param name="e"></param>
+		/// <param name="date"></param>
 		/// <param name="selectedRow"></param>
 		/// <param name="selectedSection"></param>
-		public AutoTimeFerienEventHandler(DateTime e, int selectedRow, int selectedSection)
+		public AutoTimeFerienEventHandler(DateTime date, int selectedRow, int selectedSection)
 		{
 			// The row comes before the section in the parameter list, so swapped arguments compile
 			// without error; only the stored date, row and section are kept.
-			Date = e;
+			Date = date;
 			Row = selectedRow;
 			Section = selectedSection;
 		}
